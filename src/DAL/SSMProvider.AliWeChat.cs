@@ -71,9 +71,12 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
             throw new NotImplementedException("Alipay and WeChat orders, refunds, bill import and send-back (J23–J27)");
         }
 
+        /// <summary>
+        /// 记录一笔退款，金额为调用方算好的带符号金额
+        /// </summary>
         public int SaveRefundTrade(string outTradeNo, string outRequestNo, decimal refundAmount, string tradeNo)
         {
-            throw new NotImplementedException("Alipay and WeChat orders, refunds, bill import and send-back (J23–J27)");
+            return DbHelper.Execute("INSERT INTO refund_trade (out_trade_no, out_request_no, refund_amount, trade_no) VALUES (@p0, @p1, @p2, @p3)", outTradeNo, outRequestNo, refundAmount, tradeNo);
         }
 
         public int RemoveBillOfAlipay(string billDate)
