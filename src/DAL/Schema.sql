@@ -116,4 +116,36 @@ CREATE TABLE IF NOT EXISTS refund_trade (
 -- end J28-J31
 
 -- begin J34-J37
+-- online outpatient payment records; DealBizInfoTemp moves dealt temp records in here
+CREATE TABLE IF NOT EXISTS online_biz_info (
+    biz_no varchar(64) PRIMARY KEY,
+    patient_id varchar(32),
+    id_card_no varchar(32),
+    amount numeric(12,2),
+    status varchar(16),
+    content text,
+    create_time timestamp DEFAULT now(),
+    update_time timestamp
+);
+CREATE TABLE IF NOT EXISTS online_biz_citycare (LIKE online_biz_info INCLUDING ALL);
+CREATE TABLE IF NOT EXISTS online_biz_temp (LIKE online_biz_info INCLUDING ALL);
+ALTER TABLE online_biz_temp ADD COLUMN IF NOT EXISTS deal_time timestamp;
+CREATE SEQUENCE IF NOT EXISTS online_virtual_card_seq;
+CREATE TABLE IF NOT EXISTS online_virtual_card (
+    card_no varchar(32) PRIMARY KEY DEFAULT 'V' || lpad(nextval('online_virtual_card_seq')::text, 9, '0'),
+    id_card_no varchar(32) UNIQUE,
+    name varchar(64),
+    tel_no varchar(32),
+    security_no varchar(32),
+    create_time timestamp DEFAULT now()
+);
+CREATE TABLE IF NOT EXISTS mobile_citycare_log (
+    id bigserial PRIMARY KEY,
+    biz_no varchar(64),
+    id_card_no varchar(32),
+    content text,
+    status varchar(16),
+    create_time timestamp DEFAULT now(),
+    update_time timestamp
+);
 -- end J34-J37

@@ -6,6 +6,7 @@ namespace MedicalManage.Interface.Query.Online
     {
         public string BizNo { get; set; }
         public string PatientId { get; set; }
+        public string IdCardNo { get; set; }
         public string Amount { get; set; }
         public string Status { get; set; }
     }
@@ -17,32 +18,40 @@ namespace MedicalManage.Interface.Query.Online
     public class QueryOnlineBizInfoInput
     {
         public string BizNo { get; set; }
+        public string PatientId { get; set; }
     }
 
     public class QueryOnlineBizInfoOutput : ResultBase
     {
         public string BizNo { get; set; }
         public string PatientId { get; set; }
+        public string IdCardNo { get; set; }
         public string Amount { get; set; }
         public string Status { get; set; }
+        public string Content { get; set; }
     }
 
     public class SaveBizInfoCityCareInput
     {
         public string BizNo { get; set; }
         public string PatientId { get; set; }
+        public string IdCardNo { get; set; }
+        public string Amount { get; set; }
         public string Status { get; set; }
     }
 
     public class QueryOnlineBizInfoCityCareInput
     {
         public string BizNo { get; set; }
+        public string IdCardNo { get; set; }
     }
 
     public class QueryOnlineBizInfoCityCareOutput : ResultBase
     {
         public string BizNo { get; set; }
         public string PatientId { get; set; }
+        public string IdCardNo { get; set; }
+        public string Amount { get; set; }
         public string Status { get; set; }
     }
 
@@ -67,11 +76,13 @@ namespace MedicalManage.Interface.Query.Online
     {
         public string CardNo { get; set; }
         public string Name { get; set; }
+        public string TelNo { get; set; }
     }
 
     public class SaveBizInfoTempInput
     {
         public string BizNo { get; set; }
+        public string PatientId { get; set; }
         public string Content { get; set; }
         public string Status { get; set; }
     }
@@ -84,14 +95,17 @@ namespace MedicalManage.Interface.Query.Online
     public class QueryBizInfoTempOutput : ResultBase
     {
         public string BizNo { get; set; }
+        public string PatientId { get; set; }
         public string Content { get; set; }
         public string Status { get; set; }
+        public string DealTime { get; set; }
     }
 
     public class TableMobileCityCareLog
     {
         public string Id { get; set; }
         public string BizNo { get; set; }
+        public string IdCardNo { get; set; }
         public string Content { get; set; }
         public string Status { get; set; }
     }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using MedicalManage.Interface.Query.Terminal.Base;
 
 namespace MedicalManage.Interface.Query.Terminal.Reg
@@ -38,8 +39,11 @@ namespace MedicalManage.Interface.Query.Terminal.Reg
     public class QueryToRegDoctorIn
     {
         public string PactCode { get; set; }
+        [Required]
         public string RegTypeID { get; set; }
         public string DepartmentCode { get; set; }
+        [Required]
+        [RegularExpression(@"^\d{1,3}$")]
         public string Age { get; set; }
         public string RegLevelCode { get; set; }
     }
