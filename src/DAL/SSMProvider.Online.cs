@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using MedicalManage.Common.Log4Net;
 using MedicalManage.Constant;
 using MedicalManage.Interface.Query.Terminal.Base;
@@ -17,7 +18,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         private const string OnlineBizSelect = "SELECT biz_no AS BizNo, patient_id AS PatientId, id_card_no AS IdCardNo, amount::text AS Amount, status AS Status{1} FROM {0} WHERE biz_no = @p0 OR @p0 IS NULL AND {2} = @p1 ORDER BY create_time DESC LIMIT 1";
 
         /// <summary>执行 work；数据库异常记日志，返回 Result "-1"</summary>
-        private static T OnlineRun<T>(string name, Func<T> work) where T : ResultBase, new()
+        private static T OnlineRun<T>(Func<T> work, [CallerMemberName] string name = null) where T : ResultBase, new()
         {
             try
             {
@@ -37,9 +38,9 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
             return string.IsNullOrEmpty(s) ? null : s;
         }
 
-        private static T OnlineFirst<T>(string name, string sql, params object[] args) where T : ResultBase, new()
+        private static T OnlineFirst<T>(string sql, object[] args, [CallerMemberName] string name = null) where T : ResultBase, new()
         {
-            return OnlineRun(name, () => DbHelper.List<T>(sql, args).FirstOrDefault() ?? new T { Result = "-1", Message = "未找到记录" });
+            return OnlineRun(() => DbHelper.List<T>(sql, args).FirstOrDefault() ?? new T { Result = "-1", Message = "未找到记录" }, name);
         }
 
         private static ResultBase OnlineRows(int rows)
@@ -47,16 +48,16 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
             return rows > 0 ? new ResultBase { Result = "0" } : new ResultBase { Result = "-1", Message = "未找到记录" };
         }
 
-        private static int OnlineBizWrite(string sql, string table, string bizNo, string patientId, string idCardNo, string amount, string status)
+        private static int OnlineBizWrite(string sql, string table, SaveBizInfoInput i)
         {
-            return DbHelper.Execute(string.Format(sql, table), bizNo, OnlineNull(patientId), OnlineNull(idCardNo), OnlineNull(amount), OnlineNull(status));
+            return DbHelper.Execute(string.Format(sql, table), i.BizNo, OnlineNull(i.PatientId), OnlineNull(i.IdCardNo), OnlineNull(i.Amount), OnlineNull(i.Status));
         }
 
         public SaveBizInfoOutput SaveOnlineBizInfo(SaveBizInfoInput input)
         {
-            return OnlineRun("SaveOnlineBizInfo", () =>
+            return OnlineRun(() =>
             {
-                OnlineBizWrite(OnlineBizInsert, "online_biz_info", input.BizNo, input.PatientId, input.IdCardNo, input.Amount, input.Status);
+                OnlineBizWrite(OnlineBizInsert, "online_biz_info", input);
                 return new SaveBizInfoOutput();
             });
         }
@@ -64,28 +65,28 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>按业务号查询，未给业务号时按患者 ID 取最新一条</summary>
         public QueryOnlineBizInfoOutput QueryOnlineBizInfo(QueryOnlineBizInfoInput input)
         {
-            return OnlineFirst<QueryOnlineBizInfoOutput>("QueryOnlineBizInfo", string.Format(OnlineBizSelect, "online_biz_info", ", content AS Content", "patient_id"), OnlineNull(input.BizNo), OnlineNull(input.PatientId));
+            return OnlineFirst<QueryOnlineBizInfoOutput>(string.Format(OnlineBizSelect, "online_biz_info", ", content AS Content", "patient_id"), new object[] { OnlineNull(input.BizNo), OnlineNull(input.PatientId) });
         }
 
         public void UpdateBizInfo(SaveBizInfoInput input)
         {
-            OnlineBizWrite(OnlineBizUpdate, "online_biz_info", input.BizNo, input.PatientId, input.IdCardNo, input.Amount, input.Status);
+            OnlineBizWrite(OnlineBizUpdate, "online_biz_info", input);
         }
 
         public ResultBase SaveOnlineBizInfoCityCare(SaveBizInfoCityCareInput input)
         {
-            return OnlineRun("SaveOnlineBizInfoCityCare", () => OnlineRows(OnlineBizWrite(OnlineBizInsert, "online_biz_citycare", input.BizNo, input.PatientId, input.IdCardNo, input.Amount, input.Status)));
+            return OnlineRun(() => OnlineRows(OnlineBizWrite(OnlineBizInsert, "online_biz_citycare", input)));
         }
 
         /// <summary>按业务号查询，未给业务号时按身份证号取最新一条</summary>
         public QueryOnlineBizInfoCityCareOutput QueryOnlineBizInfoCityCare(QueryOnlineBizInfoCityCareInput input)
         {
-            return OnlineFirst<QueryOnlineBizInfoCityCareOutput>("QueryOnlineBizInfoCityCare", string.Format(OnlineBizSelect, "online_biz_citycare", "", "id_card_no"), OnlineNull(input.BizNo), OnlineNull(input.IdCardNo));
+            return OnlineFirst<QueryOnlineBizInfoCityCareOutput>(string.Format(OnlineBizSelect, "online_biz_citycare", "", "id_card_no"), new object[] { OnlineNull(input.BizNo), OnlineNull(input.IdCardNo) });
         }
 
         public void UpdateBizInfoCityCare(SaveBizInfoCityCareInput input)
         {
-            OnlineBizWrite(OnlineBizUpdate, "online_biz_citycare", input.BizNo, input.PatientId, input.IdCardNo, input.Amount, input.Status);
+            OnlineBizWrite(OnlineBizUpdate, "online_biz_citycare", input);
         }
 
         /// <summary>每个身份证号一张虚拟卡：再次创建时更新资料并返回原卡号</summary>
@@ -95,7 +96,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
             {
                 return new CreateVirtualCardOutput { Result = "-1", Message = "身份证号为空" };
             }
-            return OnlineRun("SaveVirtualCard", () => new CreateVirtualCardOutput
+            return OnlineRun(() => new CreateVirtualCardOutput
             {
                 CardNo = Convert.ToString(DbHelper.Scalar("INSERT INTO online_virtual_card (id_card_no, name, tel_no, security_no) VALUES (@p0, @p1, @p2, @p3) "
                     + "ON CONFLICT (id_card_no) DO UPDATE SET name = EXCLUDED.name, tel_no = EXCLUDED.tel_no, security_no = EXCLUDED.security_no RETURNING card_no",
@@ -105,17 +106,17 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public QueryVirtualCardInfoOutput QueryVirtualCard(QueryVirtualCardInfoInput input)
         {
-            return OnlineFirst<QueryVirtualCardInfoOutput>("QueryVirtualCard", "SELECT card_no AS CardNo, name AS Name, tel_no AS TelNo FROM online_virtual_card WHERE id_card_no = @p0", input.IdCardNo);
+            return OnlineFirst<QueryVirtualCardInfoOutput>("SELECT card_no AS CardNo, name AS Name, tel_no AS TelNo FROM online_virtual_card WHERE id_card_no = @p0", new object[] { input.IdCardNo });
         }
 
         public ResultBase SaveBizInfoTemp(SaveBizInfoTempInput input)
         {
-            return OnlineRun("SaveBizInfoTemp", () => OnlineRows(DbHelper.Execute("INSERT INTO online_biz_temp (biz_no, patient_id, content, status) VALUES (@p0, @p1, @p2, @p3)", input.BizNo, input.PatientId, input.Content, input.Status)));
+            return OnlineRun(() => OnlineRows(DbHelper.Execute("INSERT INTO online_biz_temp (biz_no, patient_id, content, status) VALUES (@p0, @p1, @p2, @p3)", input.BizNo, input.PatientId, input.Content, input.Status)));
         }
 
         public QueryBizInfoTempOutput QueryBizInfoTemp(QueryBizInfoTempInput input)
         {
-            return OnlineFirst<QueryBizInfoTempOutput>("QueryBizInfoTemp", "SELECT biz_no AS BizNo, patient_id AS PatientId, content AS Content, status AS Status, to_char(deal_time, 'YYYY-MM-DD HH24:MI:SS') AS DealTime FROM online_biz_temp WHERE biz_no = @p0", input.BizNo);
+            return OnlineFirst<QueryBizInfoTempOutput>("SELECT biz_no AS BizNo, patient_id AS PatientId, content AS Content, status AS Status, to_char(deal_time, 'YYYY-MM-DD HH24:MI:SS') AS DealTime FROM online_biz_temp WHERE biz_no = @p0", new object[] { input.BizNo });
         }
 
         public void UpdateBizInfoTemp(SaveBizInfoTempInput input)
@@ -127,7 +128,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>把未处理的临时记录转入 online_biz_info（给了 Status 时用它作状态），并记处理时间</summary>
         public ResultBase DealBizInfoTemp(SaveBizInfoTempInput input)
         {
-            return OnlineRun("DealBizInfoTemp", () => OnlineRows(DbHelper.Execute(
+            return OnlineRun(() => OnlineRows(DbHelper.Execute(
                 "WITH t AS (UPDATE online_biz_temp SET deal_time = now() WHERE biz_no = @p0 AND deal_time IS NULL RETURNING biz_no, patient_id, content, status) "
                 + "INSERT INTO online_biz_info AS b (biz_no, patient_id, content, status) SELECT biz_no, patient_id, content, COALESCE(@p1, status) FROM t "
                 + "ON CONFLICT (biz_no) DO UPDATE SET patient_id = COALESCE(EXCLUDED.patient_id, b.patient_id), content = EXCLUDED.content, status = EXCLUDED.status, update_time = now()",
@@ -142,7 +143,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public ResultBase SaveMobileCityCareLog(TableMobileCityCareLog input)
         {
-            return OnlineRun("SaveMobileCityCareLog", () => new ResultBase
+            return OnlineRun(() => new ResultBase
             {
                 ReturnValue = Convert.ToString(DbHelper.Scalar("INSERT INTO mobile_citycare_log (biz_no, id_card_no, content, status) VALUES (@p0, @p1, @p2, @p3) RETURNING id",
                     input.BizNo, input.IdCardNo, input.Content, input.Status))
@@ -152,14 +153,14 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>按 Id 更新已填的字段；未给 Id 时按业务号</summary>
         public ResultBase UpdateMobileCityCareLog(TableMobileCityCareLog input)
         {
-            return OnlineRun("UpdateMobileCityCareLog", () => OnlineRows(DbHelper.Execute("UPDATE mobile_citycare_log SET biz_no = COALESCE(@p1, biz_no), id_card_no = COALESCE(@p2, id_card_no), "
+            return OnlineRun(() => OnlineRows(DbHelper.Execute("UPDATE mobile_citycare_log SET biz_no = COALESCE(@p1, biz_no), id_card_no = COALESCE(@p2, id_card_no), "
                 + "content = COALESCE(@p3, content), status = COALESCE(@p4, status), update_time = now() WHERE id::text = @p0 OR @p0 IS NULL AND biz_no = @p1",
                 OnlineNull(input.Id), OnlineNull(input.BizNo), OnlineNull(input.IdCardNo), OnlineNull(input.Content), OnlineNull(input.Status))));
         }
 
         public BaseList<TableMobileCityCareLog> QueryMobileCityCareLog(TableMobileCityCareLog input)
         {
-            return OnlineRun("QueryMobileCityCareLog", () => new BaseList<TableMobileCityCareLog>
+            return OnlineRun(() => new BaseList<TableMobileCityCareLog>
             {
                 list = DbHelper.List<TableMobileCityCareLog>("SELECT id AS Id, biz_no AS BizNo, id_card_no AS IdCardNo, content AS Content, status AS Status FROM mobile_citycare_log "
                     + "WHERE (id::text = @p0 OR @p0 IS NULL) AND (biz_no = @p1 OR @p1 IS NULL) AND (id_card_no = @p2 OR @p2 IS NULL) AND (content = @p3 OR @p3 IS NULL) AND (status = @p4 OR @p4 IS NULL) ORDER BY id",

@@ -31,13 +31,8 @@ namespace MedicalManage.Interface.Query.Online
         public string Content { get; set; }
     }
 
-    public class SaveBizInfoCityCareInput
+    public class SaveBizInfoCityCareInput : SaveBizInfoInput
     {
-        public string BizNo { get; set; }
-        public string PatientId { get; set; }
-        public string IdCardNo { get; set; }
-        public string Amount { get; set; }
-        public string Status { get; set; }
     }
 
     public class QueryOnlineBizInfoCityCareInput
