@@ -107,6 +107,25 @@ CREATE TABLE IF NOT EXISTS refund_trade (
 -- end J10-J19
 
 -- begin J20-J22, J32, J33
+-- registration settings: set_name REG (GetConfig) or WY (WYGetConfig), key = ConfigInfo property (ClinicTime, Age, ...)
+CREATE TABLE IF NOT EXISTS reg_config (set_name varchar(8), key varchar(32), value varchar(64), PRIMARY KEY (set_name, key));
+CREATE TABLE IF NOT EXISTS reg_pactcode (set_name varchar(8), reg_type_code varchar(32), reg_type_name varchar(64), reg_level_code varchar(32), is_disease varchar(1), sort int);
+-- kind: REG (GetDepartment), WY1 (WY level-one types), WYJZ (WY clinic departments)
+CREATE TABLE IF NOT EXISTS reg_department (kind varchar(8), dept_code varchar(32), dept_name varchar(64), address varchar(128));
+CREATE TABLE IF NOT EXISTS reg_disease_type (disease_code varchar(32) PRIMARY KEY, disease_name varchar(64));
+CREATE TABLE IF NOT EXISTS reg_disease_dept (disease_code varchar(32), dept_code varchar(32), PRIMARY KEY (disease_code, dept_code));
+CREATE TABLE IF NOT EXISTS sat_question (sa_name varchar(64), question_id varchar(32), question varchar(256), sort int);
+CREATE TABLE IF NOT EXISTS sat_answer (id serial PRIMARY KEY, sa_name varchar(64), terminal_code varchar(32), answers text, created timestamp DEFAULT now());
+CREATE TABLE IF NOT EXISTS survey_questionnaire (name varchar(64) PRIMARY KEY, content text);
+CREATE TABLE IF NOT EXISTS survey_upload (id serial PRIMARY KEY, content jsonb, created timestamp DEFAULT now());
+-- hospital guide (also read from ssm_guide by the _Neusoft methods); sex NULL or '' = both
+CREATE TABLE IF NOT EXISTS guide_part (part_no varchar(32) PRIMARY KEY, part_name varchar(64), father_part_no varchar(32), sex varchar(1));
+CREATE TABLE IF NOT EXISTS guide_part_dept (part_no varchar(32), dept_name varchar(64), dept_intro text);
+CREATE TABLE IF NOT EXISTS com_code (type_name varchar(32), code_no varchar(32), name varchar(64), PRIMARY KEY (type_name, code_no));
+CREATE TABLE IF NOT EXISTS inspection_record (inspection_id varchar(64), inspector varchar(64), inspection_date varchar(32), terminal_id varchar(32), institution_result text, created timestamp DEFAULT now());
+CREATE TABLE IF NOT EXISTS exception_device (terminal_id varchar(32), device_name varchar(64), reason varchar(256), start_time varchar(32), end_time varchar(32), status varchar(16), times varchar(16), inspection_id varchar(64), created timestamp DEFAULT now());
+CREATE TABLE IF NOT EXISTS terminal_power (terminal_code varchar(32), start_time varchar(32), end_time varchar(32), status varchar(16), workdate varchar(32), created timestamp DEFAULT now());
+CREATE TABLE IF NOT EXISTS face_detect (id serial PRIMARY KEY, type varchar(32), operation varchar(32), scores varchar(256), created timestamp DEFAULT now());
 -- end J20-J22, J32, J33
 
 -- begin J23-J27

@@ -20,6 +20,12 @@ namespace MedicalManage.Interface.Query.Terminal.Reg
         public string RegTypeName { get; set; }
     }
 
+    public class DiseaseTypeInfo
+    {
+        public string DiseaseCode { get; set; }
+        public string DiseaseName { get; set; }
+    }
+
     public class DepartmentInfo : ResultBase
     {
         public string DepartmentCode { get; set; }
