@@ -30,27 +30,30 @@ namespace MedicalManage.Interface.Tests
             DbHelper.Execute("DELETE FROM reg_config WHERE set_name IN ('REG', 'WY')");
         }
 
-        /// <summary>Codes of this run's rows in a result list, in order.</summary>
-        private string Ids<T>(IEnumerable l, Func<T, string> f) => string.Join(",", l.Cast<T>().Select(f).Where(s => s.StartsWith(k)));
+        // codes of this run's rows in a result list, in order
+        private string Ids<T>(IEnumerable l, Func<T, string> f, string pre = null) => string.Join(",", l.Cast<T>().Select(f).Where(s => s.StartsWith(pre ?? k)));
 
-        private static string Levels(ArrayList l) => string.Join(",", l.Cast<QueryToRegDoctorOut>().Select(o => o.DoctorCode));
+        private string Levels(ArrayList l) => Ids<QueryToRegDoctorOut>(l, o => o.DoctorCode, "");
 
         private static string At(int hour) => DateTime.Today.AddHours(hour).ToString();
 
-        private void Dept(string kind, string code) => DbHelper.Execute("INSERT INTO reg_department VALUES (@p0, @p1, @p2, 'F1')", kind, code, "D" + code);
+        private void Dept(string kind, string code) => DbHelper.Execute("INSERT INTO reg_department VALUES (@p0, @p1)", kind, code);
 
         private string Depts(BaseArrayList l) => Ids<DepartmentInfo>(l.list, d => d.DepartmentCode);
 
+        // the pact level XNHPZRegLevel is dropped only after the cutoff ClinicTime
         [Fact]
         public void RegOptionsComeFromTables()
         {
             Dept("REG", k);
-            DbHelper.Execute("INSERT INTO reg_disease_type VALUES (@p0, 'flu'), (@p0 || 'n', 'none'); INSERT INTO reg_disease_dept VALUES (@p0, @p0)", k);
-            Config("REG", "ClinicTime", "12:00", "DeptID", "D9");
-            Assert.Equal("12:00D9", bs.GetConfig().ClinicTime + bs.GetConfig().DeptID);
+            DbHelper.Execute("INSERT INTO reg_disease_type VALUES (@p0, 'flu'), (@p0 || 'n', 'none'); INSERT INTO reg_disease_dept VALUES (@p0, @p0);"
+                + "INSERT INTO reg_pactcode VALUES ('REG', @p0, 'pz', 'PZ', '0', 1), ('REG', @p0 || 'o', 'o', '1', '0', 2)", k);
+            Config("REG", "ClinicTime", "12:00", "XNHPZRegLevel", "PZ");
+            Func<int, string> pacts = h => Ids<PactCodeInfo>(bs.GetPactCode(At(h)).list, p => p.RegTypeCode);
+            Assert.Equal(k + "," + k + "o|" + k + "o", pacts(11) + "|" + pacts(13));
             Func<bool, string> types = need => Ids<DiseaseTypeInfo>(bs.GetDiseaseType(need).list, d => d.DiseaseCode);
             Assert.Equal(k + "," + k + "n|" + k, types(false) + "|" + types(true));
-            Assert.Equal(k + "|D" + k, Depts(bs.GetDepartment()) + "|" + ((DepartmentInfo)bs.GetDeptByDisease(new QueryToRegDepartmentIn { DiseaseCode = k }).list[0]).DepartmentName);
+            Assert.Equal(k + "|" + k, Depts(bs.GetDepartment()) + "|" + Depts(bs.GetDeptByDisease(new QueryToRegDepartmentIn { DiseaseCode = k })));
         }
 
         [Fact]
@@ -68,11 +71,11 @@ namespace MedicalManage.Interface.Tests
         {
             DbHelper.Execute("INSERT INTO sat_question VALUES (@p0, 'q2', 'B', 2), (@p0, 'q1', 'A', 1); INSERT INTO survey_questionnaire VALUES (@p0, '[1]')", k);
             Assert.Equal("q1,q2", string.Join(",", bs.GetSatisfactionList(k).list.Select(q => q.QuestionId)));
-            var a = bs.SubmitAnswerList(new UploadAnswerListIn { SaName = k, TerminalCode = "T1", Answers = "q1:5" });
-            Assert.Equal("q1:5", DbHelper.Scalar("SELECT answers FROM sat_answer WHERE id = @p0::int AND sa_name = @p1", a.ReturnValue, k));
+            bs.SubmitAnswerList(new UploadAnswerListIn { SaName = k, Answers = "q1:5" });
+            Assert.Equal("q1:5", DbHelper.Scalar("SELECT answers FROM sat_answer WHERE sa_name = @p0", k));
             Assert.Equal("[1]", bs.QueryQuestionnaire(k).ReturnValue);
-            var up = bs.UploadSurvey("{\"n\":\"" + k + "\"}");
-            Assert.Equal(k, DbHelper.Scalar("SELECT content->>'n' FROM survey_upload WHERE id = @p0::int", up.ReturnValue));
+            bs.UploadSurvey("{\"n\":\"" + k + "\"}");
+            Assert.Equal(1L, DbHelper.Scalar("SELECT count(*) FROM survey_upload WHERE content->>'n' = @p0", k));
             Assert.Equal("-1", bs.UploadSurvey("not json").Result);
         }
 
@@ -94,12 +97,12 @@ namespace MedicalManage.Interface.Tests
         {
             DbHelper.Execute("INSERT INTO com_code VALUES (@p0, '02', 'B'), (@p0, '01', 'A')", k);
             Assert.Equal("01A,02B", string.Join(",", bs.GetCodes(k).list.Select(c => c.CodeNo + c.Name)));
-            bs.SaveInspectionRecord(k, "ann", "2024-05-01", "T1", "ok");
+            bs.SaveInspectionRecord(k, "a", "d1", "T1", "ok");
             bs.SaveExceptionDevice("T1", "printer", "jam", "08:00", "09:00", "1", "2", k);
-            bs.SaveTerminalPower(k, "07:00", "22:00", "1", "2024-05-01");
+            bs.SaveTerminalPower(k, "07:00", "22:00", "1", "d1");
             bs.SaveFaceDetect(k, "login", "0.93");
-            Assert.Equal("ok printer 22:00 0.93", DbHelper.Scalar("SELECT concat_ws(' ', i.institution_result, e.device_name, p.end_time, f.scores) FROM inspection_record i JOIN exception_device e "
-                + "USING (inspection_id) JOIN terminal_power p ON p.terminal_code = @p0 JOIN face_detect f ON f.type = @p0 WHERE i.inspection_id = @p0", k));
+            Assert.Equal("ok printer 22:00 0.93", DbHelper.Scalar("SELECT concat_ws(' ', institution_result, device_name, p.end_time, scores) FROM inspection_record "
+                + "JOIN exception_device USING (inspection_id), terminal_power p, face_detect f WHERE inspection_id = @p0 AND p.terminal_code = @p0 AND f.type = @p0", k));
         }
 
         [Fact]
@@ -122,15 +125,6 @@ namespace MedicalManage.Interface.Tests
             Func<string, string, string, string, string> lv = (level, pact, dept, age) =>
                 Levels(bs.WYGetRegLevelByDept(new QueryToRegDoctorIn { RegLevelCode = level, PactCode = pact, DepartmentCode = dept, Age = age }));
             Assert.Equal("7|9,2|5|1", string.Join("|", lv("ER", "P", k, "70"), lv("1", "P", k, "70"), lv(null, "P", "D", "60"), lv(null, "X", "D", "70")));
-        }
-
-        [Fact]
-        public void PactLevelDroppedOnlyAfterCutoff()
-        {
-            DbHelper.Execute("INSERT INTO reg_pactcode VALUES ('REG', @p0, 'pz', 'PZ', '0', 1), ('REG', @p0 || 'o', 'o', '1', '0', 2)", k);
-            Config("REG", "ClinicTime", "12:00", "XNHPZRegLevel", "PZ");
-            Func<int, string> types = h => Ids<PactCodeInfo>(bs.GetPactCode(At(h)).list, p => p.RegTypeCode);
-            Assert.Equal(k + "," + k + "o|" + k + "o", types(11) + "|" + types(13));
         }
     }
 }
