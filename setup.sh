@@ -18,5 +18,5 @@ pg() { su postgres -c "psql -v ON_ERROR_STOP=1 -tAc \"$1\""; }
 pg "select 1 from pg_roles where rolname='ssm'" | grep -q 1 || pg "create role ssm login password 'ssm'"
 for db in ssm ssm_guide; do
   pg "select 1 from pg_database where datname='$db'" | grep -q 1 || pg "create database $db owner ssm"
-  PGPASSWORD=ssm psql -h localhost -U ssm -d "$db" -v ON_ERROR_STOP=1 -q -f src/DAL/Schema.sql
+  PGPASSWORD=ssm PGOPTIONS="--client-min-messages=warning" psql -h localhost -U ssm -d "$db" -v ON_ERROR_STOP=1 -q -f src/DAL/Schema.sql
 done
