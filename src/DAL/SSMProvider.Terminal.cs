@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Runtime.CompilerServices;
 using MedicalManage.Common.Log4Net;
 using MedicalManage.Constant;
 using MedicalManage.Interface.Query.Terminal;
@@ -26,180 +27,276 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
     /// </summary>
     public partial class SSMProvider
     {
+        private const string DoctorSql = "SELECT doctor_code AS DoctorCode, doctor_name AS DoctorName, dept_code AS DepartmentCode, doctor_level AS DoctorLevel, introduction AS Introduction FROM hos_doctor WHERE ";
+        private const string DeptSql = "SELECT dept_code AS DepartmentCode, dept_name AS DepartmentName, address AS DepartmentAddress FROM hos_department";
+        private const string DrugWhere = " FROM info_drugtable WHERE item_class = @p0 AND starts_with(COALESCE(initials, ''), COALESCE(@p1, ''))";
+
+        /// <summary>按终端 MAC 取终端编码和密钥</summary>
         public GetKeyByCodeOutput GetKeyByCode(string terminalMAC, string terminalType, string address)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalOne<GetKeyByCodeOutput>("终端未注册", "SELECT terminal_code AS TerminalCode, terminal_key AS Key FROM terminal WHERE terminal_mac = @p0", terminalMAC);
         }
 
+        /// <summary>按 MAC 登记终端（已登记则更新类型和地址），ReturnValue 为终端编码</summary>
         public ResultBase AutoAddTerminal(string terminalMAC, string terminalTypeCode, string terminalTypeId, string address)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar("MAC 为空", "INSERT INTO terminal (terminal_code, terminal_mac, terminal_key, terminal_type_code, terminal_type_id, address) "
+                + "SELECT 'AT' || lpad(nextval('terminal_code_seq')::text, 6, '0'), @p0, md5(random()::text || clock_timestamp()), @p1, @p2, @p3 WHERE @p0 <> '' "
+                + "ON CONFLICT (terminal_mac) DO UPDATE SET terminal_type_code = @p1, terminal_type_id = @p2, address = @p3 RETURNING terminal_code",
+                new object[] { terminalMAC, terminalTypeCode, terminalTypeId, address });
         }
 
+        /// <summary>流水号：日期 + 数据库序列（10 位）</summary>
         public ResultBase GenerateSN()
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar(null, "SELECT to_char(now(), 'YYYYMMDD') || lpad(nextval('sn_seq')::text, 10, '0')", null);
         }
 
+        /// <summary>每天从 1 开始的流水号：日期 + 当天计数（6 位），计数按天存于 sn_daily</summary>
         public ResultBase GenerateSN_EveryDay()
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar(null, "INSERT INTO sn_daily VALUES (current_date, 1) ON CONFLICT (day) DO UPDATE SET num = sn_daily.num + 1 "
+                + "RETURNING to_char(day, 'YYYYMMDD') || lpad(num::text, 6, '0')", null);
         }
 
         public BaseList<AdvertisementInfo> GetAdertisementInfoDB()
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalList<AdvertisementInfo>("SELECT title AS Title, content AS Content, url AS Url FROM ad_info ORDER BY id");
         }
 
         public ResultBase UpdateTerminalDeviceStatus(string terminalCode, string terminalStatus)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar("终端不存在", "UPDATE terminal SET device_status = @p1 WHERE terminal_code = @p0 RETURNING terminal_code", new object[] { terminalCode, terminalStatus });
         }
 
+        /// <summary>按 MAC 或终端编码查询终端</summary>
         public TerminalInfo GetTerminalInfoByCode(string terminalMAC)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalOne<TerminalInfo>("终端不存在", "SELECT terminal_code AS TerminalCode, terminal_mac AS TerminalMAC, terminal_type_code AS TerminalType, address AS Address, "
+                + "version AS Version, institution_id AS InstitutionId, device_status AS DeviceStatus FROM terminal WHERE terminal_mac = @p0 OR terminal_code = @p0", terminalMAC);
         }
 
         public string GetInstitutionIdFromTerminalCode(string terminalCode)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalDb(() => (string)DbHelper.Scalar("SELECT institution_id FROM terminal WHERE terminal_code = @p0", terminalCode), null);
         }
 
         public int UpdateTerminalVersion(string terminalno, string version)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalDb(() => DbHelper.Execute("UPDATE terminal SET version = @p1 WHERE terminal_code = @p0", terminalno, version), -1);
         }
 
+        /// <summary>按密钥找终端编码</summary>
         public bool ParseKey(string key, ref string terminal)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            string code = TerminalDb(() => (string)DbHelper.Scalar("SELECT terminal_code FROM terminal WHERE terminal_key = @p0", key), null);
+            if (code != null)
+            {
+                terminal = code;
+            }
+            return code != null;
         }
 
         public bool HasRight(string operater, string terminal)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalHasRight("operator", operater, terminal);
         }
 
         public bool CherkerHasRight(string operater, string terminalCode)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalHasRight("checker", operater, terminalCode);
         }
 
+        /// <summary>ReturnValue 为操作员姓名</summary>
         public ResultBase ValidateOperatorPassword(string number, string password)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar("工号或密码错误", "SELECT name FROM operator WHERE number = @p0 AND password = @p1 AND role = 'operator'", new object[] { number, password });
         }
 
         public ResultBase ValidateCherkerPassword(string number, string password)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar("工号或密码错误", "SELECT name FROM operator WHERE number = @p0 AND password = @p1 AND role = 'checker'", new object[] { number, password });
         }
 
         public DoCheckPasswordOut GetLockerPassword(string number)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalOne<DoCheckPasswordOut>("锁管理员不存在", "SELECT password AS Password FROM operator WHERE number = @p0 AND role = 'locker'", number);
         }
 
         public ResultBase ChangeOperatorPassword(string number, string oldPassword, string newPassword)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar("工号或原密码错误", "UPDATE operator SET password = @p2 WHERE number = @p0 AND password = @p1 RETURNING number", new object[] { number, oldPassword, newPassword });
         }
 
         public ResultBase ChangeOperatorFinger(string number, string fingerBase64)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar("操作员不存在", "UPDATE operator SET finger = @p1 WHERE number = @p0 RETURNING number", new object[] { number, fingerBase64 });
         }
 
+        /// <summary>操作员有补打权限且有终端 id 的权限；ReturnValue 为姓名</summary>
         public ResultBase VarifyOperatorPrintAuthority(string operNum, string id)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar("无补打权限", "SELECT o.name FROM operator o JOIN operator_right r ON r.number = o.number WHERE o.number = @p0 AND r.terminal_code = @p1 AND o.print_authority = '1'",
+                new object[] { operNum, id });
         }
 
         public Dictionary<string, string> GetCheckersPhotos()
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalPhotos("checker");
         }
 
         public Dictionary<string, string> GetAdminsPhotos()
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalPhotos("admin");
         }
 
+        /// <summary>身份证号在日期范围内（按天，含两端）的交易</summary>
         public BaseList<ReprintSlip> GetReprintList(string idcard, string dtBegin, string dtEnd)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalList<ReprintSlip>("SELECT serial AS Serial, operation AS Operation, amount AS Amount, to_char(begin_time, 'YYYY-MM-DD HH24:MI:SS') AS BeginTime FROM operation_log "
+                + "WHERE idcard = @p0 AND begin_time >= @p1::date AND begin_time < @p2::date + 1 ORDER BY begin_time", new object[] { idcard, dtBegin, dtEnd });
         }
 
         public ResultBase AddPrintResult(string patientID, string IDCard, string XMLList, string type)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar(null, "INSERT INTO print_result (patient_id, idcard, xml_list, type) VALUES (@p0, @p1, @p2, @p3) RETURNING id", new object[] { patientID, IDCard, XMLList, type });
         }
 
         public BaseList<PrintResultItem> GetPrintResultList(string patientID, string IDCard)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalList<PrintResultItem>("SELECT xml_list AS XMLList, type AS Type, to_char(print_time, 'YYYY-MM-DD HH24:MI:SS') AS PrintTime FROM print_result "
+                + "WHERE patient_id = NULLIF(@p0, '') OR idcard = NULLIF(@p1, '') ORDER BY id", new object[] { patientID, IDCard });
         }
 
         public int LogPrintInfo(string idNo, string reportID, string type, string UserID, string pages)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalDb(() => DbHelper.Execute("INSERT INTO print_log (idcard, report_id, type, user_id, pages) VALUES (@p0, @p1, @p2, @p3, NULLIF(@p4, '')::int)",
+                idNo, reportID, type, UserID, pages), -1);
         }
 
         public ResultBase LogPrintConsumableInfo(string terminalCode, string status, string paper, string ink)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar(null, "INSERT INTO print_consumable_log (terminal_code, status, paper, ink) VALUES (@p0, @p1, @p2, @p3) RETURNING id", new object[] { terminalCode, status, paper, ink });
         }
 
         public HospitalInfo GetHospitalDB()
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalOne<HospitalInfo>("无医院信息", "SELECT name AS HospitalName, address AS HospitalAddress, tel AS HospitalTel, introduction AS HospitalIntroduction FROM hos_info", null);
         }
 
         public BaseList<DoctorInfo> GetDoctorsList(string deptCode)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalList<DoctorInfo>(DoctorSql + "dept_code = @p0 ORDER BY doctor_code", new object[] { deptCode });
         }
 
         public DoctorInfo GetDoctorInfo(string doctorNo)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalOne<DoctorInfo>("医生不存在", DoctorSql + "doctor_code = @p0", doctorNo);
         }
 
         public BaseList<DepartmentInfo> GetDepartmentsList()
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalList<DepartmentInfo>(DeptSql + " ORDER BY dept_code");
         }
 
         public DepartmentInfo GetDepartmentInfo(string departmentNo)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalOne<DepartmentInfo>("科室不存在", DeptSql + " WHERE dept_code = @p0", departmentNo);
         }
 
+        /// <summary>按 drug_code 排序的第 startNumber 到 endNumber 行（从 1 开始，含两端）</summary>
         public BaseList<DrugInfo> GetDrugList(string type, string initials, int startNumber, int endNumber)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalList<DrugInfo>("SELECT item_class AS ItemClass, drug_code AS DrugCode, drug_name AS DrugName, initials AS Initials, spec AS Spec, price AS Price, unit AS Unit"
+                + DrugWhere + " ORDER BY drug_code OFFSET @p2 LIMIT @p3", new object[] { type, initials, Math.Max(startNumber - 1, 0), Math.Max(endNumber - Math.Max(startNumber, 1) + 1, 0) });
         }
 
+        /// <summary>ReturnValue 为 GetDrugList 同一条件的总行数</summary>
         public ResultBase GetDrugNum(string type, string initials)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalScalar(null, "SELECT count(*)" + DrugWhere, new object[] { type, initials });
         }
 
         public RoomInfo GetRoomInfoByTerminalCode(string terminalCode)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalOne<RoomInfo>("终端无护士站", "SELECT room_code AS RoomCode, room_name AS RoomName FROM ns_room WHERE terminal_code = @p0", terminalCode);
         }
 
         public List<BedInfo> GetBedInfoByRoomCode(string roomCode)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalDb(() => DbHelper.List<BedInfo>("SELECT bed_id AS BedId, bed_name AS BedName, patient_name AS PatientName FROM ns_bed WHERE room_code = @p0 ORDER BY bed_id", roomCode), new List<BedInfo>());
         }
 
         public List<NurseInfo> GetNurseInfoByBed(string bedId)
         {
-            throw new NotImplementedException("Build, settings, schema, README commands and .ci/run; terminal, operator and hospital-information jobs (J1–J9)");
+            return TerminalDb(() => DbHelper.List<NurseInfo>("SELECT nurse_code AS NurseCode, nurse_name AS NurseName FROM ns_bed_nurse WHERE bed_id = @p0 ORDER BY nurse_code", bedId), new List<NurseInfo>());
         }
 
+        /// <summary>执行数据库操作；出错时记日志并返回 fail</summary>
+        private static T TerminalDb<T>(Func<T> work, T fail, [CallerMemberName] string method = "")
+        {
+            try
+            {
+                return work();
+            }
+            catch (Exception ex)
+            {
+                NeuLogger.Error(LogTypeConstant.LogTypeDB + "$" + method, ex);
+                return fail;
+            }
+        }
+
+        private static T TerminalResult<T>(T result, bool ok, string message) where T : ResultBase
+        {
+            result.Result = ok ? "0" : "-1";
+            result.Message = ok ? result.Message : message;
+            return result;
+        }
+
+        /// <summary>第一行填入 T；无行时 Result "-1"、Message notFound</summary>
+        private static T TerminalOne<T>(string notFound, string sql, object arg, [CallerMemberName] string method = "") where T : ResultBase, new()
+        {
+            return TerminalDb(() =>
+            {
+                List<T> rows = DbHelper.List<T>(sql, arg);
+                return TerminalResult(rows.Count > 0 ? rows[0] : new T(), rows.Count > 0, notFound);
+            }, TerminalResult(new T(), false, "数据库错误"), method);
+        }
+
+        private static BaseList<T> TerminalList<T>(string sql, object[] args = null, [CallerMemberName] string method = "") where T : new()
+        {
+            return TerminalDb(() => TerminalResult(new BaseList<T> { list = DbHelper.List<T>(sql, args ?? new object[0]) }, true, null),
+                TerminalResult(new BaseList<T>(), false, "数据库错误"), method);
+        }
+
+        /// <summary>ReturnValue 为第一个值；无值时 Result "-1"、Message notFound</summary>
+        private static ResultBase TerminalScalar(string notFound, string sql, object[] args, [CallerMemberName] string method = "")
+        {
+            return TerminalDb(() =>
+            {
+                object value = DbHelper.Scalar(sql, args ?? new object[0]);
+                return TerminalResult(new ResultBase { ReturnValue = value == null ? null : value.ToString() }, value != null, notFound);
+            }, TerminalResult(new ResultBase(), false, "数据库错误"), method);
+        }
+
+        private static bool TerminalHasRight(string role, string number, string terminalCode, [CallerMemberName] string method = "")
+        {
+            return TerminalDb(() => DbHelper.Scalar("SELECT 1 FROM operator o JOIN operator_right r ON r.number = o.number WHERE o.number = @p0 AND r.terminal_code = @p1 AND o.role = @p2",
+                number, terminalCode, role) != null, false, method);
+        }
+
+        /// <summary>某角色的 工号 → 照片</summary>
+        private static Dictionary<string, string> TerminalPhotos(string role, [CallerMemberName] string method = "")
+        {
+            return TerminalDb(() =>
+            {
+                var photos = new Dictionary<string, string>();
+                foreach (DataRow row in DbHelper.Query("SELECT number, photo FROM operator WHERE role = @p0 AND photo IS NOT NULL", role).Rows)
+                {
+                    photos[(string)row[0]] = (string)row[1];
+                }
+                return photos;
+            }, new Dictionary<string, string>(), method);
+        }
     }
 }

@@ -101,6 +101,22 @@ CREATE TABLE IF NOT EXISTS refund_trade (
 );
 
 -- begin J1-J9
+CREATE SEQUENCE IF NOT EXISTS terminal_code_seq;
+CREATE SEQUENCE IF NOT EXISTS sn_seq;
+-- daily serial counter, one row per day
+CREATE TABLE IF NOT EXISTS sn_daily (day date PRIMARY KEY, num int NOT NULL);
+CREATE TABLE IF NOT EXISTS ad_info (id serial PRIMARY KEY, title varchar(128), content text, url varchar(256));
+CREATE TABLE IF NOT EXISTS print_result (id serial PRIMARY KEY, patient_id varchar(32), idcard varchar(32), xml_list text, type varchar(16), print_time timestamp DEFAULT now());
+CREATE TABLE IF NOT EXISTS print_log (id serial PRIMARY KEY, idcard varchar(32), report_id varchar(64), type varchar(16), user_id varchar(32), pages int, log_time timestamp DEFAULT now());
+CREATE TABLE IF NOT EXISTS print_consumable_log (id serial PRIMARY KEY, terminal_code varchar(32), status varchar(16), paper varchar(16), ink varchar(16), log_time timestamp DEFAULT now());
+-- the hospital itself: a single row
+CREATE TABLE IF NOT EXISTS hos_info (id int PRIMARY KEY DEFAULT 1 CHECK (id = 1), name varchar(128), address varchar(256), tel varchar(32), introduction text);
+CREATE TABLE IF NOT EXISTS hos_department (dept_code varchar(32) PRIMARY KEY, dept_name varchar(64), address varchar(128));
+CREATE TABLE IF NOT EXISTS hos_doctor (doctor_code varchar(32) PRIMARY KEY, doctor_name varchar(64), dept_code varchar(32), doctor_level varchar(32), introduction text);
+-- nurse station: room per terminal, beds per room, nurses per bed
+CREATE TABLE IF NOT EXISTS ns_room (room_code varchar(32) PRIMARY KEY, room_name varchar(64), terminal_code varchar(32));
+CREATE TABLE IF NOT EXISTS ns_bed (bed_id varchar(32) PRIMARY KEY, bed_name varchar(32), room_code varchar(32), patient_name varchar(64));
+CREATE TABLE IF NOT EXISTS ns_bed_nurse (bed_id varchar(32), nurse_code varchar(32), nurse_name varchar(64), PRIMARY KEY (bed_id, nurse_code));
 -- end J1-J9
 
 -- begin J10-J19

@@ -16,6 +16,7 @@ namespace MedicalManage.Interface.Query.Terminal.System
         public string Address { get; set; }
         public string Version { get; set; }
         public string InstitutionId { get; set; }
+        public string DeviceStatus { get; set; }
     }
 
     public class SocketInfo : ResultBase
