@@ -1,5 +1,9 @@
 using System;
+using System.Linq;
+using System.Xml.Linq;
 using MedicalManage.Interface.BLL.Service;
+using MedicalManage.Interface.Query.Terminal.Common;
+using Npgsql;
 
 namespace MedicalManage.Interface.Example
 {
@@ -10,8 +14,35 @@ namespace MedicalManage.Interface.Example
     {
         private static void Main()
         {
-            var service = new BusinessService();
-            Console.WriteLine("Server time: " + service.QueryServerTime().ReturnValue);
+            var s = new BusinessService();
+            // J3: the terminal registers itself by MAC, then gets its code and key
+            string mac = "EX-00-00-00-00-01", code = s.AutoAddTerminal(mac, "KIOSK", "1", "Lobby").ReturnValue;
+            string key = s.GetKeyByCode(mac, "KIOSK", "Lobby").Key, byKey = null;
+            s.ParseKey(key, ref byKey);
+            Console.WriteLine("Terminal " + code + ", key " + key + " -> " + byKey);
+
+            // rows to work on: an operator with a right on the terminal, the hospital, a doctor, drugs
+            string cs = XDocument.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Descendants("add").First().Attribute("connectionString").Value;
+            using (var conn = new NpgsqlConnection(cs))
+            {
+                conn.Open();
+                var cmd = new NpgsqlCommand("INSERT INTO operator VALUES ('EX1', 'Demo Operator', '1234', null, 'operator') ON CONFLICT DO NOTHING;"
+                    + "INSERT INTO operator_right VALUES ('EX1', @p0) ON CONFLICT DO NOTHING;"
+                    + "INSERT INTO hos_info (name) VALUES ('Demo Hospital') ON CONFLICT (id) DO UPDATE SET name = EXCLUDED.name;"
+                    + "INSERT INTO hos_doctor VALUES ('EXD1', 'Dr. Zhang', 'EXD') ON CONFLICT DO NOTHING;"
+                    + "INSERT INTO info_drugtable SELECT 'EX', c, c || '-drug', c FROM unnest('{AMX,ASP,IBU}'::text[]) c "
+                    + "WHERE NOT EXISTS (SELECT 1 FROM info_drugtable WHERE item_class = 'EX')", conn);
+                cmd.Parameters.AddWithValue("p0", code);
+                cmd.ExecuteNonQuery();
+            }
+
+            // J4, J6, J8
+            Console.WriteLine("Serial " + s.GenerateSN().ReturnValue + ", daily serial " + s.GenerateSN_EveryDay().ReturnValue);
+            Console.WriteLine("EX1 has right: " + s.HasRight("EX1", code) + "; password 1234 -> " + s.ValidateOperatorPassword("EX1", "1234").ReturnValue
+                + "; 0000 -> " + s.ValidateOperatorPassword("EX1", "0000").Message);
+            var drugs = s.GetDrugList("EX", "A", new CommonPageInfo { StartNumber = 1, EndNumber = 1 });
+            Console.WriteLine(s.GetHospital().HospitalName + ", doctors: " + s.GetDoctorsList("EXD").list.Single().DoctorName
+                + "; drugs A*: " + drugs.list.Single().DrugName + " (1 of " + drugs.ReturnValue + ")");
         }
     }
 }
