@@ -1,8 +1,10 @@
 using System;
+using System.Configuration;
 using System.Linq;
-using System.Xml.Linq;
 using MedicalManage.Interface.BLL.Service;
+using MedicalManage.Interface.BLL.Validate;
 using MedicalManage.Interface.Query.Terminal.Common;
+using MedicalManage.Interface.Query.Terminal.Reg;
 using Npgsql;
 
 namespace MedicalManage.Interface.Example
@@ -22,8 +24,7 @@ namespace MedicalManage.Interface.Example
             Console.WriteLine("Terminal " + code + ", key " + key + " -> " + byKey);
 
             // rows to work on: an operator with a right on the terminal, the hospital, a doctor, drugs
-            string cs = XDocument.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Descendants("add").First().Attribute("connectionString").Value;
-            using (var conn = new NpgsqlConnection(cs))
+            using (var conn = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["SSM"].ConnectionString))
             {
                 conn.Open();
                 var cmd = new NpgsqlCommand("INSERT INTO operator VALUES ('EX1', 'Demo Operator', '1234', null, 'operator') ON CONFLICT DO NOTHING;"
@@ -43,6 +44,18 @@ namespace MedicalManage.Interface.Example
             var drugs = s.GetDrugList("EX", "A", new CommonPageInfo { StartNumber = 1, EndNumber = 1 });
             Console.WriteLine(s.GetHospital().HospitalName + ", doctors: " + s.GetDoctorsList("EXD").list.Single().DoctorName
                 + "; drugs A*: " + drugs.list.Single().DrugName + " (1 of " + drugs.ReturnValue + ")");
+
+            // J38: input validation as the service runtime runs it before an operation
+            var inspector = new EntryDataInspector();
+            try
+            {
+                inspector.BeforeCall("WYGetRegLevelByDept", new object[] { new QueryToRegDoctorIn { RegTypeID = "", Age = "30" } });
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Refused: " + ex.Message);
+            }
+            Console.WriteLine("Accepted: " + (inspector.BeforeCall("WYGetRegLevelByDept", new object[] { new QueryToRegDoctorIn { RegTypeID = "1", Age = "30" } }) == null));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
     public partial class SSMProvider
     {
         private const string DoctorSql = "SELECT doctor_code AS DoctorCode, doctor_name AS DoctorName, dept_code AS DepartmentCode, doctor_level AS DoctorLevel, introduction AS Introduction FROM hos_doctor WHERE ";
-        private const string DeptSql = "SELECT dept_code AS DepartmentCode, dept_name AS DepartmentName, address AS DepartmentAddress FROM hos_department";
+        private const string HosDeptSql = "SELECT dept_code AS DepartmentCode, dept_name AS DepartmentName, address AS DepartmentAddress FROM hos_department";
         private const string DrugWhere = " FROM info_drugtable WHERE item_class = @p0 AND starts_with(COALESCE(initials, ''), COALESCE(@p1, ''))";
 
         /// <summary>按终端 MAC 取终端编码和密钥</summary>
@@ -196,12 +196,12 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public BaseList<DepartmentInfo> GetDepartmentsList()
         {
-            return TerminalList<DepartmentInfo>(DeptSql + " ORDER BY dept_code");
+            return TerminalList<DepartmentInfo>(HosDeptSql + " ORDER BY dept_code");
         }
 
         public DepartmentInfo GetDepartmentInfo(string departmentNo)
         {
-            return TerminalOne<DepartmentInfo>("科室不存在", DeptSql + " WHERE dept_code = @p0", departmentNo);
+            return TerminalOne<DepartmentInfo>("科室不存在", HosDeptSql + " WHERE dept_code = @p0", departmentNo);
         }
 
         /// <summary>按 drug_code 排序的第 startNumber 到 endNumber 行（从 1 开始，含两端）</summary>
