@@ -110,6 +110,57 @@ CREATE TABLE IF NOT EXISTS refund_trade (
 -- end J20-J22, J32, J33
 
 -- begin J23-J27
+-- Alipay detail bill rows (H_org_AlipayMedData), amounts in yuan
+CREATE TABLE IF NOT EXISTS h_org_alipaybill (
+    bill_date varchar(16),
+    seller_name varchar(64),
+    trade_no varchar(64),
+    out_trade_no varchar(64),
+    biz_type varchar(32),
+    create_time varchar(32),
+    finish_time varchar(32),
+    total_amount numeric(12,2),
+    receipt_amount numeric(12,2),
+    refund_no varchar(64),
+    service_fee numeric(12,2)
+);
+-- WeChat bill rows, amounts in yuan
+CREATE TABLE IF NOT EXISTS h_org_wechatbill (
+    bill_date varchar(16),
+    seller_name varchar(64),
+    trade_time varchar(32),
+    transaction_id varchar(64),
+    out_trade_no varchar(64),
+    trade_type varchar(32),
+    trade_state varchar(32),
+    total_fee numeric(12,2),
+    refund_id varchar(64),
+    out_refund_no varchar(64),
+    refund_fee numeric(12,2),
+    refund_status varchar(32),
+    fee numeric(12,5)
+);
+-- QR pay transactions to send back (sent_time NULL = not sent yet)
+CREATE TABLE IF NOT EXISTS qr_pay_trans_log (
+    id serial PRIMARY KEY,
+    sn varchar(64),
+    out_trade_no varchar(64),
+    trade_no varchar(64),
+    pay_mode varchar(16),
+    hospital varchar(32),
+    created timestamp DEFAULT now(),
+    sent_time timestamp
+);
+-- terminal actions (BeginSaveAction/EndSaveAction), sent back once ended
+CREATE TABLE IF NOT EXISTS terminal_action (
+    id varchar(36) PRIMARY KEY DEFAULT gen_random_uuid()::text,
+    terminal_code varchar(32),
+    action_name varchar(64),
+    content text,
+    begin_time timestamp DEFAULT now(),
+    end_time timestamp,
+    sent_time timestamp
+);
 -- end J23-J27
 
 -- begin J28-J31

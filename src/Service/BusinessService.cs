@@ -2419,9 +2419,9 @@ namespace MedicalManage.Interface.BLL.Service
                 bill.BillDate = billDate;
                 bills.Add(bill);
             }
-            // billCount is one less than the number of rows added. For example, 5 qualifying lines
-            // give 5 bills but billCount 4.
-            billCount = reCount == 0 ? 0 : reCount - 1;
+            // billCount is the number of rows added. For example, 5 qualifying lines give 5 bills
+            // and billCount 5.
+            billCount = reCount;
             sr.Close();
             aFile.Close();
             return MedicalManage.Common.Serialize.SerializeHelper.ConvertObjectToXml(bills);
@@ -2475,8 +2475,8 @@ namespace MedicalManage.Interface.BLL.Service
                 bill.SellerName = sellerName;
                 bills.Add(bill);
             }
-            // As in the Xml variant, billCount is one less than the number of entities returned.
-            billCount = reCount == 0 ? 0 : reCount - 1;
+            // As in the Xml variant, billCount is the number of entities returned.
+            billCount = reCount;
             sr.Close();
             aFile.Close();
             return bills;
