@@ -50,11 +50,11 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
             return Try(name, () => DbHelper.Execute(sql, args), -1);
         }
 
-        /// <summary>写订单（金额为元）</summary>
-        private static int InsertOrder(string name, string table, string outTradeNo, string tradeNo, string personId, object amount, object buyerAmount, string state, string payTime, string requestJson, string responseJson)
+        /// <summary>写订单；金额按 unit（元 1，分 100）折成元</summary>
+        private static int InsertOrder(string name, string table, string outTradeNo, string tradeNo, string personId, string amount, string buyerAmount, int unit, string state, string payTime, string json)
         {
-            return Exec(name, "INSERT INTO " + table + " (out_trade_no, trade_no, person_id, total_amount, buyer_pay_amount, state, pay_time, request_json, response_json) VALUES (@p0, @p1, @p2, @p3::numeric, @p4::numeric, @p5, @p6, @p7, @p8)",
-                outTradeNo, tradeNo, personId, amount, buyerAmount, state, payTime, requestJson, responseJson);
+            return Exec(name, "INSERT INTO " + table + " (out_trade_no, trade_no, person_id, total_amount, buyer_pay_amount, state, pay_time, response_json) VALUES (@p0, @p1, @p2, @p3::numeric / @p8, @p4::numeric / @p8, @p5, @p6, @p7)",
+                outTradeNo, tradeNo, personId, amount, buyerAmount, state, payTime, json, unit);
         }
 
         /// <summary>更新订单状态</summary>
@@ -114,13 +114,13 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         public int InsertAliPayF2FDBInfo(AlipayF2FOrderPayInput input, AlipayTradePayResponse tradePayResponse)
         {
             return InsertOrder("InsertAliPayF2FDBInfo", AliOrder, input.out_trade_no, tradePayResponse.trade_no, input.person_id, input.total_amount,
-                tradePayResponse.buyer_pay_amount ?? input.total_amount, AliPayF2FOrderState.TRADE_SUCCESS.ToString(), tradePayResponse.gmt_payment, null, null);
+                tradePayResponse.buyer_pay_amount ?? input.total_amount, 1, AliPayF2FOrderState.TRADE_SUCCESS.ToString(), tradePayResponse.gmt_payment, null);
         }
 
         /// <summary>预下单后写订单，等待付款</summary>
         public int InsertAliPayF2FDBInfo(AlipayF2FOrderPreCreatInput input, string precreat_json)
         {
-            return InsertOrder("InsertAliPayF2FDBInfo", AliOrder, input.out_trade_no, null, input.person_id, input.total_amount, null, AliPayF2FOrderState.WAIT_BUYER_PAY.ToString(), null, precreat_json, null);
+            return InsertOrder("InsertAliPayF2FDBInfo", AliOrder, input.out_trade_no, null, input.person_id, input.total_amount, null, 1, AliPayF2FOrderState.WAIT_BUYER_PAY.ToString(), null, precreat_json);
         }
 
         public int UpdateAliPayF2FCancelInfo(string out_trade_no)
@@ -185,9 +185,10 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
             return Exec("RemoveBillOfAlipay", "DELETE FROM h_org_alipaybill WHERE bill_date = @p0 AND (@p1::text IS NULL OR seller_name = @p1)", billDate, sellerName);
         }
 
+        /// <summary>读 SerializeHelper 写出的账单 XML 并保存</summary>
         public int SaveBillOfAlipay(string xmlData)
         {
-            return SaveBillOfAlipay(SerializeHelper.ConvertXmlToObject<List<AliPayF2FBill>>(xmlData), xmlData);
+            return Try("SaveBillOfAlipay", () => SaveBillOfAlipay(SerializeHelper.ConvertXmlToObject<List<AliPayF2FBill>>(xmlData), xmlData), -1);
         }
 
         public int SaveBillOfAlipay(List<AliPayF2FBill> bills, string xmlData)
@@ -200,15 +201,15 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>被扫付款成功后写订单，微信金额为分，存元</summary>
         public int InsertWeChatPayDBInfo(WeChatBarCodePayInput input, MicroPayResult microPayResult)
         {
-            return InsertOrder("InsertWeChatPayDBInfo", WxOrder, input.out_trade_no, microPayResult.transaction_id, input.person_id, Convert.ToDecimal(input.total_fee) / 100,
-                Convert.ToDecimal(microPayResult.cash_fee ?? input.total_fee) / 100, "SUCCESS", microPayResult.time_end, null, null);
+            return InsertOrder("InsertWeChatPayDBInfo", WxOrder, input.out_trade_no, microPayResult.transaction_id, input.person_id, input.total_fee,
+                microPayResult.cash_fee ?? input.total_fee, 100, "SUCCESS", microPayResult.time_end, null);
         }
 
         /// <summary>统一下单后写订单，等待付款</summary>
         public int InsertWeChatPayDBInfo(WeChatOrderPreCreatInput input, UnifiedOrderEntity unifiedorderResult, UnifiedOrderResult result)
         {
-            return Exec("InsertWeChatPayDBInfo", "INSERT INTO " + WxOrder + " (out_trade_no, person_id, total_amount, state, response_json) VALUES (@p0, @p1, @p2::numeric / 100, 'NOTPAY', json_build_object('code_url', @p3, 'prepay_id', @p4)::text)",
-                input.out_trade_no, input.person_id, input.total_fee, unifiedorderResult.code_url, result.prepay_id);
+            return InsertOrder("InsertWeChatPayDBInfo", WxOrder, input.out_trade_no, null, input.person_id, input.total_fee, null, 100, "NOTPAY", null,
+                "{\"code_url\":\"" + unifiedorderResult.code_url + "\",\"prepay_id\":\"" + result.prepay_id + "\"}");
         }
 
         /// <summary>库中订单（商户订单号或微信订单号）是否已付款成功</summary>
@@ -270,7 +271,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public int SaveBillOfWeChat(string xmlData)
         {
-            return SaveBillOfWeChat(SerializeHelper.ConvertXmlToObject<List<WeChatBill>>(xmlData));
+            return Try("SaveBillOfWeChat", () => SaveBillOfWeChat(SerializeHelper.ConvertXmlToObject<List<WeChatBill>>(xmlData)), -1);
         }
 
         public int SaveBillOfWeChat(List<WeChatBill> bills)
