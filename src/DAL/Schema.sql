@@ -104,6 +104,47 @@ CREATE TABLE IF NOT EXISTS refund_trade (
 -- end J1-J9
 
 -- begin J10-J19
+-- issued cards; status '0' = sent, other = failed send
+CREATE TABLE IF NOT EXISTS card_record (
+    serial varchar(64), terminal_code varchar(32), bank_terminal_no varchar(32), patient_name varchar(64),
+    patient_no varchar(32), card_type_id varchar(16), idcard_no varchar(32), card_no varchar(32), telephone varchar(32),
+    card_time timestamp DEFAULT now(), status varchar(16), fee numeric(12,2), operator_no varchar(32),
+    bank_card_no varchar(32), nation varchar(32), job varchar(64), sex varchar(8), address varchar(256)
+);
+-- persons and card bindings; status '0' = not uploaded, '1' = uploaded
+CREATE TABLE IF NOT EXISTS person_direc_info (
+    terminal_id varchar(32), id_card_no varchar(32), name varchar(64), status varchar(16), tel_no varchar(32),
+    pic_base64 text, m_card_no varchar(32), security_no varchar(64), open_id varchar(64), card_type_id varchar(16),
+    ext_data text, is_default varchar(1) DEFAULT '0', created timestamp DEFAULT now()
+);
+CREATE TABLE IF NOT EXISTS accompany_card (
+    patient_name varchar(64), in_patient_id varchar(32), ward varchar(64), bed_no varchar(16), person_name varchar(64),
+    person_tel varchar(32), person_idcard_no varchar(32), relationship varchar(32), person_address varchar(256),
+    person_detail_address varchar(256), hat_free_photo text, idcard_image text, nucleic_acid_report_image text,
+    state varchar(16), remark varchar(256), created timestamp DEFAULT now()
+);
+CREATE TABLE IF NOT EXISTS his_bill_sync_log (
+    id varchar(64) PRIMARY KEY, input text, output text, ip varchar(64), success varchar(1) DEFAULT '0',
+    created timestamp DEFAULT now()
+);
+CREATE TABLE IF NOT EXISTS his_bill (
+    trade_no varchar(64), trade_time timestamp, amount numeric(12,2), pay_mode varchar(16), patient_id varchar(32)
+);
+CREATE TABLE IF NOT EXISTS note_box_clear (
+    terminal_code varchar(32), operator_no varchar(32), operator_name varchar(64), clear_time timestamp,
+    last_clear_time timestamp, total_amount numeric(12,2), total_count int
+);
+CREATE TABLE IF NOT EXISTS health_card_operation (
+    terminal_code varchar(32), operator_id varchar(32), card_no varchar(32), operation_type varchar(16),
+    operation_time timestamp DEFAULT now()
+);
+CREATE TABLE IF NOT EXISTS health_card_clear (
+    terminal_code varchar(32), operator_id varchar(32), clear_time timestamp, last_clear_time timestamp, card_count int
+);
+CREATE TABLE IF NOT EXISTS health_card_authority (
+    terminal_code varchar(32), id_card_no varchar(32), name varchar(64), message varchar(256),
+    created timestamp DEFAULT now(), PRIMARY KEY (terminal_code, id_card_no)
+);
 -- end J10-J19
 
 -- begin J20-J22, J32, J33
