@@ -113,6 +113,55 @@ CREATE TABLE IF NOT EXISTS refund_trade (
 -- end J23-J27
 
 -- begin J28-J31
+-- 退款请求（定时退款用），金额为元
+CREATE TABLE IF NOT EXISTS h_org_refundrequest (
+    out_trade_no varchar(64),
+    trade_no varchar(64),
+    total_fee numeric(12,2),
+    refund_fee numeric(12,2),
+    type varchar(16),
+    return_result text,
+    created timestamp DEFAULT now()
+);
+-- 平台账单（GetBankBill），按 trade_time 的日期整日替换
+CREATE TABLE IF NOT EXISTS h_org_platformbill (
+    id uuid PRIMARY KEY,
+    platform_id int,
+    platform_name varchar(64),
+    source text,
+    trade_time timestamp,
+    trade_no varchar(64),
+    amount numeric(12,2)
+);
+-- 银行账单（GetBankBillNew），按 settlement_date (yyyyMMdd) 整日替换
+CREATE TABLE IF NOT EXISTS h_org_bankbill (
+    id uuid PRIMARY KEY,
+    merchant_no varchar(15),
+    bank_terminal_no varchar(8),
+    pos_serial varchar(6),
+    bank_card_no varchar(30),
+    bank_transe_time timestamp,
+    transe_amount numeric(17,2),
+    charge_amount numeric(17,2),
+    settlement_amount numeric(17,2),
+    settlement_date varchar(8)
+);
+-- 银联商户对账单（INN），按 bill_date + seller_name 替换；其余列为 INN 同名字段的原文
+CREATE TABLE IF NOT EXISTS h_org_chinaunipaybill (
+    bill_date varchar(16),
+    seller_name varchar(64),
+    trade_code varchar(3),
+    trace_no varchar(6),
+    trans_time varchar(10),
+    account_no varchar(19),
+    amount varchar(12),
+    query_id varchar(21),
+    order_no varchar(32),
+    merchant_fee varchar(13),
+    settle_amount varchar(13),
+    merchant_code varchar(15),
+    terminal_no varchar(8)
+);
 -- end J28-J31
 
 -- begin J34-J37

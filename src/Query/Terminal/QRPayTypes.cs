@@ -84,5 +84,6 @@ namespace MedicalManage.Interface.Query.Terminal
         public string TradeNo { get; set; }
         public string TotalFee { get; set; }
         public string TotalRefund { get; set; }
+        public string OutRequestNo { get; set; }
     }
 }

@@ -52,9 +52,27 @@ namespace MedicalManage.Interface.Query.Terminal.Bills
         public string BillDate { get; set; }
         public string SellerName { get; set; }
 
+        // 入库的字段，下标即 INN 字段号
+        public string TradeCode { get { return fields[1]; } set { fields[1] = value; } }
+        public string TraceNo { get { return fields[4]; } set { fields[4] = value; } }
+        public string TransTime { get { return fields[5]; } set { fields[5] = value; } }
+        public string AccountNo { get { return fields[6]; } set { fields[6] = value; } }
+        public string Amount { get { return fields[7]; } set { fields[7] = value; } }
+        public string QueryId { get { return fields[10]; } set { fields[10] = value; } }
+        public string OrderNo { get { return fields[12]; } set { fields[12] = value; } }
+        public string MerchantFee { get { return fields[16]; } set { fields[16] = value; } }
+        public string SettleAmount { get { return fields[17]; } set { fields[17] = value; } }
+        public string MerchantCode { get { return fields[28]; } set { fields[28] = value; } }
+        public string TerminalNo { get { return fields[34]; } set { fields[34] = value; } }
+
+        // 1-40 为银联 INN 对账文件规范宽度；41 为规范的保留使用域（131 位）；42 规范中没有，取 0，
+        // 在行尾（保留域后的分隔符之后）读出空串，这样一整行 42 个字段都能解析
+        private static readonly int[] FieldLengths = { 0, 3, 11, 11, 6, 10, 19, 12, 4, 2, 21, 2, 32, 2, 6, 10, 13, 13, 4, 15, 2,
+            2, 6, 2, 4, 32, 1, 21, 15, 1, 15, 32, 13, 13, 8, 32, 13, 13, 12, 2, 1, 131, 0 };
+
         public static int GetFieldLength(int fieldNo)
         {
-            throw new NotImplementedException("Feifan orders, platform bills, QR pay dispatch, refunds and UnionPay bills (J28–J31)");
+            return FieldLengths[fieldNo];
         }
     }
 }
