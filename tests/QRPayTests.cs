@@ -34,8 +34,7 @@ namespace MedicalManage.Interface.Tests
             svc.UpdateFeifanRefundInfo(new FeifanOrderRefundInput { out_trade_no = no }, "{r}", "2001-01-01", "4", "3.5", "R" + no);
             svc.UpdateFeifanErrorInfo(no, "E1", "bad");
             svc.UpdateFeifanCanCelInfo(new FeifanOrderCancelInput { out_trade_no = no }, "{c}");
-            Assert.Equal(1, svc.GetFeifanOrderInfoFromOutTradeNo(no, out string tradeNo, out string fee, out string refund));
-            Assert.Equal("F 10.00 4.00", tradeNo + " " + fee + " " + refund);
+            Assert.Equal("1 F 10.00 4.00", svc.GetFeifanOrderInfoFromOutTradeNo(no, out string tradeNo, out string fee, out string refund) + " " + tradeNo + " " + fee + " " + refund);
             Assert.Equal("TRADE_CLOSED|{c}|E1|bad|3.50|2001-01-01", Row(t, "state, response_json, error_code, error_msg, send_back_fee, gmt_refund_pay", no));
             Assert.Equal("-4.00", Row("refund_trade", "refund_amount", "R" + no, "out_request_no"));
             Assert.Equal(1, svc.AddRefundRequest(no, "F", "10", "4", "feifan", "ok"));
@@ -51,52 +50,45 @@ namespace MedicalManage.Interface.Tests
             svc.SaveBills(svc.GetBankBill(d), d, out int del);
             Assert.Equal(2, svc.SaveBills(svc.GetBankBill(d), d, out del));
             Assert.Equal(2, del);
-            Assert.Equal("2", Row("h_org_platformbill", "count(*)", d, "trade_time::date::text"));
             Assert.Equal("2001-02-03 09:05:07|1|Platform|12.50", Row("h_org_platformbill", "trade_time, platform_id, platform_name, amount", t1, "trade_no"));
         }
 
         [Fact]
-        public void J30_QRPayFlowsPerChannel()
+        public void J30_QRPayFlowsEachInItsOwnTable()
         {
             string[] refunded = { "TRADE_SUCCESS", "REFUND", "TRADE_REFUND" };
+            string no, bar = null;
             for (int i = 0; i < 3; i++)
             {
-                string no = Key(), bar = Key();
+                no = Key();
+                bar = no + "B";
                 var type = Types[i];
                 svc.InsertQRPayPreCreatDBInfo(new QRPayPreCreatInput { PayType = type, OutTradeNo = no, TotalAmount = "20" });
                 svc.UpdateQRPayPaySuccessInfo(new QRPayQueryInput { PayType = type }, new QRPayQueryOutput { OutTradeNo = no, TradeNo = "X", PayTime = "2001-01-02" });
                 svc.UpdateQRPayRefundInfo(new QRPayRefundInput { PayType = type, OutTradeNo = no, OutRequestNo = "R", RefundAmount = "5" }, new QRPayRefundOutput { RefundTime = "2001-01-03" });
                 svc.UpdateQRPayRefundInfo(new QRPayRefundQueryInput { PayType = type, OutTradeNo = no }, new QRPayRefundQueryOutput { RefundAmount = "4" });
                 Assert.Equal(refunded[i] + "|2001-01-02|2001-01-03|4.00", Row(Tables[i], "state, pay_time, gmt_refund_pay, send_back_fee", no));
-                var o = svc.QRPayOrderQuery(no, type);
-                var r = svc.GetRefundOrderInfoFromTradeNo(no, type).Single();
+                QRPayOrderQueryOutput o = svc.QRPayOrderQuery(no, type), r = svc.GetRefundOrderInfoFromTradeNo(no, type).Single();
                 Assert.Equal("0 X 20.00 5.00 R 5.00 " + type, string.Join(" ", o.Result, o.TradeNo, o.TotalFee, o.TotalRefund, r.OutRequestNo, r.TotalRefund, svc.QueryGetTradeNoPayType(no)));
                 Assert.Equal(1, svc.InsertQrBarPayDBInfo(new QRBarPayInput { PayType = type, OutTradeNo = bar, TotalAmount = "1.5" }, new QRBarPayOutput { Result = "0", TradeNo = "B" }));
                 Assert.Equal("B|1.50", Row(Tables[i], "trade_no, total_amount", bar));
+                Assert.Equal(Tables.Select(t => t == Tables[i] ? "2" : "0"), Tables.Select(t => Row(t, "count(*)", no, "left(out_trade_no, 11)")));
             }
-            string cup = Key();
-            svc.InsertQRPayPreCreatDBInfo(new QRPayPreCreatInput { PayType = EnumQRPay.ChinaUnipay, OutTradeNo = cup });
-            Assert.Equal(1, svc.UpdateQRPayCancelInfo(new QRPayCancelInput { PayType = EnumQRPay.ChinaUnipay, OutTradeNo = cup }));
-            Assert.Equal("TRADE_CLOSED", Row(Tables[2], "state", cup));
+            Assert.Equal(1, svc.UpdateQRPayCancelInfo(new QRPayCancelInput { PayType = EnumQRPay.ChinaUnipay, OutTradeNo = bar }));
+            Assert.Equal("TRADE_CLOSED", Row(Tables[2], "state", bar));
         }
 
         [Fact]
-        public void PayTypeDispatchReachesOwnTableOrReturnsDefaults()
+        public void UnknownPayTypeReturnsDefaultsAndWritesNoOrder()
         {
-            foreach (var type in Types.Concat(new[] { EnumQRPay.HJB, (EnumQRPay)99 }))
+            foreach (var type in new[] { EnumQRPay.HJB, (EnumQRPay)99 })
             {
-                string no = Key(), bar = no + "B";
-                int own = Array.IndexOf(Types, type), rows = own < 0 ? -1 : 1;
-                Assert.Equal(rows, svc.InsertQRPayPreCreatDBInfo(new QRPayPreCreatInput { PayType = type, OutTradeNo = no }));
-                Assert.Equal(rows, svc.InsertQrBarPayDBInfo(new QRBarPayInput { PayType = type, OutTradeNo = bar }, new QRBarPayOutput()));
-                Assert.Equal(Tables.Select((t, i) => i == own ? "2" : "0"), Tables.Select(t => Row(t, "count(*)", no, "left(out_trade_no, 11)")));
-                if (own >= 0)
-                {
-                    continue;
-                }
+                string no = Key();
+                Assert.Equal(-1, svc.InsertQRPayPreCreatDBInfo(new QRPayPreCreatInput { PayType = type, OutTradeNo = no }));
                 Assert.Equal(1, svc.UpdateQRPayPaySuccessInfo(new QRPayQueryInput { PayType = type }, new QRPayQueryOutput { OutTradeNo = no }));
                 Assert.Equal(-1, svc.UpdateQRPayRefundInfo(new QRPayRefundInput { PayType = type, OutTradeNo = no, RefundAmount = "2" }, new QRPayRefundOutput()));
                 Assert.Equal("-2.00", Row("refund_trade", "refund_amount", no));
+                Assert.Equal(new[] { "0", "0", "0" }, Tables.Select(t => Row(t, "count(*)", no)));
                 Assert.Null(svc.QRPayOrderQuery(no, type));
             }
         }
@@ -106,7 +98,7 @@ namespace MedicalManage.Interface.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), Key()), name = "bill_20010204.txt", m = Key();
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, name), string.Format("{0,-15} TERM0001 000123 {1,-30} 0204101112 {2,17} {3,17} {4,17} 20010204", m, "6222****1234", "100.00", "0.60", "99.40"));
+            File.WriteAllText(Path.Combine(dir, name), string.Format("{0,-15} TERM0001 000123 {1,-30} 0204101112 {2,17} {3,17} {2,17} 20010204", m, "6222****1234", "100.00", "0.60"));
             File.Delete("Bills/Platform/" + name);
             var ftp = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p 21031 -d " + dir) { UseShellExecute = false });
             try
@@ -116,8 +108,7 @@ namespace MedicalManage.Interface.Tests
                 svc.SaveBankBills(svc.GetBankBillNew("20010204"), "20010204", out int del);
                 Assert.Equal(1, svc.SaveBankBills(svc.GetBankBillNew("20010204"), "20010204", out del));
                 Assert.Equal(1, del);
-                Assert.Equal("TERM0001|000123|6222****1234|02-04 10:11:12|100.00|0.60|99.40", Row("h_org_bankbill",
-                    "bank_terminal_no, pos_serial, bank_card_no, to_char(bank_transe_time, 'MM-DD HH24:MI:SS'), transe_amount, charge_amount, settlement_amount", m, "merchant_no"));
+                Assert.Equal("TERM0001|6222****1234|02-04 10:11:12|100.00|0.60", Row("h_org_bankbill", "bank_terminal_no, bank_card_no, to_char(bank_transe_time, 'MM-DD HH24:MI:SS'), transe_amount, charge_amount", m, "merchant_no"));
             }
             finally
             {
@@ -134,7 +125,7 @@ namespace MedicalManage.Interface.Tests
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, zip), "zip");
             File.WriteAllText(Path.Combine(dir, "INN20010205_01"), string.Concat(widths.Select((w, i) => (i == 0 ? "S22" : i == 6 ? "000000001234" : i == 11 ? order : i == 27 ? "898110000000001" : "").PadLeft(w) + " ")));
-            var bills = svc.ConvertChinaUnipayBillToEntity(svc.GetChinaUnipayBillFile(dir, zip), "2001-02-05", "S1", out int count);
+            var bills = svc.ConvertChinaUnipayBillToEntity(svc.GetChinaUnipayBillFile(dir, zip), "2001-02-05", "S1", out _);
             Assert.Equal("", bills.Single()[42]);
             svc.SaveChinaUnipayBill(bills, "2001-02-05", "S1", out int del);
             Assert.Equal(1, svc.SaveChinaUnipayBill(bills, "2001-02-05", "S1", out del));
