@@ -1,24 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using MedicalManage.Common.Log4Net;
 using MedicalManage.Constant;
 using MedicalManage.Interface.Query.Terminal;
-using MedicalManage.Interface.Query.Terminal.Backend;
-using MedicalManage.Interface.Query.Terminal.Base;
 using MedicalManage.Interface.Query.Terminal.Bills;
-using MedicalManage.Interface.Query.Terminal.Card;
-using MedicalManage.Interface.Query.Terminal.Common;
-using MedicalManage.Interface.Query.Terminal.HealthCard;
-using MedicalManage.Interface.Query.Terminal.Other;
-using MedicalManage.Interface.Query.Terminal.Perscription;
-using MedicalManage.Interface.Query.Terminal.Reg;
-using MedicalManage.Interface.Query.Terminal.System;
-using MedicalManage.Interface.Query.Online;
-using PayLib.Entity.AliPayF2F;
-using PayLib.Entity.WeChat;
 using PayLib.Entity.Feifan;
 
 namespace MedicalManage.Interface.DAL.GALNOVIK
