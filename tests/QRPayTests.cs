@@ -113,6 +113,7 @@ namespace MedicalManage.Interface.Tests
             finally
             {
                 ftp.Kill();
+                Directory.Delete(dir, true);
             }
         }
 
@@ -133,6 +134,7 @@ namespace MedicalManage.Interface.Tests
             Assert.Equal("S22|000000001234|898110000000001|2001-02-05|S1", Row("h_org_chinaunipaybill", "trade_code, amount, merchant_code, bill_date, seller_name", order, "order_no"));
             svc.RemoveChinaUnipayBillFile(dir, zip);
             Assert.Equal(new[] { zip }, Directory.GetFiles(dir).Select(Path.GetFileName));
+            Directory.Delete(dir, true);
         }
     }
 }
