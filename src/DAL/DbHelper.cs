@@ -4,6 +4,8 @@ using System.Configuration;
 using System.Data;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using MedicalManage.Common.Log4Net;
+using MedicalManage.Constant;
 using Npgsql;
 
 [assembly: InternalsVisibleTo("MedicalManage.Interface.Tests")]
@@ -36,6 +38,43 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
                 cmd.Parameters.AddWithValue("p" + i, args[i] ?? DBNull.Value);
             }
             return cmd;
+        }
+
+        /// <summary>
+        /// 执行 work；数据库出错时记日志（调用方法名）并返回 fail
+        /// </summary>
+        public static T Try<T>(Func<T> work, T fail, [CallerMemberName] string method = "")
+        {
+            try
+            {
+                return work();
+            }
+            catch (Exception ex)
+            {
+                NeuLogger.Error(LogTypeConstant.LogTypeDB + "$" + method, ex);
+                return fail;
+            }
+        }
+
+        /// <summary>
+        /// 在一个事务里对每组参数执行 sql，返回影响行数
+        /// </summary>
+        public static int ExecuteBatch(string sql, IEnumerable<object[]> rows)
+        {
+            int n = 0;
+            using (var conn = Open())
+            using (var tx = conn.BeginTransaction())
+            {
+                foreach (object[] args in rows)
+                {
+                    using (var cmd = Command(conn, sql, args, tx))
+                    {
+                        n += cmd.ExecuteNonQuery();
+                    }
+                }
+                tx.Commit();
+            }
+            return n;
         }
 
         public static int Execute(string sql, params object[] args)

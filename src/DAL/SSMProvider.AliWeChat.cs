@@ -19,23 +19,9 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
     {
         private const string AliOrder = "h_org_medalipayorder", WxOrder = "h_org_medwechatorder";
 
-        /// <summary>执行 f，数据库出错时记日志并返回 failed</summary>
-        private static T Try<T>(string name, Func<T> f, T failed)
-        {
-            try
-            {
-                return f();
-            }
-            catch (Exception ex)
-            {
-                NeuLogger.Error(LogTypeConstant.LogTypeDB + "$" + name, ex);
-                return failed;
-            }
-        }
-
         private static int Exec(string name, string sql, params object[] args)
         {
-            return Try(name, () => DbHelper.Execute(sql, args), -1);
+            return DbHelper.Try(() => DbHelper.Execute(sql, args), -1, name);
         }
 
         /// <summary>写订单；金额按 unit（元 1，分 100）折成元</summary>
@@ -61,7 +47,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>按商户订单号读订单（金额为元）；返回找到的行数，出错 -1</summary>
         private static int OrderInfo(string name, string table, string outTrade, out string tradeNo, out string totalFee, out string totalRefund, out string buyerPayAmount)
         {
-            DataTable t = Try(name, () => DbHelper.Query("SELECT trade_no, total_amount::text, total_refund::text, buyer_pay_amount::text FROM " + table + " WHERE out_trade_no = @p0", outTrade), null);
+            DataTable t = DbHelper.Try(() => DbHelper.Query("SELECT trade_no, total_amount::text, total_refund::text, buyer_pay_amount::text FROM " + table + " WHERE out_trade_no = @p0", outTrade), null, name);
             object[] r = t != null && t.Rows.Count > 0 ? t.Rows[0].ItemArray : new object[4];
             tradeNo = r[0] as string;
             totalFee = r[1] as string;
@@ -73,29 +59,13 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>某人近 days 天的订单</summary>
         private static List<T> PersonOrders<T>(string table, string columns, string personId, int days) where T : new()
         {
-            return Try("Get" + table + "List", () => DbHelper.List<T>("SELECT " + columns + " FROM " + table + " WHERE person_id = @p0 AND created >= now() - @p1 * interval '1 day' ORDER BY created DESC", personId, days), new List<T>());
+            return DbHelper.Try(() => DbHelper.List<T>("SELECT " + columns + " FROM " + table + " WHERE person_id = @p0 AND created >= now() - @p1 * interval '1 day' ORDER BY created DESC", personId, days), new List<T>(), "Get" + table + "List");
         }
 
         /// <summary>账单行逐行写入（同一事务），返回行数，出错 -1</summary>
         private static int SaveRows(string name, string sql, IEnumerable<object[]> rows)
         {
-            return Try(name, () =>
-            {
-                int n = 0;
-                using (var conn = DbHelper.Open())
-                using (var tx = conn.BeginTransaction())
-                {
-                    foreach (object[] row in rows)
-                    {
-                        using (var cmd = DbHelper.Command(conn, sql, row, tx))
-                        {
-                            n += cmd.ExecuteNonQuery();
-                        }
-                    }
-                    tx.Commit();
-                }
-                return n;
-            }, -1);
+            return DbHelper.Try(() => DbHelper.ExecuteBatch(sql, rows), -1, name);
         }
 
         /// <summary>条码付款成功后写订单</summary>
@@ -176,7 +146,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>读 SerializeHelper 写出的账单 XML 并保存</summary>
         public int SaveBillOfAlipay(string xmlData)
         {
-            return Try("SaveBillOfAlipay", () => SaveBillOfAlipay(SerializeHelper.ConvertXmlToObject<List<AliPayF2FBill>>(xmlData), xmlData), -1);
+            return DbHelper.Try(() => SaveBillOfAlipay(SerializeHelper.ConvertXmlToObject<List<AliPayF2FBill>>(xmlData), xmlData), -1);
         }
 
         public int SaveBillOfAlipay(List<AliPayF2FBill> bills, string xmlData)
@@ -203,7 +173,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>库中订单（商户订单号或微信订单号）是否已付款成功</summary>
         public WeChatOrderQueryWithDBOutput GetWeChatDBPayState(string tradeNO)
         {
-            return new WeChatOrderQueryWithDBOutput { IsSuccess = Try("GetWeChatDBPayState", () => DbHelper.Scalar("SELECT 1 FROM " + WxOrder + " WHERE (out_trade_no = @p0 OR trade_no = @p0) AND state = 'SUCCESS'", tradeNO), null) != null };
+            return new WeChatOrderQueryWithDBOutput { IsSuccess = DbHelper.Try(() => DbHelper.Scalar("SELECT 1 FROM " + WxOrder + " WHERE (out_trade_no = @p0 OR trade_no = @p0) AND state = 'SUCCESS'", tradeNO), null) != null };
         }
 
         /// <summary>查询结果：状态、微信订单号、实付额（分转元）、支付时间</summary>
@@ -239,7 +209,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>待定时退款：微信状态为 REFUND（转入退款）而本地尚未退足的订单</summary>
         public List<WeChatOrderInfo> GetWeChatRefundApplicationList()
         {
-            return Try("GetWeChatRefundApplicationList", () => DbHelper.List<WeChatOrderInfo>("SELECT out_trade_no, trade_no AS transaction_id FROM " + WxOrder + " WHERE state = 'REFUND' AND total_refund < total_amount ORDER BY created"), new List<WeChatOrderInfo>());
+            return DbHelper.Try(() => DbHelper.List<WeChatOrderInfo>("SELECT out_trade_no, trade_no AS transaction_id FROM " + WxOrder + " WHERE state = 'REFUND' AND total_refund < total_amount ORDER BY created"), new List<WeChatOrderInfo>());
         }
 
         public int GetWeChatOrderInfoFromOutTradeNo(string outTrade, out string tradeNo, out string totalFee, out string totalRefund, out string buyerPayAmount)
@@ -259,7 +229,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public int SaveBillOfWeChat(string xmlData)
         {
-            return Try("SaveBillOfWeChat", () => SaveBillOfWeChat(SerializeHelper.ConvertXmlToObject<List<WeChatBill>>(xmlData)), -1);
+            return DbHelper.Try(() => SaveBillOfWeChat(SerializeHelper.ConvertXmlToObject<List<WeChatBill>>(xmlData)), -1);
         }
 
         public int SaveBillOfWeChat(List<WeChatBill> bills)
@@ -272,7 +242,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>把本院至多 rowCount 条未回传的交易逐条交给 postFunc（列名→值），标记已回传，返回条数；出错 -1</summary>
         public int SendBackTransData(string hospitalSource, int rowCount, Func<Dictionary<string, string>, string> postFunc)
         {
-            return Try("SendBackTransData", () =>
+            return DbHelper.Try(() =>
             {
                 DataTable t = DbHelper.Query("SELECT l.id, l.sn, l.out_trade_no, l.trade_no, l.pay_mode, l.hospital, to_char(l.created, 'YYYY-MM-DD HH24:MI:SS') AS trans_time, COALESCE(a.total_amount, w.total_amount)::text AS total_amount, COALESCE(a.state, w.state) AS state "
                     + "FROM qr_pay_trans_log l LEFT JOIN " + AliOrder + " a ON a.out_trade_no = l.out_trade_no LEFT JOIN " + WxOrder + " w ON w.out_trade_no = l.out_trade_no WHERE l.sent_time IS NULL AND l.hospital = @p0 ORDER BY l.id LIMIT @p1", hospitalSource, rowCount);
@@ -289,7 +259,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>已结束且未回传的操作记录逐条以 json 交给 postFunc，并标记已回传</summary>
         public void SendActionData(Func<string, string> postFunc)
         {
-            Try("SendActionData", () =>
+            DbHelper.Try(() =>
             {
                 DataTable t = DbHelper.Query("SELECT id, json_build_object('id', id, 'hospital', @p0::text, 'terminal_code', terminal_code, 'action_name', action_name, 'content', content, 'begin_time', begin_time, 'end_time', end_time)::text FROM terminal_action WHERE end_time IS NOT NULL AND sent_time IS NULL ORDER BY begin_time",
                     ConfigurationManager.AppSettings["hospital"]);
@@ -310,7 +280,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>开始一条操作记录，返回其 id（出错 null）</summary>
         public string BeginSaveAction(SaveActionIn ip)
         {
-            return Try("BeginSaveAction", () => (string)DbHelper.Scalar("INSERT INTO terminal_action (terminal_code, action_name, content) VALUES (@p0, @p1, @p2) RETURNING id", ip.TerminalCode, ip.ActionName, ip.Content), null);
+            return DbHelper.Try(() => (string)DbHelper.Scalar("INSERT INTO terminal_action (terminal_code, action_name, content) VALUES (@p0, @p1, @p2) RETURNING id", ip.TerminalCode, ip.ActionName, ip.Content), null);
         }
 
         public void EndSaveAction(string id)

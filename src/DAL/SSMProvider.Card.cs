@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using MedicalManage.Common.Log4Net;
-using MedicalManage.Constant;
 using MedicalManage.Interface.Query.Terminal.Backend;
 using MedicalManage.Interface.Query.Terminal.Base;
 using MedicalManage.Interface.Query.Terminal.Bills;
@@ -24,20 +22,6 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         private const string CardAccKey = " WHERE patient_name = @p0 AND in_patient_id = @p1 AND ward = @p2 AND bed_no = @p3";
         private const string CardTimeRange = "coalesce(@p0::text, '') IN ('', terminal_code) AND operation_time >= coalesce(@p1::timestamp, '-infinity') AND operation_time <= coalesce(@p2::timestamp, 'infinity')";
 
-        /// <summary>运行 f，数据库错误记日志并返回 fail</summary>
-        private static T CardTry<T>(Func<T> f, T fail, [CallerMemberName] string name = "")
-        {
-            try
-            {
-                return f();
-            }
-            catch (Exception ex)
-            {
-                NeuLogger.Error(LogTypeConstant.LogTypeDB + "$" + name, ex);
-                return fail;
-            }
-        }
-
         /// <summary>解析时间，不能解析时为 null</summary>
         private static object CardTime(string s)
         {
@@ -48,7 +32,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>首行（Result "0"），无行时 Result "-1"</summary>
         private static T CardOne<T>(string sql, object[] args, [CallerMemberName] string name = "") where T : ResultBase, new()
         {
-            return CardTry(() =>
+            return DbHelper.Try(() =>
             {
                 T o = DbHelper.List<T>(sql, args).FirstOrDefault() ?? new T { Result = "-1", Message = "无记录" };
                 o.Result = o.Result ?? "0";
@@ -56,34 +40,10 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
             }, new T { Result = "-1", Message = "数据库错误" }, name);
         }
 
-        private static BaseList<T> CardList<T>(string sql, object[] args, [CallerMemberName] string name = "") where T : new()
-        {
-            return CardTry(() => new BaseList<T> { Result = "0", list = DbHelper.List<T>(sql, args) }, new BaseList<T> { Result = "-1", Message = "数据库错误" }, name);
-        }
-
-        /// <summary>一个事务里对每组参数执行 sql，返回影响行数</summary>
-        private static int CardBatch(string sql, IEnumerable<object[]> rows)
-        {
-            int n = 0;
-            using (var conn = DbHelper.Open())
-            using (var tx = conn.BeginTransaction())
-            {
-                foreach (object[] args in rows)
-                {
-                    using (var cmd = DbHelper.Command(conn, sql, args, tx))
-                    {
-                        n += cmd.ExecuteNonQuery();
-                    }
-                }
-                tx.Commit();
-            }
-            return n;
-        }
-
         /// <summary>当天已完成交易的笔数与金额（operation_log），失败时 o.Result "-1"</summary>
         private static string[] CardSum(ResultBase o, string cond, string tid, string datetime, [CallerMemberName] string name = "")
         {
-            string[] s = CardTry(() =>
+            string[] s = DbHelper.Try(() =>
             {
                 DataRow r = DbHelper.Query("SELECT count(*)::text, coalesce(sum(amount), 0)::text FROM operation_log WHERE terminal_code = @p0 AND begin_time::date = @p1::date AND end_time IS NOT NULL AND " + cond, tid, CardTime(datetime)).Rows[0];
                 return new[] { (string)r[0], (string)r[1] };
@@ -95,23 +55,23 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         private static bool CardDrugs(string table, string itemClass, IEnumerable<DrugInfo> drugs, [CallerMemberName] string name = "")
         {
-            return CardTry(() => CardBatch("INSERT INTO " + table + " (item_class, drug_code, drug_name, initials, spec, price, unit) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)", drugs.Select(d => new object[] { itemClass, d.DrugCode, d.DrugName, d.Initials, d.Spec, d.Price, d.Unit })) >= 0, false, name);
+            return DbHelper.Try(() => DbHelper.ExecuteBatch("INSERT INTO " + table + " (item_class, drug_code, drug_name, initials, spec, price, unit) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)", drugs.Select(d => new object[] { itemClass, d.DrugCode, d.DrugName, d.Initials, d.Spec, d.Price, d.Unit })) >= 0, false, name);
         }
 
         public void RecordCard(string serial, string terminalCode, string bankTerminalNo, string patientName, string patientNO, string cardTypeID, string idCardNO, string cardNO, string telephone, string strTime, string status, string fee, string operatorNo, string bankCardNO, string nation, string job, string sex, string address)
         {
-            CardTry(() => DbHelper.Execute("INSERT INTO card_record (serial, terminal_code, bank_terminal_no, patient_name, patient_no, card_type_id, idcard_no, card_no, telephone, card_time, status, fee, operator_no, bank_card_no, nation, job, sex, address) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, coalesce(@p9::timestamp, localtimestamp), @p10, NULLIF(@p11, '')::numeric, @p12, @p13, @p14, @p15, @p16, @p17)",
+            DbHelper.Try(() => DbHelper.Execute("INSERT INTO card_record (serial, terminal_code, bank_terminal_no, patient_name, patient_no, card_type_id, idcard_no, card_no, telephone, card_time, status, fee, operator_no, bank_card_no, nation, job, sex, address) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, coalesce(@p9::timestamp, localtimestamp), @p10, NULLIF(@p11, '')::numeric, @p12, @p13, @p14, @p15, @p16, @p17)",
                 serial, terminalCode, bankTerminalNo, patientName, patientNO, cardTypeID, idCardNO, cardNO, telephone, CardTime(strTime), status, fee, operatorNo, bankCardNO, nation, job, sex, address), -1);
         }
 
         public void UpDateCardNoInfoStatus(string bankTerminalNo, string bankNO, string status)
         {
-            CardTry(() => DbHelper.Execute("UPDATE card_record SET status = @p2 WHERE bank_terminal_no = @p0 AND bank_card_no = @p1", bankTerminalNo, bankNO, status), -1);
+            DbHelper.Try(() => DbHelper.Execute("UPDATE card_record SET status = @p2 WHERE bank_terminal_no = @p0 AND bank_card_no = @p1", bankTerminalNo, bankNO, status), -1);
         }
 
         public void UpdateCardCount(string terminalNo, int count)
         {
-            CardTry(() => DbHelper.Execute("UPDATE terminal SET discarded_cards = coalesce(discarded_cards, 0) + @p1 WHERE terminal_code = @p0", terminalNo, count), -1);
+            DbHelper.Try(() => DbHelper.Execute("UPDATE terminal SET discarded_cards = coalesce(discarded_cards, 0) + @p1 WHERE terminal_code = @p0", terminalNo, count), -1);
         }
 
         public int RecordPersonDirecInfo(string terminalid, string id, string name, string status, string telNo, string picBase64, string mCardNo, string secrityNo)
@@ -121,137 +81,137 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public int RecordPersonDirecInfo(string terminalid, string id, string name, string status, string telNo, string picBase64, string mCardNo, string secrityNo, string openId, string cardTypeID, string extData)
         {
-            return CardTry(() => DbHelper.Execute("INSERT INTO person_direc_info (terminal_id, id_card_no, name, status, tel_no, pic_base64, m_card_no, security_no, open_id, card_type_id, ext_data) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10)",
+            return DbHelper.Try(() => DbHelper.Execute("INSERT INTO person_direc_info (terminal_id, id_card_no, name, status, tel_no, pic_base64, m_card_no, security_no, open_id, card_type_id, ext_data) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10)",
                 terminalid, id, name, status, telNo, picBase64, mCardNo, secrityNo, openId, cardTypeID, extData), -1);
         }
 
         public int UpdatePersonDirecInfo(string terminalid, string id, string name, string status, string telNo, string picBase64, string mCardNo, string secrityNo, string openId, string cardTypeID, string extData)
         {
-            return CardTry(() => DbHelper.Execute("UPDATE person_direc_info SET terminal_id = @p0, name = @p2, status = @p3, tel_no = @p4, pic_base64 = @p5, security_no = @p7, card_type_id = @p9, ext_data = @p10 WHERE id_card_no = @p1 AND m_card_no = @p6 AND open_id = @p8",
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE person_direc_info SET terminal_id = @p0, name = @p2, status = @p3, tel_no = @p4, pic_base64 = @p5, security_no = @p7, card_type_id = @p9, ext_data = @p10 WHERE id_card_no = @p1 AND m_card_no = @p6 AND open_id = @p8",
                 terminalid, id, name, status, telNo, picBase64, mCardNo, secrityNo, openId, cardTypeID, extData), -1);
         }
 
         public int RemovePersonDirecInfo(string id, string mCardNo, string openId)
         {
-            return CardTry(() => DbHelper.Execute("DELETE FROM person_direc_info WHERE id_card_no = @p0 AND m_card_no = @p1 AND open_id = @p2", id, mCardNo, openId), -1);
+            return DbHelper.Try(() => DbHelper.Execute("DELETE FROM person_direc_info WHERE id_card_no = @p0 AND m_card_no = @p1 AND open_id = @p2", id, mCardNo, openId), -1);
         }
 
         /// <summary>openId 的绑卡，idcard 为空时不按身份证筛选</summary>
         public List<OnlineBindCardInfoOutput> QueryCardInfoFromOpenid(string openId, string idcard)
         {
-            return CardTry(() => DbHelper.List<OnlineBindCardInfoOutput>("SELECT id_card_no AS IdCardNo, name AS Name, tel_no AS TelNo, m_card_no AS CardNo, card_type_id AS CardTypeID, is_default AS IsDefault, ext_data AS ExtData FROM person_direc_info WHERE open_id = @p0 AND coalesce(@p1::text, '') IN ('', id_card_no) ORDER BY is_default DESC, created", openId, idcard), new List<OnlineBindCardInfoOutput>());
+            return DbHelper.Try(() => DbHelper.List<OnlineBindCardInfoOutput>("SELECT id_card_no AS IdCardNo, name AS Name, tel_no AS TelNo, m_card_no AS CardNo, card_type_id AS CardTypeID, is_default AS IsDefault, ext_data AS ExtData FROM person_direc_info WHERE open_id = @p0 AND coalesce(@p1::text, '') IN ('', id_card_no) ORDER BY is_default DESC, created", openId, idcard), new List<OnlineBindCardInfoOutput>());
         }
 
         /// <summary>该绑定设为默认，openId 的其他绑定设为非默认；绑定不存在时不改动</summary>
         public int SetCardInfoToDefalut(string id, string cardno, string openId)
         {
-            return CardTry(() => DbHelper.Execute("UPDATE person_direc_info SET is_default = CASE WHEN id_card_no = @p0 AND m_card_no = @p1 THEN '1' ELSE '0' END WHERE open_id = @p2 AND EXISTS (SELECT 1 FROM person_direc_info WHERE open_id = @p2 AND id_card_no = @p0 AND m_card_no = @p1)", id, cardno, openId), -1);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE person_direc_info SET is_default = CASE WHEN id_card_no = @p0 AND m_card_no = @p1 THEN '1' ELSE '0' END WHERE open_id = @p2 AND EXISTS (SELECT 1 FROM person_direc_info WHERE open_id = @p2 AND id_card_no = @p0 AND m_card_no = @p1)", id, cardno, openId), -1);
         }
 
         public GetPersonfileInfoOut GetPersonPicBase64ByIdCardNo(string id)
         {
-            return CardTry(() => DbHelper.List<GetPersonfileInfoOut>("SELECT id_card_no AS IdCardNo, name AS Name, tel_no AS TelNo, pic_base64 AS PicBase64 FROM person_direc_info WHERE id_card_no = @p0 ORDER BY created DESC LIMIT 1", id).FirstOrDefault(), null) ?? new GetPersonfileInfoOut();
+            return DbHelper.Try(() => DbHelper.List<GetPersonfileInfoOut>("SELECT id_card_no AS IdCardNo, name AS Name, tel_no AS TelNo, pic_base64 AS PicBase64 FROM person_direc_info WHERE id_card_no = @p0 ORDER BY created DESC LIMIT 1", id).FirstOrDefault(), null) ?? new GetPersonfileInfoOut();
         }
 
         public List<GetPersonfileInfoOut> GetPersonIdByTel(string telNo)
         {
-            return CardTry(() => DbHelper.List<GetPersonfileInfoOut>("SELECT DISTINCT ON (id_card_no) id_card_no AS IdCardNo, name AS Name, tel_no AS TelNo FROM person_direc_info WHERE tel_no = @p0 ORDER BY id_card_no, created DESC", telNo), new List<GetPersonfileInfoOut>());
+            return DbHelper.Try(() => DbHelper.List<GetPersonfileInfoOut>("SELECT DISTINCT ON (id_card_no) id_card_no AS IdCardNo, name AS Name, tel_no AS TelNo FROM person_direc_info WHERE tel_no = @p0 ORDER BY id_card_no, created DESC", telNo), new List<GetPersonfileInfoOut>());
         }
 
         public List<string> GetPersonOpenidByIdCardNo(string id)
         {
-            return CardTry(() => DbHelper.Query("SELECT DISTINCT open_id FROM person_direc_info WHERE id_card_no = @p0 AND open_id <> ''", id).Rows.Cast<DataRow>().Select(r => (string)r[0]).ToList(), new List<string>());
+            return DbHelper.Try(() => DbHelper.Query("SELECT DISTINCT open_id FROM person_direc_info WHERE id_card_no = @p0 AND open_id <> ''", id).Rows.Cast<DataRow>().Select(r => (string)r[0]).ToList(), new List<string>());
         }
 
         public List<QueryAccompanyCardOutput> QueryRecordAccompanyCardInfo(string inPatientID)
         {
-            return CardTry(() => DbHelper.List<QueryAccompanyCardOutput>("SELECT patient_name AS PatientName, in_patient_id AS InPatientID, ward AS Ward, bed_no AS BedNo, person_name AS AccompanyingPersonName, person_tel AS AccompanyingPersonTel, person_idcard_no AS AccompanyingPersonIDCardNO, relationship AS RelationshipWithPatient, person_address AS AccompanyingPersonAddress, person_detail_address AS AccompanyingPersonDetailAddress, hat_free_photo AS HatFreePhoto, idcard_image AS IDCardImage, nucleic_acid_report_image AS NucleicAcidReportImage, state AS State FROM accompany_card WHERE in_patient_id = @p0 ORDER BY created", inPatientID), new List<QueryAccompanyCardOutput>());
+            return DbHelper.Try(() => DbHelper.List<QueryAccompanyCardOutput>("SELECT patient_name AS PatientName, in_patient_id AS InPatientID, ward AS Ward, bed_no AS BedNo, person_name AS AccompanyingPersonName, person_tel AS AccompanyingPersonTel, person_idcard_no AS AccompanyingPersonIDCardNO, relationship AS RelationshipWithPatient, person_address AS AccompanyingPersonAddress, person_detail_address AS AccompanyingPersonDetailAddress, hat_free_photo AS HatFreePhoto, idcard_image AS IDCardImage, nucleic_acid_report_image AS NucleicAcidReportImage, state AS State FROM accompany_card WHERE in_patient_id = @p0 ORDER BY created", inPatientID), new List<QueryAccompanyCardOutput>());
         }
 
         public int RecordAccompanyCardInfo(string patientName, string inPatientID, string ward, string bedNo, string personName, string personTel, string personIDCardNO, string relationship, string personAddress, string personDetailAddress, string hatFreePhoto, string idCardImage, string nucleicAcidReportImage, string state, string remark)
         {
-            return CardTry(() => DbHelper.Execute("INSERT INTO accompany_card (patient_name, in_patient_id, ward, bed_no, person_name, person_tel, person_idcard_no, relationship, person_address, person_detail_address, hat_free_photo, idcard_image, nucleic_acid_report_image, state, remark) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14)",
+            return DbHelper.Try(() => DbHelper.Execute("INSERT INTO accompany_card (patient_name, in_patient_id, ward, bed_no, person_name, person_tel, person_idcard_no, relationship, person_address, person_detail_address, hat_free_photo, idcard_image, nucleic_acid_report_image, state, remark) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14)",
                 patientName, inPatientID, ward, bedNo, personName, personTel, personIDCardNO, relationship, personAddress, personDetailAddress, hatFreePhoto, idCardImage, nucleicAcidReportImage, state, remark), -1);
         }
 
         public int ChangeStateOfAccompanyCardInfo(string patientName, string inPatientID, string ward, string bedNo, string state)
         {
-            return CardTry(() => DbHelper.Execute("UPDATE accompany_card SET state = @p4" + CardAccKey, patientName, inPatientID, ward, bedNo, state), -1);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE accompany_card SET state = @p4" + CardAccKey, patientName, inPatientID, ward, bedNo, state), -1);
         }
 
         public int UpdateAccompanyCardInfo(string patientName, string inPatientID, string ward, string bedNo, string personName, string personTel, string personIDCardNO, string relationship, string personAddress, string personDetailAddress, string hatFreePhoto, string idCardImage, string nucleicAcidReportImage, string remark)
         {
-            return CardTry(() => DbHelper.Execute("UPDATE accompany_card SET person_name = @p4, person_tel = @p5, person_idcard_no = @p6, relationship = @p7, person_address = @p8, person_detail_address = @p9, hat_free_photo = @p10, idcard_image = @p11, nucleic_acid_report_image = @p12, remark = @p13" + CardAccKey,
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE accompany_card SET person_name = @p4, person_tel = @p5, person_idcard_no = @p6, relationship = @p7, person_address = @p8, person_detail_address = @p9, hat_free_photo = @p10, idcard_image = @p11, nucleic_acid_report_image = @p12, remark = @p13" + CardAccKey,
                 patientName, inPatientID, ward, bedNo, personName, personTel, personIDCardNO, relationship, personAddress, personDetailAddress, hatFreePhoto, idCardImage, nucleicAcidReportImage, remark), -1);
         }
 
         public void LogUpdateBillData(string input, string output, string ip, string id)
         {
-            CardTry(() => DbHelper.Execute("INSERT INTO his_bill_sync_log (id, input, output, ip) VALUES (@p3, @p0, @p1, @p2) ON CONFLICT (id) DO UPDATE SET input = @p0, output = @p1, ip = @p2, success = '0'", input, output, ip, id), -1);
+            DbHelper.Try(() => DbHelper.Execute("INSERT INTO his_bill_sync_log (id, input, output, ip) VALUES (@p3, @p0, @p1, @p2) ON CONFLICT (id) DO UPDATE SET input = @p0, output = @p1, ip = @p2, success = '0'", input, output, ip, id), -1);
         }
 
         public void UpdateLogHisBillDataSuccess(string id)
         {
-            CardTry(() => DbHelper.Execute("UPDATE his_bill_sync_log SET success = '1' WHERE id = @p0", id), -1);
+            DbHelper.Try(() => DbHelper.Execute("UPDATE his_bill_sync_log SET success = '1' WHERE id = @p0", id), -1);
         }
 
         public List<BillsInfo> QueryBillsUnSucess()
         {
-            return CardTry(() => DbHelper.List<BillsInfo>("SELECT id AS Id, input AS Input, output AS Output, ip AS Ip FROM his_bill_sync_log WHERE success = '0' ORDER BY created"), new List<BillsInfo>());
+            return DbHelper.Try(() => DbHelper.List<BillsInfo>("SELECT id AS Id, input AS Input, output AS Output, ip AS Ip FROM his_bill_sync_log WHERE success = '0' ORDER BY created"), new List<BillsInfo>());
         }
 
         public int RemoveBillOfHis(string startTime, string endTime)
         {
-            return CardTry(() => DbHelper.Execute("DELETE FROM his_bill WHERE trade_time BETWEEN @p0::timestamp AND @p1::timestamp", startTime, endTime), -1);
+            return DbHelper.Try(() => DbHelper.Execute("DELETE FROM his_bill WHERE trade_time BETWEEN @p0::timestamp AND @p1::timestamp", startTime, endTime), -1);
         }
 
         /// <summary>插入 HIS 账单，读列 TradeNo, TradeTime, Amount, PayMode, PatientID；返回插入行数，失败 -1</summary>
         public int UploadBills(DataTable input)
         {
-            return CardTry(() => CardBatch("INSERT INTO his_bill (trade_no, trade_time, amount, pay_mode, patient_id) VALUES (@p0, @p1::timestamp, @p2::numeric, @p3, @p4)",
+            return DbHelper.Try(() => DbHelper.ExecuteBatch("INSERT INTO his_bill (trade_no, trade_time, amount, pay_mode, patient_id) VALUES (@p0, @p1::timestamp, @p2::numeric, @p3, @p4)",
                 input.Rows.Cast<DataRow>().Select(r => new[] { r["TradeNo"], r["TradeTime"], r["Amount"], r["PayMode"], r["PatientID"] })), -1);
         }
 
         public void StartOperation(string operation, string serial, string terminal, string userID, string patient, string idcard, string card, string cardType, string patientID, string amount, string medFund, string medAccount, string hosAccount, string receipt, string registerNo, string status, string tranFlow, string balance, string dtBegin, string day, string cityCardNo)
         {
-            CardTry(() => DbHelper.Execute("INSERT INTO operation_log (operation, serial, terminal_code, user_id, patient, idcard, card, card_type, patient_id, amount, med_fund, med_account, hos_account, receipt, register_no, status, tran_flow, balance, begin_time, day, city_card_no) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, NULLIF(@p9, '')::numeric, NULLIF(@p10, '')::numeric, NULLIF(@p11, '')::numeric, NULLIF(@p12, '')::numeric, @p13, @p14, @p15, @p16, NULLIF(@p17, '')::numeric, coalesce(@p18::timestamp, localtimestamp), @p19, @p20)",
+            DbHelper.Try(() => DbHelper.Execute("INSERT INTO operation_log (operation, serial, terminal_code, user_id, patient, idcard, card, card_type, patient_id, amount, med_fund, med_account, hos_account, receipt, register_no, status, tran_flow, balance, begin_time, day, city_card_no) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, NULLIF(@p9, '')::numeric, NULLIF(@p10, '')::numeric, NULLIF(@p11, '')::numeric, NULLIF(@p12, '')::numeric, @p13, @p14, @p15, @p16, NULLIF(@p17, '')::numeric, coalesce(@p18::timestamp, localtimestamp), @p19, @p20)",
                 operation, serial, terminal, userID, patient, idcard, card, cardType, patientID, amount, medFund, medAccount, hosAccount, receipt, registerNo, status, tranFlow, balance, CardTime(dtBegin), day, cityCardNo), -1);
         }
 
         public void EndOperation(string serial, string receipt, string registerNo = "")
         {
-            CardTry(() => DbHelper.Execute("UPDATE operation_log SET receipt = @p1, register_no = coalesce(NULLIF(@p2, ''), register_no), end_time = localtimestamp WHERE serial = @p0", serial, receipt, registerNo), -1);
+            DbHelper.Try(() => DbHelper.Execute("UPDATE operation_log SET receipt = @p1, register_no = coalesce(NULLIF(@p2, ''), register_no), end_time = localtimestamp WHERE serial = @p0", serial, receipt, registerNo), -1);
         }
 
         /// <summary>住院预交金，操作名“住院预交金”，住院流水号记在 register_no</summary>
         public void StartInHospitalDeposit(string serial, string terminal, string inHospitalFlow, string inHospitalNo, string idcard, string patientName, string posTransNo, string amount, string payMode, string payBank, string cashCount)
         {
-            CardTry(() => DbHelper.Execute("INSERT INTO operation_log (operation, serial, terminal_code, register_no, patient_id, idcard, patient, pos_trans_no, amount, pay_mode, pay_bank, cash_count) VALUES ('住院预交金', @p0, @p1, @p2, @p3, @p4, @p5, @p6, NULLIF(@p7, '')::numeric, @p8, @p9, NULLIF(@p10, '')::int)",
+            DbHelper.Try(() => DbHelper.Execute("INSERT INTO operation_log (operation, serial, terminal_code, register_no, patient_id, idcard, patient, pos_trans_no, amount, pay_mode, pay_bank, cash_count) VALUES ('住院预交金', @p0, @p1, @p2, @p3, @p4, @p5, @p6, NULLIF(@p7, '')::numeric, @p8, @p9, NULLIF(@p10, '')::int)",
                 serial, terminal, inHospitalFlow, inHospitalNo, idcard, patientName, posTransNo, amount, payMode, payBank, cashCount), -1);
         }
 
         public void EndInHospitalDeposit(string serial, string tranFlow, string inBalance)
         {
-            CardTry(() => DbHelper.Execute("UPDATE operation_log SET tran_flow = @p1, balance = NULLIF(@p2, '')::numeric, end_time = localtimestamp WHERE serial = @p0", serial, tranFlow, inBalance), -1);
+            DbHelper.Try(() => DbHelper.Execute("UPDATE operation_log SET tran_flow = @p1, balance = NULLIF(@p2, '')::numeric, end_time = localtimestamp WHERE serial = @p0", serial, tranFlow, inBalance), -1);
         }
 
         /// <summary>门诊预交金，银行卡号记在 pay_bank</summary>
         public void StartDeposit(string serial, string operation, string terminalCode, string patient, string card, DoPrepayIn payment, string idcard, string cardType, string patientid, string status, string datetime)
         {
-            CardTry(() => DbHelper.Execute("INSERT INTO operation_log (serial, operation, terminal_code, patient, card, idcard, card_type, patient_id, status, begin_time, amount, pay_mode, pay_bank, pos_trans_no, cash_count) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, coalesce(@p9::timestamp, localtimestamp), NULLIF(@p10, '')::numeric, @p11, @p12, @p13, NULLIF(@p14, '')::int)",
+            DbHelper.Try(() => DbHelper.Execute("INSERT INTO operation_log (serial, operation, terminal_code, patient, card, idcard, card_type, patient_id, status, begin_time, amount, pay_mode, pay_bank, pos_trans_no, cash_count) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, coalesce(@p9::timestamp, localtimestamp), NULLIF(@p10, '')::numeric, @p11, @p12, @p13, NULLIF(@p14, '')::int)",
                 serial, operation, terminalCode, patient, card, idcard, cardType, patientid, status, CardTime(datetime), payment.Amount, payment.PayMode, payment.BankCardNo, payment.PosTransNo, payment.CashCount), -1);
         }
 
         public void EndDeposit(string serial, string status, string tranFlow, string patientID, string payMode, string amount)
         {
-            CardTry(() => DbHelper.Execute("UPDATE operation_log SET status = @p1, tran_flow = @p2, patient_id = coalesce(NULLIF(@p3, ''), patient_id), pay_mode = coalesce(NULLIF(@p4, ''), pay_mode), amount = coalesce(NULLIF(@p5, '')::numeric, amount), end_time = localtimestamp WHERE serial = @p0",
+            DbHelper.Try(() => DbHelper.Execute("UPDATE operation_log SET status = @p1, tran_flow = @p2, patient_id = coalesce(NULLIF(@p3, ''), patient_id), pay_mode = coalesce(NULLIF(@p4, ''), pay_mode), amount = coalesce(NULLIF(@p5, '')::numeric, amount), end_time = localtimestamp WHERE serial = @p0",
                 serial, status, tranFlow, patientID, payMode, amount), -1);
         }
 
         /// <summary>经办人（role 'operator'，且被分配到终端）</summary>
         public bool VerifyOperator(string operater, ref string operatorName)
         {
-            string name = CardTry(() => (string)DbHelper.Scalar("SELECT coalesce(name, '') FROM operator o WHERE number = @p0 AND role = 'operator' AND EXISTS (SELECT 1 FROM operator_right r WHERE r.number = o.number)", operater), null);
+            string name = DbHelper.Try(() => (string)DbHelper.Scalar("SELECT coalesce(name, '') FROM operator o WHERE number = @p0 AND role = 'operator' AND EXISTS (SELECT 1 FROM operator_right r WHERE r.number = o.number)", operater), null);
             operatorName = name ?? operatorName;
             return name != null;
         }
@@ -259,12 +219,12 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>终端存在且未禁止发码</summary>
         public bool VerifyTerminal(string terminal)
         {
-            return CardTry(() => DbHelper.Scalar("SELECT 1 FROM terminal WHERE terminal_code = @p0 AND coalesce(forbid_send, '0') <> '1'", terminal) != null, false);
+            return DbHelper.Try(() => DbHelper.Scalar("SELECT 1 FROM terminal WHERE terminal_code = @p0 AND coalesce(forbid_send, '0') <> '1'", terminal) != null, false);
         }
 
         public int GetClearCount(string terminal)
         {
-            return CardTry(() => Convert.ToInt32(DbHelper.Scalar("SELECT count(*) FROM note_box_clear WHERE terminal_code = @p0", terminal)), -1);
+            return DbHelper.Try(() => Convert.ToInt32(DbHelper.Scalar("SELECT count(*) FROM note_box_clear WHERE terminal_code = @p0", terminal)), -1);
         }
 
         /// <summary>记录清机，返回上次清机后现金交易（cash_count > 0）的笔数与金额</summary>
@@ -290,7 +250,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>清机工具上报的清机，成功 "0"</summary>
         public string UploadClear(UploadClearIn ip)
         {
-            return CardTry(() => DbHelper.Execute("INSERT INTO note_box_clear (terminal_code, operator_no, operator_name, clear_time, last_clear_time, total_amount) SELECT @p0, @p1, (SELECT name FROM operator WHERE number = @p1), coalesce(@p2::timestamp, localtimestamp), max(clear_time), NULLIF(@p3, '')::numeric FROM note_box_clear WHERE terminal_code = @p0",
+            return DbHelper.Try(() => DbHelper.Execute("INSERT INTO note_box_clear (terminal_code, operator_no, operator_name, clear_time, last_clear_time, total_amount) SELECT @p0, @p1, (SELECT name FROM operator WHERE number = @p1), coalesce(@p2::timestamp, localtimestamp), max(clear_time), NULLIF(@p3, '')::numeric FROM note_box_clear WHERE terminal_code = @p0",
                 ip.TerminalCode, ip.OperatorNo, CardTime(ip.ClearTime), ip.Amount), -1) > 0 ? "0" : "-1";
         }
 
@@ -359,18 +319,18 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public int HealthCardOperation(string terminalCode, string operatorID, string cardno, string operationType)
         {
-            return CardTry(() => DbHelper.Execute("INSERT INTO health_card_operation (terminal_code, operator_id, card_no, operation_type) VALUES (@p0, @p1, @p2, @p3)", terminalCode, operatorID, cardno, operationType), -1);
+            return DbHelper.Try(() => DbHelper.Execute("INSERT INTO health_card_operation (terminal_code, operator_id, card_no, operation_type) VALUES (@p0, @p1, @p2, @p3)", terminalCode, operatorID, cardno, operationType), -1);
         }
 
         public BaseList<HealthCardProcessInfoOut> HealthCardGetProcessRecord(string terminalCode, string beginTime, string endTime)
         {
-            return CardList<HealthCardProcessInfoOut>("SELECT terminal_code AS TerminalCode, operation_type AS OperationType, count(*)::text AS Count FROM health_card_operation WHERE " + CardTimeRange + " GROUP BY 1, 2 ORDER BY 1, 2",
+            return ResultList<HealthCardProcessInfoOut>("SELECT terminal_code AS TerminalCode, operation_type AS OperationType, count(*)::text AS Count FROM health_card_operation WHERE " + CardTimeRange + " GROUP BY 1, 2 ORDER BY 1, 2",
                 new object[] { terminalCode, CardTime(beginTime), CardTime(endTime) });
         }
 
         public BaseList<HealthCardOperationInfoOut> HealthCardGetOperationRecord(string terminalCode, string beginTime, string endTime, string operationType)
         {
-            return CardList<HealthCardOperationInfoOut>("SELECT terminal_code AS TerminalCode, operator_id AS OperatorID, card_no AS CardNo, operation_type AS OperationType, to_char(operation_time, " + CardFmt + ") AS OperationTime FROM health_card_operation WHERE " + CardTimeRange + " AND coalesce(@p3::text, '') IN ('', operation_type) ORDER BY operation_time",
+            return ResultList<HealthCardOperationInfoOut>("SELECT terminal_code AS TerminalCode, operator_id AS OperatorID, card_no AS CardNo, operation_type AS OperationType, to_char(operation_time, " + CardFmt + ") AS OperationTime FROM health_card_operation WHERE " + CardTimeRange + " AND coalesce(@p3::text, '') IN ('', operation_type) ORDER BY operation_time",
                 new object[] { terminalCode, CardTime(beginTime), CardTime(endTime), operationType });
         }
 
@@ -387,25 +347,25 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         {
             const string from = " FROM card_record WHERE bank_terminal_no = @p0 AND coalesce(status, '') <> '0' AND card_time BETWEEN coalesce(@p1::timestamp, '-infinity') AND coalesce(@p2::timestamp, 'infinity')";
             object[] args = { terminalBankNo, CardTime(beginTime), CardTime(endTime), pageInfo.StartNumber - 1, pageInfo.EndNumber - pageInfo.StartNumber + 1 };
-            var o = CardList<HealthCardInfoOut>("SELECT card_no AS CardNo, idcard_no AS IdCardNo, patient_name AS Name, to_char(card_time, " + CardFmt + ") AS SendTime" + from + " ORDER BY card_time, card_no OFFSET @p3 LIMIT @p4", args);
-            o.ReturnValue = CardTry(() => DbHelper.Scalar("SELECT count(*)::text" + from, args.Take(3).ToArray()) as string, null);
+            var o = ResultList<HealthCardInfoOut>("SELECT card_no AS CardNo, idcard_no AS IdCardNo, patient_name AS Name, to_char(card_time, " + CardFmt + ") AS SendTime" + from + " ORDER BY card_time, card_no OFFSET @p3 LIMIT @p4", args);
+            o.ReturnValue = DbHelper.Try(() => DbHelper.Scalar("SELECT count(*)::text" + from, args.Take(3).ToArray()) as string, null);
             return o;
         }
 
         /// <summary>终端上未上传（status '0'）的人员</summary>
         public BaseList<QueryNoUpLoadPersonIDOut> QueryNoUpLoadPersonID(string terminalID)
         {
-            return CardList<QueryNoUpLoadPersonIDOut>("SELECT DISTINCT id_card_no AS IdCardNo, name AS Name FROM person_direc_info WHERE terminal_id = @p0 AND status = '0'", new object[] { terminalID });
+            return ResultList<QueryNoUpLoadPersonIDOut>("SELECT DISTINCT id_card_no AS IdCardNo, name AS Name FROM person_direc_info WHERE terminal_id = @p0 AND status = '0'", new object[] { terminalID });
         }
 
         public void UpDatePersonInfoStatus(string terminalID, List<string> idNoList)
         {
-            CardTry(() => DbHelper.Execute("UPDATE person_direc_info SET status = '1' WHERE terminal_id = @p0 AND id_card_no = ANY(@p1)", terminalID, idNoList.ToArray()), -1);
+            DbHelper.Try(() => DbHelper.Execute("UPDATE person_direc_info SET status = '1' WHERE terminal_id = @p0 AND id_card_no = ANY(@p1)", terminalID, idNoList.ToArray()), -1);
         }
 
         public ResultBase AddHealthCardsAuthority(string tid, string id, string name, string message)
         {
-            int n = CardTry(() => DbHelper.Execute("INSERT INTO health_card_authority (terminal_code, id_card_no, name, message) VALUES (@p0, @p1, @p2, @p3) ON CONFLICT (terminal_code, id_card_no) DO UPDATE SET name = @p2, message = @p3", tid, id, name, message), -1);
+            int n = DbHelper.Try(() => DbHelper.Execute("INSERT INTO health_card_authority (terminal_code, id_card_no, name, message) VALUES (@p0, @p1, @p2, @p3) ON CONFLICT (terminal_code, id_card_no) DO UPDATE SET name = @p2, message = @p3", tid, id, name, message), -1);
             return new ResultBase { Result = n > 0 ? "0" : "-1", Message = n > 0 ? "" : "数据库错误" };
         }
 
@@ -417,7 +377,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public bool DeleteInfo_DrugTable_HZ(string itemClass)
         {
-            return CardTry(() => DbHelper.Execute("DELETE FROM info_drugtable_hz WHERE item_class = @p0", itemClass) >= 0, false);
+            return DbHelper.Try(() => DbHelper.Execute("DELETE FROM info_drugtable_hz WHERE item_class = @p0", itemClass) >= 0, false);
         }
 
         public bool InsertDataToInfo_DrugTable_HZ(string itemClass, BaseArrayList baseArrayList)
@@ -427,7 +387,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public bool DeleteInfo_DrugTable(string itemClass)
         {
-            return CardTry(() => DbHelper.Execute("DELETE FROM info_drugtable WHERE item_class = @p0", itemClass) >= 0, false);
+            return DbHelper.Try(() => DbHelper.Execute("DELETE FROM info_drugtable WHERE item_class = @p0", itemClass) >= 0, false);
         }
 
         public bool InsertDataToInfo_DrugTable(string itemClass, BaseList<DrugInfo> baseList)

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Runtime.CompilerServices;
-using MedicalManage.Common.Log4Net;
-using MedicalManage.Constant;
 using MedicalManage.Interface.Query.Terminal.Base;
 using MedicalManage.Interface.Query.Terminal.Perscription;
 using MedicalManage.Interface.Query.Terminal.Reg;
@@ -50,7 +48,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public BaseList<AdvertisementInfo> GetAdertisementInfoDB()
         {
-            return TerminalList<AdvertisementInfo>("SELECT title AS Title, content AS Content, url AS Url FROM ad_info ORDER BY id");
+            return ResultList<AdvertisementInfo>("SELECT title AS Title, content AS Content, url AS Url FROM ad_info ORDER BY id");
         }
 
         public ResultBase UpdateTerminalDeviceStatus(string terminalCode, string terminalStatus)
@@ -67,18 +65,18 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public string GetInstitutionIdFromTerminalCode(string terminalCode)
         {
-            return TerminalDb(() => (string)DbHelper.Scalar("SELECT institution_id FROM terminal WHERE terminal_code = @p0", terminalCode), null);
+            return DbHelper.Try(() => (string)DbHelper.Scalar("SELECT institution_id FROM terminal WHERE terminal_code = @p0", terminalCode), null);
         }
 
         public int UpdateTerminalVersion(string terminalno, string version)
         {
-            return TerminalDb(() => DbHelper.Execute("UPDATE terminal SET version = @p1 WHERE terminal_code = @p0", terminalno, version), -1);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE terminal SET version = @p1 WHERE terminal_code = @p0", terminalno, version), -1);
         }
 
         /// <summary>按密钥找终端编码</summary>
         public bool ParseKey(string key, ref string terminal)
         {
-            string code = TerminalDb(() => (string)DbHelper.Scalar("SELECT terminal_code FROM terminal WHERE terminal_key = @p0", key), null);
+            string code = DbHelper.Try(() => (string)DbHelper.Scalar("SELECT terminal_code FROM terminal WHERE terminal_key = @p0", key), null);
             if (code != null)
             {
                 terminal = code;
@@ -142,7 +140,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>身份证号在日期范围内（按天，含两端）的交易</summary>
         public BaseList<ReprintSlip> GetReprintList(string idcard, string dtBegin, string dtEnd)
         {
-            return TerminalList<ReprintSlip>("SELECT serial AS Serial, operation AS Operation, amount AS Amount, to_char(begin_time, 'YYYY-MM-DD HH24:MI:SS') AS BeginTime FROM operation_log "
+            return ResultList<ReprintSlip>("SELECT serial AS Serial, operation AS Operation, amount AS Amount, to_char(begin_time, 'YYYY-MM-DD HH24:MI:SS') AS BeginTime FROM operation_log "
                 + "WHERE idcard = @p0 AND begin_time >= @p1::date AND begin_time < @p2::date + 1 ORDER BY begin_time", new object[] { idcard, dtBegin, dtEnd });
         }
 
@@ -153,13 +151,13 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public BaseList<PrintResultItem> GetPrintResultList(string patientID, string IDCard)
         {
-            return TerminalList<PrintResultItem>("SELECT xml_list AS XMLList, type AS Type, to_char(print_time, 'YYYY-MM-DD HH24:MI:SS') AS PrintTime FROM print_result "
+            return ResultList<PrintResultItem>("SELECT xml_list AS XMLList, type AS Type, to_char(print_time, 'YYYY-MM-DD HH24:MI:SS') AS PrintTime FROM print_result "
                 + "WHERE patient_id = NULLIF(@p0, '') OR idcard = NULLIF(@p1, '') ORDER BY id", new object[] { patientID, IDCard });
         }
 
         public int LogPrintInfo(string idNo, string reportID, string type, string UserID, string pages)
         {
-            return TerminalDb(() => DbHelper.Execute("INSERT INTO print_log (idcard, report_id, type, user_id, pages) VALUES (@p0, @p1, @p2, @p3, NULLIF(@p4, '')::int)",
+            return DbHelper.Try(() => DbHelper.Execute("INSERT INTO print_log (idcard, report_id, type, user_id, pages) VALUES (@p0, @p1, @p2, @p3, NULLIF(@p4, '')::int)",
                 idNo, reportID, type, UserID, pages), -1);
         }
 
@@ -175,7 +173,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public BaseList<DoctorInfo> GetDoctorsList(string deptCode)
         {
-            return TerminalList<DoctorInfo>(DoctorSql + "dept_code = @p0 ORDER BY doctor_code", new object[] { deptCode });
+            return ResultList<DoctorInfo>(DoctorSql + "dept_code = @p0 ORDER BY doctor_code", new object[] { deptCode });
         }
 
         public DoctorInfo GetDoctorInfo(string doctorNo)
@@ -185,7 +183,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public BaseList<DepartmentInfo> GetDepartmentsList()
         {
-            return TerminalList<DepartmentInfo>(HosDeptSql + " ORDER BY dept_code");
+            return ResultList<DepartmentInfo>(HosDeptSql + " ORDER BY dept_code");
         }
 
         public DepartmentInfo GetDepartmentInfo(string departmentNo)
@@ -196,7 +194,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>按 drug_code 排序的第 startNumber 到 endNumber 行（从 1 开始，含两端）</summary>
         public BaseList<DrugInfo> GetDrugList(string type, string initials, int startNumber, int endNumber)
         {
-            return TerminalList<DrugInfo>("SELECT item_class AS ItemClass, drug_code AS DrugCode, drug_name AS DrugName, initials AS Initials, spec AS Spec, price AS Price, unit AS Unit"
+            return ResultList<DrugInfo>("SELECT item_class AS ItemClass, drug_code AS DrugCode, drug_name AS DrugName, initials AS Initials, spec AS Spec, price AS Price, unit AS Unit"
                 + DrugWhere + " ORDER BY drug_code OFFSET @p2 LIMIT @p3", new object[] { type, initials, Math.Max(startNumber - 1, 0), Math.Max(endNumber - Math.Max(startNumber, 1) + 1, 0) });
         }
 
@@ -213,26 +211,12 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public List<BedInfo> GetBedInfoByRoomCode(string roomCode)
         {
-            return TerminalDb(() => DbHelper.List<BedInfo>("SELECT bed_id AS BedId, bed_name AS BedName, patient_name AS PatientName FROM ns_bed WHERE room_code = @p0 ORDER BY bed_id", roomCode), new List<BedInfo>());
+            return DbHelper.Try(() => DbHelper.List<BedInfo>("SELECT bed_id AS BedId, bed_name AS BedName, patient_name AS PatientName FROM ns_bed WHERE room_code = @p0 ORDER BY bed_id", roomCode), new List<BedInfo>());
         }
 
         public List<NurseInfo> GetNurseInfoByBed(string bedId)
         {
-            return TerminalDb(() => DbHelper.List<NurseInfo>("SELECT nurse_code AS NurseCode, nurse_name AS NurseName FROM ns_bed_nurse WHERE bed_id = @p0 ORDER BY nurse_code", bedId), new List<NurseInfo>());
-        }
-
-        /// <summary>执行数据库操作；出错时记日志并返回 fail</summary>
-        private static T TerminalDb<T>(Func<T> work, T fail, [CallerMemberName] string method = "")
-        {
-            try
-            {
-                return work();
-            }
-            catch (Exception ex)
-            {
-                NeuLogger.Error(LogTypeConstant.LogTypeDB + "$" + method, ex);
-                return fail;
-            }
+            return DbHelper.Try(() => DbHelper.List<NurseInfo>("SELECT nurse_code AS NurseCode, nurse_name AS NurseName FROM ns_bed_nurse WHERE bed_id = @p0 ORDER BY nurse_code", bedId), new List<NurseInfo>());
         }
 
         private static T TerminalResult<T>(T result, bool ok, string message) where T : ResultBase
@@ -245,23 +229,24 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>第一行填入 T；无行时 Result "-1"、Message notFound</summary>
         private static T TerminalOne<T>(string notFound, string sql, object arg, [CallerMemberName] string method = "") where T : ResultBase, new()
         {
-            return TerminalDb(() =>
+            return DbHelper.Try(() =>
             {
                 List<T> rows = DbHelper.List<T>(sql, arg);
                 return TerminalResult(rows.Count > 0 ? rows[0] : new T(), rows.Count > 0, notFound);
             }, TerminalResult(new T(), false, "数据库错误"), method);
         }
 
-        private static BaseList<T> TerminalList<T>(string sql, object[] args = null, [CallerMemberName] string method = "") where T : new()
+        /// <summary>查询列表，Result "0"；出错时记日志，Result "-1"</summary>
+        private static BaseList<T> ResultList<T>(string sql, object[] args = null, [CallerMemberName] string method = "") where T : new()
         {
-            return TerminalDb(() => TerminalResult(new BaseList<T> { list = DbHelper.List<T>(sql, args ?? new object[0]) }, true, null),
+            return DbHelper.Try(() => TerminalResult(new BaseList<T> { list = DbHelper.List<T>(sql, args ?? new object[0]) }, true, null),
                 TerminalResult(new BaseList<T>(), false, "数据库错误"), method);
         }
 
         /// <summary>ReturnValue 为第一个值；无值时 Result "-1"、Message notFound</summary>
         private static ResultBase TerminalScalar(string notFound, string sql, object[] args, [CallerMemberName] string method = "")
         {
-            return TerminalDb(() =>
+            return DbHelper.Try(() =>
             {
                 object value = DbHelper.Scalar(sql, args ?? new object[0]);
                 return TerminalResult(new ResultBase { ReturnValue = value == null ? null : value.ToString() }, value != null, notFound);
@@ -270,14 +255,14 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         private static bool TerminalHasRight(string role, string number, string terminalCode, [CallerMemberName] string method = "")
         {
-            return TerminalDb(() => DbHelper.Scalar("SELECT 1 FROM operator o JOIN operator_right r ON r.number = o.number WHERE o.number = @p0 AND r.terminal_code = @p1 AND o.role = @p2",
+            return DbHelper.Try(() => DbHelper.Scalar("SELECT 1 FROM operator o JOIN operator_right r ON r.number = o.number WHERE o.number = @p0 AND r.terminal_code = @p1 AND o.role = @p2",
                 number, terminalCode, role) != null, false, method);
         }
 
         /// <summary>某角色的 工号 → 照片</summary>
         private static Dictionary<string, string> TerminalPhotos(string role, [CallerMemberName] string method = "")
         {
-            return TerminalDb(() =>
+            return DbHelper.Try(() =>
             {
                 var photos = new Dictionary<string, string>();
                 foreach (DataRow row in DbHelper.Query("SELECT number, photo FROM operator WHERE role = @p0 AND photo IS NOT NULL", role).Rows)
