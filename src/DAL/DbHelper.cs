@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using MedicalManage.Common.Log4Net;
 using MedicalManage.Constant;
+using MedicalManage.Interface.Query.Terminal.Base;
 using Npgsql;
 
 [assembly: InternalsVisibleTo("MedicalManage.Interface.Tests")]
@@ -23,6 +25,8 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>另一数据库（院内导览）</summary>
         public const string Guide = "Guide";
 
+        public const string DbError = "数据库错误";
+
         public static NpgsqlConnection Open(string db = Main)
         {
             var conn = new NpgsqlConnection(ConfigurationManager.ConnectionStrings[db].ConnectionString);
@@ -33,7 +37,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         public static NpgsqlCommand Command(NpgsqlConnection conn, string sql, object[] args, NpgsqlTransaction tx = null)
         {
             var cmd = new NpgsqlCommand(sql, conn, tx);
-            for (int i = 0; i < args.Length; i++)
+            for (int i = 0; args != null && i < args.Length; i++)
             {
                 cmd.Parameters.AddWithValue("p" + i, args[i] ?? DBNull.Value);
             }
@@ -54,6 +58,42 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
                 NeuLogger.Error(LogTypeConstant.LogTypeDB + "$" + method, ex);
                 return fail;
             }
+        }
+
+        /// <summary>数据库出错时的结果：Result "-1"、Message DbError</summary>
+        public static T Failed<T>() where T : ResultBase, new()
+        {
+            return new T { Result = "-1", Message = DbError };
+        }
+
+        /// <summary>found 为 null 时 Result "-1"、Message notFound，否则 found 的 Result "0"</summary>
+        public static T Found<T>(T found, string notFound) where T : ResultBase, new()
+        {
+            T result = found ?? new T { Message = notFound };
+            result.Result = found == null ? "-1" : "0";
+            return result;
+        }
+
+        /// <summary>第一行填入 T；无行时 Result "-1"、Message notFound</summary>
+        public static T First<T>(string notFound, string sql, object[] args, [CallerMemberName] string method = "") where T : ResultBase, new()
+        {
+            return Try(() => Found(List<T>(sql, args).FirstOrDefault(), notFound), Failed<T>(), method);
+        }
+
+        /// <summary>ReturnValue 为第一个值；无值时 Result "-1"、Message notFound</summary>
+        public static ResultBase FirstValue(string notFound, string sql, object[] args, [CallerMemberName] string method = "")
+        {
+            return Try(() =>
+            {
+                object value = Scalar(sql, args);
+                return Found(value == null ? null : new ResultBase { ReturnValue = value.ToString() }, notFound);
+            }, Failed<ResultBase>(), method);
+        }
+
+        /// <summary>db 库的查询列表，Result "0"</summary>
+        public static BaseList<T> ResultList<T>(string db, string sql, object[] args = null, [CallerMemberName] string method = "") where T : new()
+        {
+            return Try(() => Found(new BaseList<T> { list = ListOn<T>(db, sql, args) }, null), Failed<BaseList<T>>(), method);
         }
 
         /// <summary>

@@ -17,31 +17,24 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
     /// </summary>
     public partial class SSMProvider
     {
-        private const string AliOrder = "h_org_medalipayorder", WxOrder = "h_org_medwechatorder";
-
-        private static int Exec(string name, string sql, params object[] args)
-        {
-            return DbHelper.Try(() => DbHelper.Execute(sql, args), -1, name);
-        }
-
         /// <summary>写订单；金额按 unit（元 1，分 100）折成元</summary>
         private static int InsertOrder(string name, string table, string outTradeNo, string tradeNo, string personId, string amount, string buyerAmount, int unit, string state, string payTime, string json)
         {
-            return Exec(name, "INSERT INTO " + table + " (out_trade_no, trade_no, person_id, total_amount, buyer_pay_amount, state, pay_time, response_json) VALUES (@p0, @p1, @p2, @p3::numeric / @p8, @p4::numeric / @p8, @p5, @p6, @p7)",
-                outTradeNo, tradeNo, personId, amount, buyerAmount, state, payTime, json, unit);
+            return DbHelper.Try(() => DbHelper.Execute("INSERT INTO " + table + " (out_trade_no, trade_no, person_id, total_amount, buyer_pay_amount, state, pay_time, response_json) VALUES (@p0, @p1, @p2, @p3::numeric / @p8, @p4::numeric / @p8, @p5, @p6, @p7)",
+                outTradeNo, tradeNo, personId, amount, buyerAmount, state, payTime, json, unit), -1, name);
         }
 
         /// <summary>更新订单状态</summary>
         private static int SetOrderState(string name, string table, string outTradeNo, string state)
         {
-            return Exec(name, "UPDATE " + table + " SET state = @p1, updated = now() WHERE out_trade_no = @p0", outTradeNo, state);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE " + table + " SET state = @p1, updated = now() WHERE out_trade_no = @p0", outTradeNo, state), -1, name);
         }
 
         /// <summary>已退金额取 refund_trade 中该订单的合计；退足时状态改为 fullState</summary>
         private static int UpdateRefund(string name, string table, string outTradeNo, string tradeNo, string json, string gmtRefund, string sendBackFee, string fullState)
         {
-            return Exec(name, "UPDATE " + table + " o SET total_refund = r.s, state = CASE WHEN r.s >= o.total_amount THEN @p5 ELSE o.state END, trade_no = COALESCE(o.trade_no, @p1), response_json = @p2, gmt_refund_pay = @p3, send_back_fee = NULLIF(@p4, '')::numeric, updated = now() "
-                + "FROM (SELECT -COALESCE(SUM(refund_amount), 0) AS s FROM refund_trade WHERE out_trade_no = @p0) r WHERE o.out_trade_no = @p0", outTradeNo, tradeNo, json, gmtRefund, sendBackFee, fullState);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE " + table + " o SET total_refund = r.s, state = CASE WHEN r.s >= o.total_amount THEN @p5 ELSE o.state END, trade_no = COALESCE(o.trade_no, @p1), response_json = @p2, gmt_refund_pay = @p3, send_back_fee = NULLIF(@p4, '')::numeric, updated = now() "
+                + "FROM (SELECT -COALESCE(SUM(refund_amount), 0) AS s FROM refund_trade WHERE out_trade_no = @p0) r WHERE o.out_trade_no = @p0", outTradeNo, tradeNo, json, gmtRefund, sendBackFee, fullState), -1, name);
         }
 
         /// <summary>按商户订单号读订单（金额为元）；返回找到的行数，出错 -1</summary>
@@ -60,12 +53,6 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         private static List<T> PersonOrders<T>(string table, string columns, string personId, int days) where T : new()
         {
             return DbHelper.Try(() => DbHelper.List<T>("SELECT " + columns + " FROM " + table + " WHERE person_id = @p0 AND created >= now() - @p1 * interval '1 day' ORDER BY created DESC", personId, days), new List<T>(), "Get" + table + "List");
-        }
-
-        /// <summary>账单行逐行写入（同一事务），返回行数，出错 -1</summary>
-        private static int SaveRows(string name, string sql, IEnumerable<object[]> rows)
-        {
-            return DbHelper.Try(() => DbHelper.ExecuteBatch(sql, rows), -1, name);
         }
 
         /// <summary>条码付款成功后写订单</summary>
@@ -89,8 +76,8 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>轮询结果：状态与应答 json；付款成功时实付额缺省取订单金额</summary>
         public int UpdateAliPayF2FQueryInfo(AlipayF2FOrderQueryInput input, string query_json, AliPayF2FOrderState state)
         {
-            return Exec("UpdateAliPayF2FQueryInfo", "UPDATE " + AliOrder + " SET state = @p1, response_json = @p2, buyer_pay_amount = CASE WHEN @p1 = 'TRADE_SUCCESS' THEN COALESCE(buyer_pay_amount, total_amount) ELSE buyer_pay_amount END, updated = now() WHERE out_trade_no = @p0",
-                input.out_trade_no, state.ToString(), query_json);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE " + AliOrder + " SET state = @p1, response_json = @p2, buyer_pay_amount = CASE WHEN @p1 = 'TRADE_SUCCESS' THEN COALESCE(buyer_pay_amount, total_amount) ELSE buyer_pay_amount END, updated = now() WHERE out_trade_no = @p0",
+                input.out_trade_no, state.ToString(), query_json), -1);
         }
 
         public int UpdateAliPayF2FRefundInfo(AliPayF2FOrderRefundInput input, string refund_json, string gmt_refund_pay, string refundfee, string sendbackfee)
@@ -101,8 +88,8 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>退款查询确认：该退款请求号尚未记录时补记（元，负数），再更新订单</summary>
         public int UpdateAliPayF2FRefundInfo(AlipayF2FRefundQueryOutput output, string refund_json, string gmt_refund_pay, string refundfee, string sendbackfee)
         {
-            if (Exec("UpdateAliPayF2FRefundInfo", "INSERT INTO refund_trade (out_trade_no, out_request_no, refund_amount) SELECT @p0, @p1, -@p2::numeric WHERE NOT EXISTS (SELECT 1 FROM refund_trade WHERE out_trade_no = @p0 AND out_request_no = @p1)",
-                output.out_trade_no, output.out_request_no, refundfee) < 0)
+            if (DbHelper.Try(() => DbHelper.Execute("INSERT INTO refund_trade (out_trade_no, out_request_no, refund_amount) SELECT @p0, @p1, -@p2::numeric WHERE NOT EXISTS (SELECT 1 FROM refund_trade WHERE out_trade_no = @p0 AND out_request_no = @p1)",
+                output.out_trade_no, output.out_request_no, refundfee), -1) < 0)
             {
                 return -1;
             }
@@ -111,7 +98,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public int UpdateAliPayF2FErrorInfo(string out_trade_no, string error_code, string error_msg)
         {
-            return Exec("UpdateAliPayF2FErrorInfo", "UPDATE " + AliOrder + " SET error_code = @p1, error_msg = @p2, updated = now() WHERE out_trade_no = @p0", out_trade_no, error_code, error_msg);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE " + AliOrder + " SET error_code = @p1, error_msg = @p2, updated = now() WHERE out_trade_no = @p0", out_trade_no, error_code, error_msg), -1);
         }
 
         public List<AliPayF2FOrderInfo> GetAliPayF2FOrderList(string personid, int days)
@@ -140,7 +127,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>删除该日（及该商户，sellerName 为 null 时不限）的账单行</summary>
         public int RemoveBillOfAlipay(string billDate, string sellerName)
         {
-            return Exec("RemoveBillOfAlipay", "DELETE FROM h_org_alipaybill WHERE bill_date = @p0 AND (@p1::text IS NULL OR seller_name = @p1)", billDate, sellerName);
+            return DbHelper.Try(() => DbHelper.Execute("DELETE FROM h_org_alipaybill WHERE bill_date = @p0 AND (@p1::text IS NULL OR seller_name = @p1)", billDate, sellerName), -1);
         }
 
         /// <summary>读 SerializeHelper 写出的账单 XML 并保存</summary>
@@ -151,9 +138,9 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public int SaveBillOfAlipay(List<AliPayF2FBill> bills, string xmlData)
         {
-            return SaveRows("SaveBillOfAlipay", "INSERT INTO h_org_alipaybill (bill_date, seller_name, trade_no, out_trade_no, biz_type, create_time, finish_time, total_amount, receipt_amount, refund_no, service_fee) "
+            return DbHelper.Try(() => DbHelper.ExecuteBatch("INSERT INTO h_org_alipaybill (bill_date, seller_name, trade_no, out_trade_no, biz_type, create_time, finish_time, total_amount, receipt_amount, refund_no, service_fee) "
                 + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, NULLIF(@p7, '')::numeric, NULLIF(@p8, '')::numeric, @p9, NULLIF(@p10, '')::numeric)",
-                bills.Select(b => new object[] { b.BillDate, b.SellerName, b.TradeNo, b.OutTradeNo, b.BizType, b.CreateTime, b.FinishTime, b.TotalAmount, b.ReceiptAmount, b.RefundNo, b.ServiceFee }));
+                bills.Select(b => new object[] { b.BillDate, b.SellerName, b.TradeNo, b.OutTradeNo, b.BizType, b.CreateTime, b.FinishTime, b.TotalAmount, b.ReceiptAmount, b.RefundNo, b.ServiceFee })), -1);
         }
 
         /// <summary>被扫付款成功后写订单，微信金额为分，存元</summary>
@@ -179,8 +166,8 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>查询结果：状态、微信订单号、实付额（分转元）、支付时间</summary>
         public int UpdateWeChatPayOrder(WeChatOrderState orderState)
         {
-            return Exec("UpdateWeChatPayOrder", "UPDATE " + WxOrder + " SET state = @p1, trade_no = COALESCE(@p2, trade_no), buyer_pay_amount = COALESCE(@p3::numeric / 100, buyer_pay_amount), pay_time = COALESCE(@p4, pay_time), updated = now() WHERE out_trade_no = @p0",
-                orderState.out_trade_no, orderState.trade_state, orderState.transaction_id, orderState.cash_fee, orderState.time_end);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE " + WxOrder + " SET state = @p1, trade_no = COALESCE(@p2, trade_no), buyer_pay_amount = COALESCE(@p3::numeric / 100, buyer_pay_amount), pay_time = COALESCE(@p4, pay_time), updated = now() WHERE out_trade_no = @p0",
+                orderState.out_trade_no, orderState.trade_state, orderState.transaction_id, orderState.cash_fee, orderState.time_end), -1);
         }
 
         /// <summary>退款后更新订单；退款原因与终端记入应答 json</summary>
@@ -224,7 +211,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public int RemoveBillOfWeChat(string billDate, string sellerName)
         {
-            return Exec("RemoveBillOfWeChat", "DELETE FROM h_org_wechatbill WHERE bill_date = @p0 AND (@p1::text IS NULL OR seller_name = @p1)", billDate, sellerName);
+            return DbHelper.Try(() => DbHelper.Execute("DELETE FROM h_org_wechatbill WHERE bill_date = @p0 AND (@p1::text IS NULL OR seller_name = @p1)", billDate, sellerName), -1);
         }
 
         public int SaveBillOfWeChat(string xmlData)
@@ -234,9 +221,9 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public int SaveBillOfWeChat(List<WeChatBill> bills)
         {
-            return SaveRows("SaveBillOfWeChat", "INSERT INTO h_org_wechatbill (bill_date, seller_name, trade_time, transaction_id, out_trade_no, trade_type, trade_state, total_fee, refund_id, out_refund_no, refund_fee, refund_status, fee) "
+            return DbHelper.Try(() => DbHelper.ExecuteBatch("INSERT INTO h_org_wechatbill (bill_date, seller_name, trade_time, transaction_id, out_trade_no, trade_type, trade_state, total_fee, refund_id, out_refund_no, refund_fee, refund_status, fee) "
                 + "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, NULLIF(@p7, '')::numeric, @p8, @p9, NULLIF(@p10, '')::numeric, @p11, NULLIF(@p12, '')::numeric)",
-                bills.Select(b => new object[] { b.BillDate, b.SellerName, b.TradeTime, b.TransactionId, b.OutTradeNo, b.TradeType, b.TradeState, b.TotalFee, b.RefundId, b.OutRefundNo, b.RefundFee, b.RefundStatus, b.Fee }));
+                bills.Select(b => new object[] { b.BillDate, b.SellerName, b.TradeTime, b.TransactionId, b.OutTradeNo, b.TradeType, b.TradeState, b.TotalFee, b.RefundId, b.OutRefundNo, b.RefundFee, b.RefundStatus, b.Fee })), -1);
         }
 
         /// <summary>把本院至多 rowCount 条未回传的交易逐条交给 postFunc（列名→值），标记已回传，返回条数；出错 -1</summary>
@@ -274,7 +261,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public int SaveQrPayTransLog(string sn, string out_trade_no, string trade_no, string payMode, string hospital)
         {
-            return Exec("SaveQrPayTransLog", "INSERT INTO qr_pay_trans_log (sn, out_trade_no, trade_no, pay_mode, hospital) VALUES (@p0, @p1, @p2, @p3, @p4)", sn, out_trade_no, trade_no, payMode, hospital);
+            return DbHelper.Try(() => DbHelper.Execute("INSERT INTO qr_pay_trans_log (sn, out_trade_no, trade_no, pay_mode, hospital) VALUES (@p0, @p1, @p2, @p3, @p4)", sn, out_trade_no, trade_no, payMode, hospital), -1);
         }
 
         /// <summary>开始一条操作记录，返回其 id（出错 null）</summary>
@@ -285,7 +272,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public void EndSaveAction(string id)
         {
-            Exec("EndSaveAction", "UPDATE terminal_action SET end_time = now() WHERE id = @p0", id);
+            DbHelper.Try(() => DbHelper.Execute("UPDATE terminal_action SET end_time = now() WHERE id = @p0", id), -1);
         }
     }
 }

@@ -29,17 +29,6 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
             return DateTime.TryParse(s, out t) ? (object)t : null;
         }
 
-        /// <summary>首行（Result "0"），无行时 Result "-1"</summary>
-        private static T CardOne<T>(string sql, object[] args, [CallerMemberName] string name = "") where T : ResultBase, new()
-        {
-            return DbHelper.Try(() =>
-            {
-                T o = DbHelper.List<T>(sql, args).FirstOrDefault() ?? new T { Result = "-1", Message = "无记录" };
-                o.Result = o.Result ?? "0";
-                return o;
-            }, new T { Result = "-1", Message = "数据库错误" }, name);
-        }
-
         /// <summary>当天已完成交易的笔数与金额（operation_log），失败时 o.Result "-1"</summary>
         private static string[] CardSum(ResultBase o, string cond, string tid, string datetime, [CallerMemberName] string name = "")
         {
@@ -49,7 +38,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
                 return new[] { (string)r[0], (string)r[1] };
             }, null, name);
             o.Result = s == null ? "-1" : o.Result ?? "0";
-            o.Message = s == null ? "统计失败" : o.Message;
+            o.Message = s == null ? DbHelper.DbError : o.Message;
             return s ?? new[] { "0", "0" };
         }
 
@@ -230,7 +219,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>记录清机，返回上次清机后现金交易（cash_count > 0）的笔数与金额</summary>
         public DoClearNoteBoxOut ClearNoteBox(string operater, string terminalCode, string operaterName, string datetime)
         {
-            return CardOne<DoClearNoteBoxOut>("WITH l AS (SELECT max(clear_time) t, coalesce(@p3::timestamp, localtimestamp) c FROM note_box_clear WHERE terminal_code = @p1) "
+            return DbHelper.First<DoClearNoteBoxOut>("无记录", "WITH l AS (SELECT max(clear_time) t, coalesce(@p3::timestamp, localtimestamp) c FROM note_box_clear WHERE terminal_code = @p1) "
                 + "INSERT INTO note_box_clear (terminal_code, operator_no, operator_name, clear_time, last_clear_time, total_amount, total_count) SELECT @p1, @p0, @p2, l.c, l.t, s.a, s.n FROM l, LATERAL "
                 + "(SELECT coalesce(sum(amount), 0) a, count(*) n FROM operation_log WHERE terminal_code = @p1 AND cash_count > 0 AND begin_time > coalesce(l.t, '-infinity') AND begin_time <= l.c) s "
                 + "RETURNING to_char(clear_time, " + CardFmt + ") AS ClearTime, to_char(last_clear_time, " + CardFmt + ") AS LastClearTime, total_amount::text AS TotalAmount, total_count::text AS TotalCount",
@@ -239,12 +228,12 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public ResultBase GetLatestClearTime(string terminal)
         {
-            return CardOne<ResultBase>("SELECT to_char(max(clear_time), " + CardFmt + ") AS ReturnValue FROM note_box_clear WHERE terminal_code = @p0 HAVING count(*) > 0", new object[] { terminal });
+            return DbHelper.First<ResultBase>("无记录", "SELECT to_char(max(clear_time), " + CardFmt + ") AS ReturnValue FROM note_box_clear WHERE terminal_code = @p0 HAVING count(*) > 0", new object[] { terminal });
         }
 
         public GetPrepayClearRecordInfoOut GetClearRecord(string terminalCode)
         {
-            return CardOne<GetPrepayClearRecordInfoOut>("SELECT operator_name AS OperatorName, to_char(clear_time, " + CardFmt + ") AS ClearTime, total_amount::text AS TotalAmount FROM note_box_clear WHERE terminal_code = @p0 ORDER BY clear_time DESC LIMIT 1", new object[] { terminalCode });
+            return DbHelper.First<GetPrepayClearRecordInfoOut>("无记录", "SELECT operator_name AS OperatorName, to_char(clear_time, " + CardFmt + ") AS ClearTime, total_amount::text AS TotalAmount FROM note_box_clear WHERE terminal_code = @p0 ORDER BY clear_time DESC LIMIT 1", new object[] { terminalCode });
         }
 
         /// <summary>清机工具上报的清机，成功 "0"</summary>
@@ -256,7 +245,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public GetCreateCardRecordInfoOut GetRecordsCards(string tid, string datetime)
         {
-            return CardOne<GetCreateCardRecordInfoOut>("SELECT count(*)::text AS CardCount, coalesce(sum(fee), 0)::text AS FeeAmount FROM card_record WHERE terminal_code = @p0 AND card_time::date = @p1::date", new object[] { tid, CardTime(datetime) });
+            return DbHelper.First<GetCreateCardRecordInfoOut>("无记录", "SELECT count(*)::text AS CardCount, coalesce(sum(fee), 0)::text AS FeeAmount FROM card_record WHERE terminal_code = @p0 AND card_time::date = @p1::date", new object[] { tid, CardTime(datetime) });
         }
 
         public GetPayRecordInfoOut GetRecordsRegists(string tid, string datetime)
@@ -324,20 +313,20 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public BaseList<HealthCardProcessInfoOut> HealthCardGetProcessRecord(string terminalCode, string beginTime, string endTime)
         {
-            return ResultList<HealthCardProcessInfoOut>("SELECT terminal_code AS TerminalCode, operation_type AS OperationType, count(*)::text AS Count FROM health_card_operation WHERE " + CardTimeRange + " GROUP BY 1, 2 ORDER BY 1, 2",
+            return DbHelper.ResultList<HealthCardProcessInfoOut>(DbHelper.Main, "SELECT terminal_code AS TerminalCode, operation_type AS OperationType, count(*)::text AS Count FROM health_card_operation WHERE " + CardTimeRange + " GROUP BY 1, 2 ORDER BY 1, 2",
                 new object[] { terminalCode, CardTime(beginTime), CardTime(endTime) });
         }
 
         public BaseList<HealthCardOperationInfoOut> HealthCardGetOperationRecord(string terminalCode, string beginTime, string endTime, string operationType)
         {
-            return ResultList<HealthCardOperationInfoOut>("SELECT terminal_code AS TerminalCode, operator_id AS OperatorID, card_no AS CardNo, operation_type AS OperationType, to_char(operation_time, " + CardFmt + ") AS OperationTime FROM health_card_operation WHERE " + CardTimeRange + " AND coalesce(@p3::text, '') IN ('', operation_type) ORDER BY operation_time",
+            return DbHelper.ResultList<HealthCardOperationInfoOut>(DbHelper.Main, "SELECT terminal_code AS TerminalCode, operator_id AS OperatorID, card_no AS CardNo, operation_type AS OperationType, to_char(operation_time, " + CardFmt + ") AS OperationTime FROM health_card_operation WHERE " + CardTimeRange + " AND coalesce(@p3::text, '') IN ('', operation_type) ORDER BY operation_time",
                 new object[] { terminalCode, CardTime(beginTime), CardTime(endTime), operationType });
         }
 
         /// <summary>记录清机，返回上次清机后的操作笔数</summary>
         public HealthCardClearInfoOut HealthCardGetClearInfo(string terminalCode, string operatorid)
         {
-            return CardOne<HealthCardClearInfoOut>("WITH l AS (SELECT max(clear_time) t FROM health_card_clear WHERE terminal_code = @p0) INSERT INTO health_card_clear (terminal_code, operator_id, clear_time, last_clear_time, card_count) "
+            return DbHelper.First<HealthCardClearInfoOut>("无记录", "WITH l AS (SELECT max(clear_time) t FROM health_card_clear WHERE terminal_code = @p0) INSERT INTO health_card_clear (terminal_code, operator_id, clear_time, last_clear_time, card_count) "
                 + "SELECT @p0, @p1, localtimestamp, t, (SELECT count(*) FROM health_card_operation WHERE terminal_code = @p0 AND operation_time > coalesce(l.t, '-infinity')) FROM l "
                 + "RETURNING card_count::text AS CardCount, to_char(last_clear_time, " + CardFmt + ") AS LastClearTime", new object[] { terminalCode, operatorid });
         }
@@ -347,7 +336,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         {
             const string from = " FROM card_record WHERE bank_terminal_no = @p0 AND coalesce(status, '') <> '0' AND card_time BETWEEN coalesce(@p1::timestamp, '-infinity') AND coalesce(@p2::timestamp, 'infinity')";
             object[] args = { terminalBankNo, CardTime(beginTime), CardTime(endTime), pageInfo.StartNumber - 1, pageInfo.EndNumber - pageInfo.StartNumber + 1 };
-            var o = ResultList<HealthCardInfoOut>("SELECT card_no AS CardNo, idcard_no AS IdCardNo, patient_name AS Name, to_char(card_time, " + CardFmt + ") AS SendTime" + from + " ORDER BY card_time, card_no OFFSET @p3 LIMIT @p4", args);
+            var o = DbHelper.ResultList<HealthCardInfoOut>(DbHelper.Main, "SELECT card_no AS CardNo, idcard_no AS IdCardNo, patient_name AS Name, to_char(card_time, " + CardFmt + ") AS SendTime" + from + " ORDER BY card_time, card_no OFFSET @p3 LIMIT @p4", args);
             o.ReturnValue = DbHelper.Try(() => DbHelper.Scalar("SELECT count(*)::text" + from, args.Take(3).ToArray()) as string, null);
             return o;
         }
@@ -355,7 +344,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>终端上未上传（status '0'）的人员</summary>
         public BaseList<QueryNoUpLoadPersonIDOut> QueryNoUpLoadPersonID(string terminalID)
         {
-            return ResultList<QueryNoUpLoadPersonIDOut>("SELECT DISTINCT id_card_no AS IdCardNo, name AS Name FROM person_direc_info WHERE terminal_id = @p0 AND status = '0'", new object[] { terminalID });
+            return DbHelper.ResultList<QueryNoUpLoadPersonIDOut>(DbHelper.Main, "SELECT DISTINCT id_card_no AS IdCardNo, name AS Name FROM person_direc_info WHERE terminal_id = @p0 AND status = '0'", new object[] { terminalID });
         }
 
         public void UpDatePersonInfoStatus(string terminalID, List<string> idNoList)
@@ -366,13 +355,13 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         public ResultBase AddHealthCardsAuthority(string tid, string id, string name, string message)
         {
             int n = DbHelper.Try(() => DbHelper.Execute("INSERT INTO health_card_authority (terminal_code, id_card_no, name, message) VALUES (@p0, @p1, @p2, @p3) ON CONFLICT (terminal_code, id_card_no) DO UPDATE SET name = @p2, message = @p3", tid, id, name, message), -1);
-            return new ResultBase { Result = n > 0 ? "0" : "-1", Message = n > 0 ? "" : "数据库错误" };
+            return new ResultBase { Result = n > 0 ? "0" : "-1", Message = n > 0 ? "" : DbHelper.DbError };
         }
 
         /// <summary>有授权时 Result "0"，Message 为授权时的说明，ReturnValue 为授权时间</summary>
         public ResultBase GetHealthCardsAuthorityStatus(string tid, string id, string name, string message)
         {
-            return CardOne<ResultBase>("SELECT message AS Message, to_char(created, " + CardFmt + ") AS ReturnValue FROM health_card_authority WHERE terminal_code = @p0 AND id_card_no = @p1", new object[] { tid, id });
+            return DbHelper.First<ResultBase>("无记录", "SELECT message AS Message, to_char(created, " + CardFmt + ") AS ReturnValue FROM health_card_authority WHERE terminal_code = @p0 AND id_card_no = @p1", new object[] { tid, id });
         }
 
         public bool DeleteInfo_DrugTable_HZ(string itemClass)

@@ -1,8 +1,4 @@
 using System;
-using System.Linq;
-using System.Runtime.CompilerServices;
-using MedicalManage.Common.Log4Net;
-using MedicalManage.Constant;
 using MedicalManage.Interface.Query.Terminal.Base;
 using MedicalManage.Interface.Query.Online;
 
@@ -17,30 +13,9 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         private const string OnlineBizUpdate = "UPDATE {0} SET patient_id = COALESCE(@p1, patient_id), id_card_no = COALESCE(@p2, id_card_no), amount = COALESCE(@p3::numeric, amount), status = COALESCE(@p4, status), update_time = now() WHERE biz_no = @p0";
         private const string OnlineBizSelect = "SELECT biz_no AS BizNo, patient_id AS PatientId, id_card_no AS IdCardNo, amount::text AS Amount, status AS Status{1} FROM {0} WHERE biz_no = @p0 OR @p0 IS NULL AND {2} = @p1 ORDER BY create_time DESC LIMIT 1";
 
-        /// <summary>执行 work；数据库异常记日志，返回 Result "-1"</summary>
-        private static T OnlineRun<T>(Func<T> work, [CallerMemberName] string name = null) where T : ResultBase, new()
-        {
-            try
-            {
-                T r = work();
-                r.Result = r.Result ?? "0";
-                return r;
-            }
-            catch (Exception ex)
-            {
-                NeuLogger.Error(LogTypeConstant.LogTypeDB + "$" + name, ex);
-                return new T { Result = "-1", Message = ex.Message };
-            }
-        }
-
         private static string OnlineNull(string s)
         {
             return string.IsNullOrEmpty(s) ? null : s;
-        }
-
-        private static T OnlineFirst<T>(string sql, object[] args, [CallerMemberName] string name = null) where T : ResultBase, new()
-        {
-            return OnlineRun(() => DbHelper.List<T>(sql, args).FirstOrDefault() ?? new T { Result = "-1", Message = "未找到记录" }, name);
         }
 
         private static ResultBase OnlineRows(int rows)
@@ -55,17 +30,17 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public SaveBizInfoOutput SaveOnlineBizInfo(SaveBizInfoInput input)
         {
-            return OnlineRun(() =>
+            return DbHelper.Try(() =>
             {
                 OnlineBizWrite(OnlineBizInsert, "online_biz_info", input);
-                return new SaveBizInfoOutput();
-            });
+                return new SaveBizInfoOutput { Result = "0" };
+            }, DbHelper.Failed<SaveBizInfoOutput>());
         }
 
         /// <summary>按业务号查询，未给业务号时按患者 ID 取最新一条</summary>
         public QueryOnlineBizInfoOutput QueryOnlineBizInfo(QueryOnlineBizInfoInput input)
         {
-            return OnlineFirst<QueryOnlineBizInfoOutput>(string.Format(OnlineBizSelect, "online_biz_info", ", content AS Content", "patient_id"), new object[] { OnlineNull(input.BizNo), OnlineNull(input.PatientId) });
+            return DbHelper.First<QueryOnlineBizInfoOutput>("未找到记录", string.Format(OnlineBizSelect, "online_biz_info", ", content AS Content", "patient_id"), new object[] { OnlineNull(input.BizNo), OnlineNull(input.PatientId) });
         }
 
         public void UpdateBizInfo(SaveBizInfoInput input)
@@ -75,13 +50,13 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public ResultBase SaveOnlineBizInfoCityCare(SaveBizInfoCityCareInput input)
         {
-            return OnlineRun(() => OnlineRows(OnlineBizWrite(OnlineBizInsert, "online_biz_citycare", input)));
+            return DbHelper.Try(() => OnlineRows(OnlineBizWrite(OnlineBizInsert, "online_biz_citycare", input)), DbHelper.Failed<ResultBase>());
         }
 
         /// <summary>按业务号查询，未给业务号时按身份证号取最新一条</summary>
         public QueryOnlineBizInfoCityCareOutput QueryOnlineBizInfoCityCare(QueryOnlineBizInfoCityCareInput input)
         {
-            return OnlineFirst<QueryOnlineBizInfoCityCareOutput>(string.Format(OnlineBizSelect, "online_biz_citycare", "", "id_card_no"), new object[] { OnlineNull(input.BizNo), OnlineNull(input.IdCardNo) });
+            return DbHelper.First<QueryOnlineBizInfoCityCareOutput>("未找到记录", string.Format(OnlineBizSelect, "online_biz_citycare", "", "id_card_no"), new object[] { OnlineNull(input.BizNo), OnlineNull(input.IdCardNo) });
         }
 
         public void UpdateBizInfoCityCare(SaveBizInfoCityCareInput input)
@@ -96,27 +71,28 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
             {
                 return new CreateVirtualCardOutput { Result = "-1", Message = "身份证号为空" };
             }
-            return OnlineRun(() => new CreateVirtualCardOutput
+            return DbHelper.Try(() => new CreateVirtualCardOutput
             {
+                Result = "0",
                 CardNo = Convert.ToString(DbHelper.Scalar("INSERT INTO online_virtual_card (id_card_no, name, tel_no, security_no) VALUES (@p0, @p1, @p2, @p3) "
                     + "ON CONFLICT (id_card_no) DO UPDATE SET name = EXCLUDED.name, tel_no = EXCLUDED.tel_no, security_no = EXCLUDED.security_no RETURNING card_no",
                     input.IdCardNo, input.Name, input.TelNo, securityNo))
-            });
+            }, DbHelper.Failed<CreateVirtualCardOutput>());
         }
 
         public QueryVirtualCardInfoOutput QueryVirtualCard(QueryVirtualCardInfoInput input)
         {
-            return OnlineFirst<QueryVirtualCardInfoOutput>("SELECT card_no AS CardNo, name AS Name, tel_no AS TelNo FROM online_virtual_card WHERE id_card_no = @p0", new object[] { input.IdCardNo });
+            return DbHelper.First<QueryVirtualCardInfoOutput>("未找到记录", "SELECT card_no AS CardNo, name AS Name, tel_no AS TelNo FROM online_virtual_card WHERE id_card_no = @p0", new object[] { input.IdCardNo });
         }
 
         public ResultBase SaveBizInfoTemp(SaveBizInfoTempInput input)
         {
-            return OnlineRun(() => OnlineRows(DbHelper.Execute("INSERT INTO online_biz_temp (biz_no, patient_id, content, status) VALUES (@p0, @p1, @p2, @p3)", input.BizNo, input.PatientId, input.Content, input.Status)));
+            return DbHelper.Try(() => OnlineRows(DbHelper.Execute("INSERT INTO online_biz_temp (biz_no, patient_id, content, status) VALUES (@p0, @p1, @p2, @p3)", input.BizNo, input.PatientId, input.Content, input.Status)), DbHelper.Failed<ResultBase>());
         }
 
         public QueryBizInfoTempOutput QueryBizInfoTemp(QueryBizInfoTempInput input)
         {
-            return OnlineFirst<QueryBizInfoTempOutput>("SELECT biz_no AS BizNo, patient_id AS PatientId, content AS Content, status AS Status, to_char(deal_time, 'YYYY-MM-DD HH24:MI:SS') AS DealTime FROM online_biz_temp WHERE biz_no = @p0", new object[] { input.BizNo });
+            return DbHelper.First<QueryBizInfoTempOutput>("未找到记录", "SELECT biz_no AS BizNo, patient_id AS PatientId, content AS Content, status AS Status, to_char(deal_time, 'YYYY-MM-DD HH24:MI:SS') AS DealTime FROM online_biz_temp WHERE biz_no = @p0", new object[] { input.BizNo });
         }
 
         public void UpdateBizInfoTemp(SaveBizInfoTempInput input)
@@ -128,11 +104,11 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>把未处理的临时记录转入 online_biz_info（给了 Status 时用它作状态），并记处理时间</summary>
         public ResultBase DealBizInfoTemp(SaveBizInfoTempInput input)
         {
-            return OnlineRun(() => OnlineRows(DbHelper.Execute(
+            return DbHelper.Try(() => OnlineRows(DbHelper.Execute(
                 "WITH t AS (UPDATE online_biz_temp SET deal_time = now() WHERE biz_no = @p0 AND deal_time IS NULL RETURNING biz_no, patient_id, content, status) "
                 + "INSERT INTO online_biz_info AS b (biz_no, patient_id, content, status) SELECT biz_no, patient_id, content, COALESCE(@p1, status) FROM t "
                 + "ON CONFLICT (biz_no) DO UPDATE SET patient_id = COALESCE(EXCLUDED.patient_id, b.patient_id), content = EXCLUDED.content, status = EXCLUDED.status, update_time = now()",
-                input.BizNo, OnlineNull(input.Status))));
+                input.BizNo, OnlineNull(input.Status))), DbHelper.Failed<ResultBase>());
         }
 
         /// <summary>检查数据库连接，连不上时抛出异常</summary>
@@ -143,29 +119,23 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public ResultBase SaveMobileCityCareLog(TableMobileCityCareLog input)
         {
-            return OnlineRun(() => new ResultBase
-            {
-                ReturnValue = Convert.ToString(DbHelper.Scalar("INSERT INTO mobile_citycare_log (biz_no, id_card_no, content, status) VALUES (@p0, @p1, @p2, @p3) RETURNING id",
-                    input.BizNo, input.IdCardNo, input.Content, input.Status))
-            });
+            return DbHelper.FirstValue(null, "INSERT INTO mobile_citycare_log (biz_no, id_card_no, content, status) VALUES (@p0, @p1, @p2, @p3) RETURNING id",
+                new object[] { input.BizNo, input.IdCardNo, input.Content, input.Status });
         }
 
         /// <summary>按 Id 更新已填的字段；未给 Id 时按业务号</summary>
         public ResultBase UpdateMobileCityCareLog(TableMobileCityCareLog input)
         {
-            return OnlineRun(() => OnlineRows(DbHelper.Execute("UPDATE mobile_citycare_log SET biz_no = COALESCE(@p1, biz_no), id_card_no = COALESCE(@p2, id_card_no), "
+            return DbHelper.Try(() => OnlineRows(DbHelper.Execute("UPDATE mobile_citycare_log SET biz_no = COALESCE(@p1, biz_no), id_card_no = COALESCE(@p2, id_card_no), "
                 + "content = COALESCE(@p3, content), status = COALESCE(@p4, status), update_time = now() WHERE id::text = @p0 OR @p0 IS NULL AND biz_no = @p1",
-                OnlineNull(input.Id), OnlineNull(input.BizNo), OnlineNull(input.IdCardNo), OnlineNull(input.Content), OnlineNull(input.Status))));
+                OnlineNull(input.Id), OnlineNull(input.BizNo), OnlineNull(input.IdCardNo), OnlineNull(input.Content), OnlineNull(input.Status))), DbHelper.Failed<ResultBase>());
         }
 
         public BaseList<TableMobileCityCareLog> QueryMobileCityCareLog(TableMobileCityCareLog input)
         {
-            return OnlineRun(() => new BaseList<TableMobileCityCareLog>
-            {
-                list = DbHelper.List<TableMobileCityCareLog>("SELECT id AS Id, biz_no AS BizNo, id_card_no AS IdCardNo, content AS Content, status AS Status FROM mobile_citycare_log "
-                    + "WHERE (id::text = @p0 OR @p0 IS NULL) AND (biz_no = @p1 OR @p1 IS NULL) AND (id_card_no = @p2 OR @p2 IS NULL) AND (content = @p3 OR @p3 IS NULL) AND (status = @p4 OR @p4 IS NULL) ORDER BY id",
-                    OnlineNull(input.Id), OnlineNull(input.BizNo), OnlineNull(input.IdCardNo), OnlineNull(input.Content), OnlineNull(input.Status))
-            });
+            return DbHelper.ResultList<TableMobileCityCareLog>(DbHelper.Main, "SELECT id AS Id, biz_no AS BizNo, id_card_no AS IdCardNo, content AS Content, status AS Status FROM mobile_citycare_log "
+                + "WHERE (id::text = @p0 OR @p0 IS NULL) AND (biz_no = @p1 OR @p1 IS NULL) AND (id_card_no = @p2 OR @p2 IS NULL) AND (content = @p3 OR @p3 IS NULL) AND (status = @p4 OR @p4 IS NULL) ORDER BY id",
+                new object[] { OnlineNull(input.Id), OnlineNull(input.BizNo), OnlineNull(input.IdCardNo), OnlineNull(input.Content), OnlineNull(input.Status) });
         }
     }
 }

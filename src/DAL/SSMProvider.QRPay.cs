@@ -13,7 +13,8 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
     /// </summary>
     public partial class SSMProvider
     {
-        private const string QrAli = "h_org_medalipayorder", QrWx = "h_org_medwechatorder", QrCup = "h_org_chinaunipayorder", QrFf = "h_org_feifanorder";
+        /// <summary>订单表</summary>
+        private const string AliOrder = "h_org_medalipayorder", WxOrder = "h_org_medwechatorder", CupOrder = "h_org_chinaunipayorder", FeifanOrder = "h_org_feifanorder";
 
         private static int QrInsert(string table, string outTradeNo, string tradeNo, string personId, string terminal, string amount, string state, string payTime, string msg, string json, [CallerMemberName] string m = null)
         {
@@ -49,9 +50,8 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         private static QRPayOrderQueryOutput QrOrder(string table, string outTradeNo, [CallerMemberName] string m = null)
         {
-            var fail = new QRPayOrderQueryOutput { Result = "-1", Message = "订单不存在" };
-            return DbHelper.Try(() => DbHelper.List<QRPayOrderQueryOutput>("SELECT '0' AS Result, out_trade_no AS OutTradeNo, trade_no AS TradeNo, total_amount::text AS TotalFee, total_refund::text AS TotalRefund FROM " + table + " WHERE out_trade_no = @p0",
-                outTradeNo).FirstOrDefault() ?? fail, fail, m);
+            return DbHelper.First<QRPayOrderQueryOutput>("订单不存在", "SELECT out_trade_no AS OutTradeNo, trade_no AS TradeNo, total_amount::text AS TotalFee, total_refund::text AS TotalRefund FROM " + table + " WHERE out_trade_no = @p0",
+                new object[] { outTradeNo }, m);
         }
 
         /// <summary>该订单在 refund_trade 中的每笔退款（TotalRefund 为该笔退款金额）</summary>
@@ -63,28 +63,28 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public int InsertFeifanOrderInfo(FeifanOrderPreCreatInput input, string precreat_json, string trade_no)
         {
-            return QrInsert(QrFf, input.out_trade_no, trade_no, null, null, input.total_amount, "WAIT_BUYER_PAY", null, null, precreat_json);
+            return QrInsert(FeifanOrder, input.out_trade_no, trade_no, null, null, input.total_amount, "WAIT_BUYER_PAY", null, null, precreat_json);
         }
 
         public int UpdateFeifanErrorInfo(string out_trade_no, string error_code, string error_msg)
         {
-            return DbHelper.Try(() => DbHelper.Execute("UPDATE h_org_feifanorder SET error_code = @p1, error_msg = @p2, updated = now() WHERE out_trade_no = @p0", out_trade_no, error_code, error_msg), -1);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE " + FeifanOrder + " SET error_code = @p1, error_msg = @p2, updated = now() WHERE out_trade_no = @p0", out_trade_no, error_code, error_msg), -1);
         }
 
         public int UpdateFeifanCanCelInfo(FeifanOrderCancelInput input, string cancel_json)
         {
-            return DbHelper.Try(() => DbHelper.Execute("UPDATE h_org_feifanorder SET state = 'TRADE_CLOSED', response_json = @p1, updated = now() WHERE out_trade_no = @p0", input.out_trade_no, cancel_json), -1);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE " + FeifanOrder + " SET state = 'TRADE_CLOSED', response_json = @p1, updated = now() WHERE out_trade_no = @p0", input.out_trade_no, cancel_json), -1);
         }
 
         public int UpdateFeifanQueryInfo(string query_json, FeifanTradeQueryResponse state)
         {
-            return DbHelper.Try(() => DbHelper.Execute("UPDATE h_org_feifanorder SET state = @p1, response_json = @p2, updated = now() WHERE out_trade_no = @p0", state.out_trade_no, state.trade_status, query_json), -1);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE " + FeifanOrder + " SET state = @p1, response_json = @p2, updated = now() WHERE out_trade_no = @p0", state.out_trade_no, state.trade_status, query_json), -1);
         }
 
         /// <summary>累加已退金额，并把这笔退款（out_request_no）记入 refund_trade</summary>
         public int UpdateFeifanRefundInfo(FeifanOrderRefundInput input, string refund_json, string gmt_refund_pay, string refundfee, string sendbackfee, string out_request_no)
         {
-            return DbHelper.Try(() => DbHelper.Execute("WITH u AS (UPDATE h_org_feifanorder SET total_refund = total_refund + @p1::numeric, send_back_fee = @p2::numeric, gmt_refund_pay = @p3, response_json = @p4, updated = now() WHERE out_trade_no = @p0 RETURNING out_trade_no, trade_no) "
+            return DbHelper.Try(() => DbHelper.Execute("WITH u AS (UPDATE " + FeifanOrder + " SET total_refund = total_refund + @p1::numeric, send_back_fee = @p2::numeric, gmt_refund_pay = @p3, response_json = @p4, updated = now() WHERE out_trade_no = @p0 RETURNING out_trade_no, trade_no) "
                 + "INSERT INTO refund_trade (out_trade_no, out_request_no, refund_amount, trade_no) SELECT out_trade_no, @p5, -@p1::numeric, trade_no FROM u",
                 input.out_trade_no, refundfee, sendbackfee, gmt_refund_pay, refund_json, out_request_no), -1);
         }
@@ -92,7 +92,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>找到返回 1，否则 0</summary>
         public int GetFeifanOrderInfoFromOutTradeNo(string outTrade, out string tradeNo, out string totalFee, out string totalRefund)
         {
-            var o = QrOrder(QrFf, outTrade);
+            var o = QrOrder(FeifanOrder, outTrade);
             tradeNo = o.TradeNo;
             totalFee = o.TotalFee;
             totalRefund = o.TotalRefund;
@@ -119,119 +119,119 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public int InserAlipayBarCodePayDBInfo(QRBarPayInput input, QRBarPayOutput output)
         {
-            return QrBarPay(QrAli, "TRADE_SUCCESS", "WAIT_BUYER_PAY", input, output);
+            return QrBarPay(AliOrder, "TRADE_SUCCESS", "WAIT_BUYER_PAY", input, output);
         }
 
         public int InserWeChatBarCodePayDBInfo(QRBarPayInput input, QRBarPayOutput output)
         {
-            return QrBarPay(QrWx, "SUCCESS", "USERPAYING", input, output);
+            return QrBarPay(WxOrder, "SUCCESS", "USERPAYING", input, output);
         }
 
         public int InsertChinaUnipayBarCodePayDBInfo(QRBarPayInput input, QRBarPayOutput output)
         {
-            return QrBarPay(QrCup, "TRADE_SUCCESS", "WAIT_BUYER_PAY", input, output);
+            return QrBarPay(CupOrder, "TRADE_SUCCESS", "WAIT_BUYER_PAY", input, output);
         }
 
         /// <summary>订单所在的表给出支付类型（EnumQRPay 的名称），找不到为空串</summary>
         public string GetTradeNoPayType(string outTradeNo)
         {
-            return DbHelper.Try(() => DbHelper.Scalar("SELECT 'Alipay' FROM h_org_medalipayorder WHERE out_trade_no = @p0 UNION ALL SELECT 'Wechat' FROM h_org_medwechatorder WHERE out_trade_no = @p0 "
-                + "UNION ALL SELECT 'ChinaUnipay' FROM h_org_chinaunipayorder WHERE out_trade_no = @p0 LIMIT 1", outTradeNo) as string ?? "", "");
+            return DbHelper.Try(() => DbHelper.Scalar("SELECT 'Alipay' FROM " + AliOrder + " WHERE out_trade_no = @p0 UNION ALL SELECT 'Wechat' FROM " + WxOrder + " WHERE out_trade_no = @p0 "
+                + "UNION ALL SELECT 'ChinaUnipay' FROM " + CupOrder + " WHERE out_trade_no = @p0 LIMIT 1", outTradeNo) as string ?? "", "");
         }
 
         public int InsertAliPayF2FDBInfo(QRPayPreCreatInput input)
         {
-            return QrInsert(QrAli, input.OutTradeNo, null, input.PersonId, input.TerminalCode, input.TotalAmount, "WAIT_BUYER_PAY", null, null, null);
+            return QrInsert(AliOrder, input.OutTradeNo, null, input.PersonId, input.TerminalCode, input.TotalAmount, "WAIT_BUYER_PAY", null, null, null);
         }
 
         public int InsertWeChatPayDBInfo(QRPayPreCreatInput input)
         {
-            return QrInsert(QrWx, input.OutTradeNo, null, input.PersonId, input.TerminalCode, input.TotalAmount, "NOTPAY", null, null, null);
+            return QrInsert(WxOrder, input.OutTradeNo, null, input.PersonId, input.TerminalCode, input.TotalAmount, "NOTPAY", null, null, null);
         }
 
         public int InsertChinaUnipayDBInfo(QRPayPreCreatInput input)
         {
-            return QrInsert(QrCup, input.OutTradeNo, null, input.PersonId, input.TerminalCode, input.TotalAmount, "WAIT_BUYER_PAY", null, null, null);
+            return QrInsert(CupOrder, input.OutTradeNo, null, input.PersonId, input.TerminalCode, input.TotalAmount, "WAIT_BUYER_PAY", null, null, null);
         }
 
         public int UpdateChinaUnipayCancelOrder(string outTradeNo)
         {
-            return DbHelper.Try(() => DbHelper.Execute("UPDATE h_org_chinaunipayorder SET state = 'TRADE_CLOSED', updated = now() WHERE out_trade_no = @p0", outTradeNo), -1);
+            return DbHelper.Try(() => DbHelper.Execute("UPDATE " + CupOrder + " SET state = 'TRADE_CLOSED', updated = now() WHERE out_trade_no = @p0", outTradeNo), -1);
         }
 
         public int UpdateAliPayF2FPaySuccess(QRPayQueryOutput output)
         {
-            return QrPaid(QrAli, "TRADE_SUCCESS", output);
+            return QrPaid(AliOrder, "TRADE_SUCCESS", output);
         }
 
         public int UpdateWeChatPaySuccess(QRPayQueryOutput output)
         {
-            return QrPaid(QrWx, "SUCCESS", output);
+            return QrPaid(WxOrder, "SUCCESS", output);
         }
 
         public int UpdateChinaUnipaySuccess(QRPayQueryOutput output)
         {
-            return QrPaid(QrCup, "TRADE_SUCCESS", output);
+            return QrPaid(CupOrder, "TRADE_SUCCESS", output);
         }
 
         public int UpdateAliPayF2FRefundInfo(QRPayRefundInput input, QRPayRefundOutput output)
         {
-            return QrRefund(QrAli, null, input, output);
+            return QrRefund(AliOrder, null, input, output);
         }
 
         public int UpdateWeChatRefundDBInfo(QRPayRefundInput input, QRPayRefundOutput output)
         {
-            return QrRefund(QrWx, "REFUND", input, output);
+            return QrRefund(WxOrder, "REFUND", input, output);
         }
 
         public int UpdateChinaUnipayRefundDBInfo(QRPayRefundInput input, QRPayRefundOutput output)
         {
-            return QrRefund(QrCup, "TRADE_REFUND", input, output);
+            return QrRefund(CupOrder, "TRADE_REFUND", input, output);
         }
 
         public int UpdateAliPayF2FRefundInfo(QRPayRefundQueryInput input, QRPayRefundQueryOutput output)
         {
-            return QrRefundQuery(QrAli, null, input, output);
+            return QrRefundQuery(AliOrder, null, input, output);
         }
 
         public int UpdateWeChatRefundDBInfo(QRPayRefundQueryInput input, QRPayRefundQueryOutput output)
         {
-            return QrRefundQuery(QrWx, "REFUND", input, output);
+            return QrRefundQuery(WxOrder, "REFUND", input, output);
         }
 
         public int UpdateChinaUnipayRefundDBInfo(QRPayRefundQueryInput input, QRPayRefundQueryOutput output)
         {
-            return QrRefundQuery(QrCup, "TRADE_REFUND", input, output);
+            return QrRefundQuery(CupOrder, "TRADE_REFUND", input, output);
         }
 
         public QRPayOrderQueryOutput GetAlipayOrderInfoFromTradeNo(string outTradeNo)
         {
-            return QrOrder(QrAli, outTradeNo);
+            return QrOrder(AliOrder, outTradeNo);
         }
 
         public QRPayOrderQueryOutput GetWeChatOrderInfoFromOutTradeNo(string outTradeNo)
         {
-            return QrOrder(QrWx, outTradeNo);
+            return QrOrder(WxOrder, outTradeNo);
         }
 
         public QRPayOrderQueryOutput GetChinaUnipayOrderInfoFromOutTradeNo(string outTradeNo)
         {
-            return QrOrder(QrCup, outTradeNo);
+            return QrOrder(CupOrder, outTradeNo);
         }
 
         public List<QRPayOrderQueryOutput> GetAlipayRefundOrderInfoFromTradeNo(string outTradeNo)
         {
-            return QrRefunds(QrAli, outTradeNo);
+            return QrRefunds(AliOrder, outTradeNo);
         }
 
         public List<QRPayOrderQueryOutput> GetWeChatRefundOrderInfoFromOutTradeNo(string outTradeNo)
         {
-            return QrRefunds(QrWx, outTradeNo);
+            return QrRefunds(WxOrder, outTradeNo);
         }
 
         public List<QRPayOrderQueryOutput> GetChinaUnipayRefundOrderInfoFromOutTradeNo(string outTradeNo)
         {
-            return QrRefunds(QrCup, outTradeNo);
+            return QrRefunds(CupOrder, outTradeNo);
         }
 
         /// <summary>删除结算日期为 billDate 的银行账单</summary>

@@ -1,8 +1,6 @@
-using System;
 using System.Collections;
 using System.Data;
-using MedicalManage.Common.Log4Net;
-using MedicalManage.Constant;
+using System.Runtime.CompilerServices;
 using MedicalManage.Interface.Query.Terminal.Base;
 using MedicalManage.Interface.Query.Terminal.Other;
 using MedicalManage.Interface.Query.Terminal.Reg;
@@ -17,50 +15,25 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         private const string DeptSql = "SELECT dept_code AS DepartmentCode, dept_name AS DepartmentName, address AS DepartmentAddress FROM reg_department ";
         private const string PactSql = "SELECT reg_type_code AS RegTypeCode, reg_type_name AS RegTypeName, reg_level_code AS RegLevelCode, is_disease AS isDisease FROM reg_pactcode WHERE set_name = @p0 ORDER BY sort, reg_type_code";
 
-        /// <summary>查询列表（db 库），出错时记日志并返回 Result "-1"</summary>
-        private static BaseList<T> Rows<T>(string method, string db, string sql, params object[] args) where T : new()
+        private static BaseArrayList Arr<T>(string sql, object[] args = null, [CallerMemberName] string method = "") where T : new()
         {
-            var r = new BaseList<T> { Result = "0" };
-            try
-            {
-                r.list = DbHelper.ListOn<T>(db, sql, args);
-            }
-            catch (Exception ex)
-            {
-                NeuLogger.Error(LogTypeConstant.LogTypeDB + method, ex);
-                r.Result = "-1";
-                r.Message = ex.Message;
-            }
-            return r;
-        }
-
-        private static BaseArrayList Arr<T>(string method, string sql, params object[] args) where T : new()
-        {
-            var l = Rows<T>(method, DbHelper.Main, sql, args);
+            var l = DbHelper.ResultList<T>(DbHelper.Main, sql, args, method);
             return new BaseArrayList { Result = l.Result, Message = l.Message, list = new ArrayList(l.list) };
         }
 
         /// <summary>读 reg_config 中一组配置（键为 ConfigInfo 的属性名）</summary>
         private static ConfigInfo Config(string set)
         {
-            var c = new ConfigInfo();
-            try
+            return DbHelper.Try(() =>
             {
+                var c = new ConfigInfo();
                 DataTable t = DbHelper.Query("SELECT key, value FROM reg_config WHERE set_name = @p0", set);
                 foreach (DataRow row in t.Rows)
                 {
                     typeof(ConfigInfo).GetProperty((string)row[0])?.SetValue(c, row[1] as string);
                 }
-                c.Result = t.Rows.Count > 0 ? "0" : "-1";
-                c.Message = t.Rows.Count > 0 ? null : "未配置" + set;
-            }
-            catch (Exception ex)
-            {
-                NeuLogger.Error(LogTypeConstant.LogTypeDB + "Config", ex);
-                c.Result = "-1";
-                c.Message = ex.Message;
-            }
-            return c;
+                return DbHelper.Found(t.Rows.Count > 0 ? c : null, "未配置" + set);
+            }, DbHelper.Failed<ConfigInfo>());
         }
 
         public ConfigInfo GetConfig()
@@ -70,23 +43,23 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public BaseArrayList GetPactCode()
         {
-            return Arr<PactCodeInfo>("GetPactCode", PactSql, "REG");
+            return Arr<PactCodeInfo>(PactSql, new object[] { "REG" });
         }
 
         /// <summary>疾病类型；isNeedDept 时只列出有对应科室的</summary>
         public BaseArrayList GetDiseaseType(bool isNeedDept)
         {
-            return Arr<DiseaseTypeInfo>("GetDiseaseType", "SELECT disease_code AS DiseaseCode, disease_name AS DiseaseName FROM reg_disease_type t WHERE NOT @p0 OR EXISTS (SELECT 1 FROM reg_disease_dept d WHERE d.disease_code = t.disease_code) ORDER BY disease_code", isNeedDept);
+            return Arr<DiseaseTypeInfo>("SELECT disease_code AS DiseaseCode, disease_name AS DiseaseName FROM reg_disease_type t WHERE NOT @p0 OR EXISTS (SELECT 1 FROM reg_disease_dept d WHERE d.disease_code = t.disease_code) ORDER BY disease_code", new object[] { isNeedDept });
         }
 
         public BaseArrayList GetDepartment()
         {
-            return Arr<DepartmentInfo>("GetDepartment", DeptSql + "WHERE kind = 'REG' ORDER BY dept_code");
+            return Arr<DepartmentInfo>(DeptSql + "WHERE kind = 'REG' ORDER BY dept_code");
         }
 
         public BaseArrayList GetDeptByDisease(QueryToRegDepartmentIn input)
         {
-            return Arr<DepartmentInfo>("GetDeptByDisease", DeptSql + "JOIN reg_disease_dept d USING (dept_code) WHERE kind = 'REG' AND d.disease_code = @p0 ORDER BY dept_code", input.DiseaseCode);
+            return Arr<DepartmentInfo>(DeptSql + "JOIN reg_disease_dept d USING (dept_code) WHERE kind = 'REG' AND d.disease_code = @p0 ORDER BY dept_code", new object[] { input.DiseaseCode });
         }
 
         public ConfigInfo WYGetConfig()
@@ -96,67 +69,40 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public BaseArrayList WYGetPactCode()
         {
-            return Arr<PactCodeInfo>("WYGetPactCode", PactSql, "WY");
+            return Arr<PactCodeInfo>(PactSql, new object[] { "WY" });
         }
 
         public BaseArrayList WYGetLevelOneDepartmentType()
         {
-            return Arr<DepartmentInfo>("WYGetLevelOneDepartmentType", DeptSql + "WHERE kind = 'WY1' ORDER BY dept_code");
+            return Arr<DepartmentInfo>(DeptSql + "WHERE kind = 'WY1' ORDER BY dept_code");
         }
 
         public BaseArrayList WYGetJZDepartment()
         {
-            return Arr<DepartmentInfo>("WYGetJZDepartment", DeptSql + "WHERE kind = 'WYJZ' ORDER BY dept_code");
+            return Arr<DepartmentInfo>(DeptSql + "WHERE kind = 'WYJZ' ORDER BY dept_code");
         }
 
         public BaseList<GetSatisfactionListOut> GetSatisfactionList(string saName)
         {
-            return Rows<GetSatisfactionListOut>("GetSatisfactionList", DbHelper.Main, "SELECT question_id AS QuestionId, question AS Question FROM sat_question WHERE sa_name = @p0 ORDER BY sort, question_id", saName);
+            return DbHelper.ResultList<GetSatisfactionListOut>(DbHelper.Main, "SELECT question_id AS QuestionId, question AS Question FROM sat_question WHERE sa_name = @p0 ORDER BY sort, question_id", new object[] { saName });
         }
 
         /// <summary>保存一份满意度答卷，ReturnValue 为答卷号</summary>
         public UploadAnswerListOut SubmitAnswerList(UploadAnswerListIn input)
         {
-            var r = new UploadAnswerListOut();
-            Store(r, "SubmitAnswerList", "INSERT INTO sat_answer (sa_name, terminal_code, answers) VALUES (@p0, @p1, @p2) RETURNING id", input.SaName, input.TerminalCode, input.Answers);
-            return r;
+            return DbHelper.First<UploadAnswerListOut>(null, "INSERT INTO sat_answer (sa_name, terminal_code, answers) VALUES (@p0, @p1, @p2) RETURNING id AS ReturnValue", new object[] { input.SaName, input.TerminalCode, input.Answers });
         }
 
         /// <summary>按名称取健康调研问卷，ReturnValue 为问卷 JSON</summary>
         public ResultBase QueryQuestionnaire(string name)
         {
-            var r = new ResultBase();
-            Store(r, "QueryQuestionnaire", "SELECT content FROM survey_questionnaire WHERE name = @p0", name);
-            if (r.Result == "0" && r.ReturnValue == null)
-            {
-                r.Result = "-1";
-                r.Message = "问卷不存在";
-            }
-            return r;
+            return DbHelper.FirstValue("问卷不存在", "SELECT content FROM survey_questionnaire WHERE name = @p0", new object[] { name });
         }
 
         /// <summary>保存调研结果（须为 JSON），ReturnValue 为记录号</summary>
         public ResultBase UploadSurvey(string surveyJson)
         {
-            var r = new ResultBase();
-            Store(r, "UploadSurvey", "INSERT INTO survey_upload (content) VALUES (@p0::jsonb) RETURNING id", surveyJson);
-            return r;
-        }
-
-        /// <summary>执行一条返回单值的语句，填写 Result/ReturnValue，出错时 Result "-1"</summary>
-        private static void Store(ResultBase r, string method, string sql, params object[] args)
-        {
-            try
-            {
-                r.ReturnValue = DbHelper.Scalar(sql, args)?.ToString();
-                r.Result = "0";
-            }
-            catch (Exception ex)
-            {
-                NeuLogger.Error(LogTypeConstant.LogTypeDB + method, ex);
-                r.Result = "-1";
-                r.Message = ex.Message;
-            }
+            return DbHelper.FirstValue(null, "INSERT INTO survey_upload (content) VALUES (@p0::jsonb) RETURNING id", new object[] { surveyJson });
         }
 
         private static string PartNo(string db, string partName)
@@ -167,13 +113,13 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>下级部位（Name 部位名，Value 部位号）；sex 为空的部位不分性别</summary>
         private static BaseList<NameValue> BodyDetail(string db, string fatherPartNo, string sex)
         {
-            return Rows<NameValue>("GetGuideBodyDetail", db, "SELECT part_name AS Name, part_no AS Value FROM guide_part WHERE father_part_no = @p0 AND coalesce(sex, '') IN ('', @p1) ORDER BY part_no", fatherPartNo, sex);
+            return DbHelper.ResultList<NameValue>(db, "SELECT part_name AS Name, part_no AS Value FROM guide_part WHERE father_part_no = @p0 AND coalesce(sex, '') IN ('', @p1) ORDER BY part_no", new object[] { fatherPartNo, sex }, "GetGuideBodyDetail");
         }
 
         /// <summary>部位对应的科室（Name 科室名，Value 科室简介）</summary>
         private static BaseList<NameValue> BodyDepts(string db, string partNo)
         {
-            return Rows<NameValue>("GetGuideBodyPartNo", db, "SELECT dept_name AS Name, dept_intro AS Value FROM guide_part_dept WHERE part_no = @p0 ORDER BY dept_name", partNo);
+            return DbHelper.ResultList<NameValue>(db, "SELECT dept_name AS Name, dept_intro AS Value FROM guide_part_dept WHERE part_no = @p0 ORDER BY dept_name", new object[] { partNo }, "GetGuideBodyPartNo");
         }
 
         public string GetGuidePartNo(string partName)
@@ -208,7 +154,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public BaseList<Code> GetCodes(string typeName)
         {
-            return Rows<Code>("GetCodes", DbHelper.Main, "SELECT type_name AS TypeName, code_no AS CodeNo, name AS Name FROM com_code WHERE type_name = @p0 ORDER BY code_no", typeName);
+            return DbHelper.ResultList<Code>(DbHelper.Main, "SELECT type_name AS TypeName, code_no AS CodeNo, name AS Name FROM com_code WHERE type_name = @p0 ORDER BY code_no", new object[] { typeName });
         }
 
         public void SaveInspectionRecord(string inspectionId, string inspector, string inspectionDate, string terminalId, string institutionResult)
@@ -229,9 +175,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>人脸识别记录，ReturnValue 为记录号</summary>
         public ResultBase SaveFaceDetect(string type, string operation, string scores)
         {
-            var r = new ResultBase();
-            Store(r, "SaveFaceDetect", "INSERT INTO face_detect (type, operation, scores) VALUES (@p0, @p1, @p2) RETURNING id", type, operation, scores);
-            return r;
+            return DbHelper.FirstValue(null, "INSERT INTO face_detect (type, operation, scores) VALUES (@p0, @p1, @p2) RETURNING id", new object[] { type, operation, scores });
         }
     }
 }

@@ -21,13 +21,13 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>按终端 MAC 取终端编码和密钥</summary>
         public GetKeyByCodeOutput GetKeyByCode(string terminalMAC, string terminalType, string address)
         {
-            return TerminalOne<GetKeyByCodeOutput>("终端未注册", "SELECT terminal_code AS TerminalCode, terminal_key AS Key FROM terminal WHERE terminal_mac = @p0", terminalMAC);
+            return DbHelper.First<GetKeyByCodeOutput>("终端未注册", "SELECT terminal_code AS TerminalCode, terminal_key AS Key FROM terminal WHERE terminal_mac = @p0", new object[] { terminalMAC });
         }
 
         /// <summary>按 MAC 登记终端（已登记则更新类型和地址），ReturnValue 为终端编码</summary>
         public ResultBase AutoAddTerminal(string terminalMAC, string terminalTypeCode, string terminalTypeId, string address)
         {
-            return TerminalScalar("MAC 为空", "INSERT INTO terminal (terminal_code, terminal_mac, terminal_key, terminal_type_code, terminal_type_id, address) "
+            return DbHelper.FirstValue("MAC 为空", "INSERT INTO terminal (terminal_code, terminal_mac, terminal_key, terminal_type_code, terminal_type_id, address) "
                 + "SELECT 'AT' || lpad(nextval('terminal_code_seq')::text, 6, '0'), @p0, md5(random()::text || clock_timestamp()), @p1, @p2, @p3 WHERE @p0 <> '' "
                 + "ON CONFLICT (terminal_mac) DO UPDATE SET terminal_type_code = @p1, terminal_type_id = @p2, address = @p3 RETURNING terminal_code",
                 new object[] { terminalMAC, terminalTypeCode, terminalTypeId, address });
@@ -36,31 +36,31 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>流水号：日期 + 数据库序列（10 位）</summary>
         public ResultBase GenerateSN()
         {
-            return TerminalScalar(null, "SELECT to_char(now(), 'YYYYMMDD') || lpad(nextval('sn_seq')::text, 10, '0')", null);
+            return DbHelper.FirstValue(null, "SELECT to_char(now(), 'YYYYMMDD') || lpad(nextval('sn_seq')::text, 10, '0')", null);
         }
 
         /// <summary>每天从 1 开始的流水号：日期 + 当天计数（6 位），计数按天存于 sn_daily</summary>
         public ResultBase GenerateSN_EveryDay()
         {
-            return TerminalScalar(null, "INSERT INTO sn_daily VALUES (current_date, 1) ON CONFLICT (day) DO UPDATE SET num = sn_daily.num + 1 "
+            return DbHelper.FirstValue(null, "INSERT INTO sn_daily VALUES (current_date, 1) ON CONFLICT (day) DO UPDATE SET num = sn_daily.num + 1 "
                 + "RETURNING to_char(day, 'YYYYMMDD') || lpad(num::text, 6, '0')", null);
         }
 
         public BaseList<AdvertisementInfo> GetAdertisementInfoDB()
         {
-            return ResultList<AdvertisementInfo>("SELECT title AS Title, content AS Content, url AS Url FROM ad_info ORDER BY id");
+            return DbHelper.ResultList<AdvertisementInfo>(DbHelper.Main, "SELECT title AS Title, content AS Content, url AS Url FROM ad_info ORDER BY id");
         }
 
         public ResultBase UpdateTerminalDeviceStatus(string terminalCode, string terminalStatus)
         {
-            return TerminalScalar("终端不存在", "UPDATE terminal SET device_status = @p1 WHERE terminal_code = @p0 RETURNING terminal_code", new object[] { terminalCode, terminalStatus });
+            return DbHelper.FirstValue("终端不存在", "UPDATE terminal SET device_status = @p1 WHERE terminal_code = @p0 RETURNING terminal_code", new object[] { terminalCode, terminalStatus });
         }
 
         /// <summary>按 MAC 或终端编码查询终端</summary>
         public TerminalInfo GetTerminalInfoByCode(string terminalMAC)
         {
-            return TerminalOne<TerminalInfo>("终端不存在", "SELECT terminal_code AS TerminalCode, terminal_mac AS TerminalMAC, terminal_type_code AS TerminalType, address AS Address, "
-                + "version AS Version, institution_id AS InstitutionId, device_status AS DeviceStatus FROM terminal WHERE terminal_mac = @p0 OR terminal_code = @p0", terminalMAC);
+            return DbHelper.First<TerminalInfo>("终端不存在", "SELECT terminal_code AS TerminalCode, terminal_mac AS TerminalMAC, terminal_type_code AS TerminalType, address AS Address, "
+                + "version AS Version, institution_id AS InstitutionId, device_status AS DeviceStatus FROM terminal WHERE terminal_mac = @p0 OR terminal_code = @p0", new object[] { terminalMAC });
         }
 
         public string GetInstitutionIdFromTerminalCode(string terminalCode)
@@ -97,33 +97,33 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>ReturnValue 为操作员姓名</summary>
         public ResultBase ValidateOperatorPassword(string number, string password)
         {
-            return TerminalScalar("工号或密码错误", "SELECT name FROM operator WHERE number = @p0 AND password = @p1 AND role = 'operator'", new object[] { number, password });
+            return DbHelper.FirstValue("工号或密码错误", "SELECT name FROM operator WHERE number = @p0 AND password = @p1 AND role = 'operator'", new object[] { number, password });
         }
 
         public ResultBase ValidateCherkerPassword(string number, string password)
         {
-            return TerminalScalar("工号或密码错误", "SELECT name FROM operator WHERE number = @p0 AND password = @p1 AND role = 'checker'", new object[] { number, password });
+            return DbHelper.FirstValue("工号或密码错误", "SELECT name FROM operator WHERE number = @p0 AND password = @p1 AND role = 'checker'", new object[] { number, password });
         }
 
         public DoCheckPasswordOut GetLockerPassword(string number)
         {
-            return TerminalOne<DoCheckPasswordOut>("锁管理员不存在", "SELECT password AS Password FROM operator WHERE number = @p0 AND role = 'locker'", number);
+            return DbHelper.First<DoCheckPasswordOut>("锁管理员不存在", "SELECT password AS Password FROM operator WHERE number = @p0 AND role = 'locker'", new object[] { number });
         }
 
         public ResultBase ChangeOperatorPassword(string number, string oldPassword, string newPassword)
         {
-            return TerminalScalar("工号或原密码错误", "UPDATE operator SET password = @p2 WHERE number = @p0 AND password = @p1 RETURNING number", new object[] { number, oldPassword, newPassword });
+            return DbHelper.FirstValue("工号或原密码错误", "UPDATE operator SET password = @p2 WHERE number = @p0 AND password = @p1 RETURNING number", new object[] { number, oldPassword, newPassword });
         }
 
         public ResultBase ChangeOperatorFinger(string number, string fingerBase64)
         {
-            return TerminalScalar("操作员不存在", "UPDATE operator SET finger = @p1 WHERE number = @p0 RETURNING number", new object[] { number, fingerBase64 });
+            return DbHelper.FirstValue("操作员不存在", "UPDATE operator SET finger = @p1 WHERE number = @p0 RETURNING number", new object[] { number, fingerBase64 });
         }
 
         /// <summary>操作员有补打权限且有终端 id 的权限；ReturnValue 为姓名</summary>
         public ResultBase VarifyOperatorPrintAuthority(string operNum, string id)
         {
-            return TerminalScalar("无补打权限", "SELECT o.name FROM operator o JOIN operator_right r ON r.number = o.number WHERE o.number = @p0 AND r.terminal_code = @p1 AND o.print_authority = '1'",
+            return DbHelper.FirstValue("无补打权限", "SELECT o.name FROM operator o JOIN operator_right r ON r.number = o.number WHERE o.number = @p0 AND r.terminal_code = @p1 AND o.print_authority = '1'",
                 new object[] { operNum, id });
         }
 
@@ -140,18 +140,18 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>身份证号在日期范围内（按天，含两端）的交易</summary>
         public BaseList<ReprintSlip> GetReprintList(string idcard, string dtBegin, string dtEnd)
         {
-            return ResultList<ReprintSlip>("SELECT serial AS Serial, operation AS Operation, amount AS Amount, to_char(begin_time, 'YYYY-MM-DD HH24:MI:SS') AS BeginTime FROM operation_log "
+            return DbHelper.ResultList<ReprintSlip>(DbHelper.Main, "SELECT serial AS Serial, operation AS Operation, amount AS Amount, to_char(begin_time, 'YYYY-MM-DD HH24:MI:SS') AS BeginTime FROM operation_log "
                 + "WHERE idcard = @p0 AND begin_time >= @p1::date AND begin_time < @p2::date + 1 ORDER BY begin_time", new object[] { idcard, dtBegin, dtEnd });
         }
 
         public ResultBase AddPrintResult(string patientID, string IDCard, string XMLList, string type)
         {
-            return TerminalScalar(null, "INSERT INTO print_result (patient_id, idcard, xml_list, type) VALUES (@p0, @p1, @p2, @p3) RETURNING id", new object[] { patientID, IDCard, XMLList, type });
+            return DbHelper.FirstValue(null, "INSERT INTO print_result (patient_id, idcard, xml_list, type) VALUES (@p0, @p1, @p2, @p3) RETURNING id", new object[] { patientID, IDCard, XMLList, type });
         }
 
         public BaseList<PrintResultItem> GetPrintResultList(string patientID, string IDCard)
         {
-            return ResultList<PrintResultItem>("SELECT xml_list AS XMLList, type AS Type, to_char(print_time, 'YYYY-MM-DD HH24:MI:SS') AS PrintTime FROM print_result "
+            return DbHelper.ResultList<PrintResultItem>(DbHelper.Main, "SELECT xml_list AS XMLList, type AS Type, to_char(print_time, 'YYYY-MM-DD HH24:MI:SS') AS PrintTime FROM print_result "
                 + "WHERE patient_id = NULLIF(@p0, '') OR idcard = NULLIF(@p1, '') ORDER BY id", new object[] { patientID, IDCard });
         }
 
@@ -163,50 +163,50 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public ResultBase LogPrintConsumableInfo(string terminalCode, string status, string paper, string ink)
         {
-            return TerminalScalar(null, "INSERT INTO print_consumable_log (terminal_code, status, paper, ink) VALUES (@p0, @p1, @p2, @p3) RETURNING id", new object[] { terminalCode, status, paper, ink });
+            return DbHelper.FirstValue(null, "INSERT INTO print_consumable_log (terminal_code, status, paper, ink) VALUES (@p0, @p1, @p2, @p3) RETURNING id", new object[] { terminalCode, status, paper, ink });
         }
 
         public HospitalInfo GetHospitalDB()
         {
-            return TerminalOne<HospitalInfo>("无医院信息", "SELECT name AS HospitalName, address AS HospitalAddress, tel AS HospitalTel, introduction AS HospitalIntroduction FROM hos_info", null);
+            return DbHelper.First<HospitalInfo>("无医院信息", "SELECT name AS HospitalName, address AS HospitalAddress, tel AS HospitalTel, introduction AS HospitalIntroduction FROM hos_info", null);
         }
 
         public BaseList<DoctorInfo> GetDoctorsList(string deptCode)
         {
-            return ResultList<DoctorInfo>(DoctorSql + "dept_code = @p0 ORDER BY doctor_code", new object[] { deptCode });
+            return DbHelper.ResultList<DoctorInfo>(DbHelper.Main, DoctorSql + "dept_code = @p0 ORDER BY doctor_code", new object[] { deptCode });
         }
 
         public DoctorInfo GetDoctorInfo(string doctorNo)
         {
-            return TerminalOne<DoctorInfo>("医生不存在", DoctorSql + "doctor_code = @p0", doctorNo);
+            return DbHelper.First<DoctorInfo>("医生不存在", DoctorSql + "doctor_code = @p0", new object[] { doctorNo });
         }
 
         public BaseList<DepartmentInfo> GetDepartmentsList()
         {
-            return ResultList<DepartmentInfo>(HosDeptSql + " ORDER BY dept_code");
+            return DbHelper.ResultList<DepartmentInfo>(DbHelper.Main, HosDeptSql + " ORDER BY dept_code");
         }
 
         public DepartmentInfo GetDepartmentInfo(string departmentNo)
         {
-            return TerminalOne<DepartmentInfo>("科室不存在", HosDeptSql + " WHERE dept_code = @p0", departmentNo);
+            return DbHelper.First<DepartmentInfo>("科室不存在", HosDeptSql + " WHERE dept_code = @p0", new object[] { departmentNo });
         }
 
         /// <summary>按 drug_code 排序的第 startNumber 到 endNumber 行（从 1 开始，含两端）</summary>
         public BaseList<DrugInfo> GetDrugList(string type, string initials, int startNumber, int endNumber)
         {
-            return ResultList<DrugInfo>("SELECT item_class AS ItemClass, drug_code AS DrugCode, drug_name AS DrugName, initials AS Initials, spec AS Spec, price AS Price, unit AS Unit"
+            return DbHelper.ResultList<DrugInfo>(DbHelper.Main, "SELECT item_class AS ItemClass, drug_code AS DrugCode, drug_name AS DrugName, initials AS Initials, spec AS Spec, price AS Price, unit AS Unit"
                 + DrugWhere + " ORDER BY drug_code OFFSET @p2 LIMIT @p3", new object[] { type, initials, Math.Max(startNumber - 1, 0), Math.Max(endNumber - Math.Max(startNumber, 1) + 1, 0) });
         }
 
         /// <summary>ReturnValue 为 GetDrugList 同一条件的总行数</summary>
         public ResultBase GetDrugNum(string type, string initials)
         {
-            return TerminalScalar(null, "SELECT count(*)" + DrugWhere, new object[] { type, initials });
+            return DbHelper.FirstValue(null, "SELECT count(*)" + DrugWhere, new object[] { type, initials });
         }
 
         public RoomInfo GetRoomInfoByTerminalCode(string terminalCode)
         {
-            return TerminalOne<RoomInfo>("终端无护士站", "SELECT room_code AS RoomCode, room_name AS RoomName FROM ns_room WHERE terminal_code = @p0", terminalCode);
+            return DbHelper.First<RoomInfo>("终端无护士站", "SELECT room_code AS RoomCode, room_name AS RoomName FROM ns_room WHERE terminal_code = @p0", new object[] { terminalCode });
         }
 
         public List<BedInfo> GetBedInfoByRoomCode(string roomCode)
@@ -217,40 +217,6 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         public List<NurseInfo> GetNurseInfoByBed(string bedId)
         {
             return DbHelper.Try(() => DbHelper.List<NurseInfo>("SELECT nurse_code AS NurseCode, nurse_name AS NurseName FROM ns_bed_nurse WHERE bed_id = @p0 ORDER BY nurse_code", bedId), new List<NurseInfo>());
-        }
-
-        private static T TerminalResult<T>(T result, bool ok, string message) where T : ResultBase
-        {
-            result.Result = ok ? "0" : "-1";
-            result.Message = ok ? result.Message : message;
-            return result;
-        }
-
-        /// <summary>第一行填入 T；无行时 Result "-1"、Message notFound</summary>
-        private static T TerminalOne<T>(string notFound, string sql, object arg, [CallerMemberName] string method = "") where T : ResultBase, new()
-        {
-            return DbHelper.Try(() =>
-            {
-                List<T> rows = DbHelper.List<T>(sql, arg);
-                return TerminalResult(rows.Count > 0 ? rows[0] : new T(), rows.Count > 0, notFound);
-            }, TerminalResult(new T(), false, "数据库错误"), method);
-        }
-
-        /// <summary>查询列表，Result "0"；出错时记日志，Result "-1"</summary>
-        private static BaseList<T> ResultList<T>(string sql, object[] args = null, [CallerMemberName] string method = "") where T : new()
-        {
-            return DbHelper.Try(() => TerminalResult(new BaseList<T> { list = DbHelper.List<T>(sql, args ?? new object[0]) }, true, null),
-                TerminalResult(new BaseList<T>(), false, "数据库错误"), method);
-        }
-
-        /// <summary>ReturnValue 为第一个值；无值时 Result "-1"、Message notFound</summary>
-        private static ResultBase TerminalScalar(string notFound, string sql, object[] args, [CallerMemberName] string method = "")
-        {
-            return DbHelper.Try(() =>
-            {
-                object value = DbHelper.Scalar(sql, args ?? new object[0]);
-                return TerminalResult(new ResultBase { ReturnValue = value == null ? null : value.ToString() }, value != null, notFound);
-            }, TerminalResult(new ResultBase(), false, "数据库错误"), method);
         }
 
         private static bool TerminalHasRight(string role, string number, string terminalCode, [CallerMemberName] string method = "")
