@@ -17,7 +17,7 @@ namespace MedicalManage.Interface.Example
         private static void Main()
         {
             var s = new BusinessService();
-            // J3: the terminal registers itself by MAC, then gets its code and key
+            // the terminal registers itself by MAC, then gets its code and key
             string mac = "EX-00-00-00-00-01", code = s.AutoAddTerminal(mac, "KIOSK", "1", "Lobby").ReturnValue;
             string key = s.GetKeyByCode(mac, "KIOSK", "Lobby").Key, byKey = null;
             s.ParseKey(key, ref byKey);
@@ -37,7 +37,7 @@ namespace MedicalManage.Interface.Example
                 cmd.ExecuteNonQuery();
             }
 
-            // J4, J6, J8
+            // serial numbers, operators, hospital information
             Console.WriteLine("Serial " + s.GenerateSN().ReturnValue + ", daily serial " + s.GenerateSN_EveryDay().ReturnValue);
             Console.WriteLine("EX1 has right: " + s.HasRight("EX1", code) + "; password 1234 -> " + s.ValidateOperatorPassword("EX1", "1234").ReturnValue
                 + "; 0000 -> " + s.ValidateOperatorPassword("EX1", "0000").Message);
@@ -45,7 +45,7 @@ namespace MedicalManage.Interface.Example
             Console.WriteLine(s.GetHospital().HospitalName + ", doctors: " + s.GetDoctorsList("EXD").list.Single().DoctorName
                 + "; drugs A*: " + drugs.list.Single().DrugName + " (1 of " + drugs.ReturnValue + ")");
 
-            // J38: input validation as the service runtime runs it before an operation
+            // input validation as the service runtime runs it before an operation
             var inspector = new EntryDataInspector();
             try
             {

@@ -43,7 +43,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J10_CardRecordStatusDiscards()
+        public void CardStatusAndDiscardsSaved()
         {
             string t = U();
             DbHelper.Execute("INSERT INTO terminal (terminal_code, discarded_cards) VALUES (@p0, 2)", t);
@@ -55,7 +55,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J11_PersonBinding()
+        public void PatientCardsBoundAndUnbound()
         {
             string o = U(), id1 = U(), id2 = U(), tel = U();
             s.OnlineBindCardInfo("K", id1, "A", tel, "P1", "M1", o, "1", "x");
@@ -69,7 +69,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J12_AccompanyCards()
+        public void AccompanyCardsUpdated()
         {
             var a = new BindAccompanyCardInput { PatientName = "P", InPatientID = U(), Ward = "W1", BedNo = "3", AccompanyingPersonName = "A1", AccompanyingPersonTel = "139" };
             s.OnlineBindAccompanyCard(a);
@@ -80,7 +80,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J13_HisBillSyncAndUpload()
+        public void HisBillSyncAndUpload()
         {
             string id = U();
             s.LogUpdateBillData("in", "out", "1.2.3.4", id);
@@ -99,7 +99,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J14_TransactionLog()
+        public void TransactionsStartAndEnd()
         {
             string t = U();
             s.StartRegister(t + "1", t, "u", "Z", "110", "C1", "1", "P1", "10", "", "", "", "0", "2024-05-01", "2", "");
@@ -113,7 +113,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J15_VerifyAndClearSinceLastClear()
+        public void VerifyAndClearSinceLastClear()
         {
             string t = U(), op = U(), chk = U(), name = "";
             DbHelper.Execute("INSERT INTO terminal (terminal_code, forbid_send) VALUES (@p0, '0'), (@p0 || 'F', '1'); INSERT INTO operator (number, name, role) VALUES (@p1, 'Li', 'operator'), (@p2, 'W', 'checker');"
@@ -134,7 +134,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J16_DailyStatistics()
+        public void DailyStatisticsCountOneDay()
         {
             string t = U(), now = DateTime.Now.ToString(), day = DateTime.Now.ToString("yyyy-MM-dd");
             Card(t, "", "C1", now, "", "5");
@@ -159,7 +159,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J17_HealthCards()
+        public void HealthCardRecordsAndAuthority()
         {
             string t = U(), id1 = U(), id2 = U();
             foreach (char k in "112")
@@ -189,7 +189,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J18_HealthCardUploadFiles()
+        public void HealthCardUploadFiles()
         {
             string id = U(), dir = Path.Combine(Environment.CurrentDirectory, "HealthCardInfo", id + "_1");
             Directory.CreateDirectory(Path.Combine(dir, "sub"));
@@ -202,7 +202,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J19_DrugTables()
+        public void DrugTablesReplacedAndPaged()
         {
             string cls = U();
             var hz = new BaseArrayList();

@@ -20,7 +20,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J34_BizInfoAndCityCareSavedQueriedUpdated()
+        public void BizInfoAndCityCareSavedQueriedUpdated()
         {
             string biz = Key(), pid = Key();
             Assert.Equal("0", _svc.SaveOnlineBizInfo(new SaveBizInfoInput { BizNo = biz, PatientId = pid, Amount = "12.5", Status = "0" }).Result);
@@ -38,7 +38,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J35_VirtualCardCreatedOncePerIdCard()
+        public void VirtualCardCreatedOncePerIdCard()
         {
             string idc = Key();
             var card = _svc.CreateVirtualCard(new CreateVirtualCardInput { IdCardNo = idc, Name = "张三", TelNo = "139" });
@@ -51,7 +51,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J36_TempRecordSavedUpdatedAndDealtOnce()
+        public void TempRecordSavedUpdatedAndDealtOnce()
         {
             string biz = Key();
             _svc.Test();
@@ -67,7 +67,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J37_CityCareLogSavedUpdatedQueriedByFilledFields()
+        public void CityCareLogSavedUpdatedQueriedByFilledFields()
         {
             string biz = Key();
             string id = _svc.SaveMobileCityCareLog(new TableMobileCityCareLog { BizNo = biz, Content = "x", Status = "0" }).ReturnValue;
@@ -81,7 +81,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J38_BeforeCallRefusesFirstFailedCheckAndPassesValidInput()
+        public void BeforeCallRefusesFirstFailedCheckAndPassesValidInput()
         {
             var insp = new EntryDataInspector();
             var ex = Assert.Throws<FaultException>(() => insp.BeforeCall("GetRegLevelByDept", new object[] { new ResultBase(), new QueryToRegDoctorIn { RegTypeID = "", Age = "30" } }));

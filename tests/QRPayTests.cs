@@ -25,7 +25,7 @@ namespace MedicalManage.Interface.Tests
             DbHelper.Scalar("SELECT concat_ws('|', " + cols + ") FROM " + table + " WHERE " + by + " = @p0", key);
 
         [Fact]
-        public void J28_FeifanOrderLifecycleAndRefundRequest()
+        public void FeifanOrderLifecycleAndRefundRequest()
         {
             string no = Key(), t = "h_org_feifanorder";
             Assert.Equal(1, svc.InsertFeifanOrderInfo(new FeifanOrderPreCreatInput { out_trade_no = no, total_amount = "10" }, "{p}", "F"));
@@ -42,7 +42,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J29_PlatformBillFileReadAndDayReplaced()
+        public void PlatformBillFileReadAndDayReplaced()
         {
             string t1 = Key(), d = "2001-02-03";
             Directory.CreateDirectory("Bills/Platform");
@@ -54,7 +54,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J30_QRPayFlowsEachInItsOwnTable()
+        public void QRPayFlowsEachInItsOwnTable()
         {
             string[] refunded = { "TRADE_SUCCESS", "REFUND", "TRADE_REFUND" };
             string no, bar = null;
@@ -94,7 +94,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J31_BankBillDownloadedByFtpAndDayReplaced()
+        public void BankBillDownloadedByFtpAndDayReplaced()
         {
             string dir = Path.Combine(Path.GetTempPath(), Key()), name = "bill_20010204.txt", m = Key();
             Directory.CreateDirectory(dir);
@@ -118,7 +118,7 @@ namespace MedicalManage.Interface.Tests
         }
 
         [Fact]
-        public void J31_ChinaUnipayInnBillConvertedSavedAndFilesRemoved()
+        public void ChinaUnipayInnBillConvertedSavedAndFilesRemoved()
         {
             string dir = Path.Combine(Path.GetTempPath(), Key()), order = Key(), zip = "20010205_01.zip";
             int[] widths = "3 11 11 6 10 19 12 4 2 21 2 32 2 6 10 13 13 4 15 2 2 6 2 4 32 1 21 15 1 15 32 13 13 8 32 13 13 12 2 1 131 0".Split(' ').Select(int.Parse).ToArray();

@@ -100,7 +100,7 @@ CREATE TABLE IF NOT EXISTS refund_trade (
     created timestamp DEFAULT now()
 );
 
--- begin J1-J9
+-- terminals and operators
 CREATE SEQUENCE IF NOT EXISTS terminal_code_seq;
 CREATE SEQUENCE IF NOT EXISTS sn_seq;
 -- daily serial counter, one row per day
@@ -117,9 +117,8 @@ CREATE TABLE IF NOT EXISTS hos_doctor (doctor_code varchar(32) PRIMARY KEY, doct
 CREATE TABLE IF NOT EXISTS ns_room (room_code varchar(32) PRIMARY KEY, room_name varchar(64), terminal_code varchar(32));
 CREATE TABLE IF NOT EXISTS ns_bed (bed_id varchar(32) PRIMARY KEY, bed_name varchar(32), room_code varchar(32), patient_name varchar(64));
 CREATE TABLE IF NOT EXISTS ns_bed_nurse (bed_id varchar(32), nurse_code varchar(32), nurse_name varchar(64), PRIMARY KEY (bed_id, nurse_code));
--- end J1-J9
 
--- begin J10-J19
+-- cards and patients
 -- issued cards; status '0' = sent, other = failed send
 CREATE TABLE IF NOT EXISTS card_record (
     serial varchar(64), terminal_code varchar(32), bank_terminal_no varchar(32), patient_name varchar(64),
@@ -161,9 +160,8 @@ CREATE TABLE IF NOT EXISTS health_card_authority (
     terminal_code varchar(32), id_card_no varchar(32), name varchar(64), message varchar(256),
     created timestamp DEFAULT now(), PRIMARY KEY (terminal_code, id_card_no)
 );
--- end J10-J19
 
--- begin J20-J22, J32, J33
+-- registration, surveys, hospital guide and terminal upkeep
 -- registration settings: set_name REG (GetConfig) or WY (WYGetConfig), key = ConfigInfo property (ClinicTime, Age, ...)
 CREATE TABLE IF NOT EXISTS reg_config (set_name varchar(8), key varchar(32), value varchar(64), PRIMARY KEY (set_name, key));
 CREATE TABLE IF NOT EXISTS reg_pactcode (set_name varchar(8), reg_type_code varchar(32), reg_type_name varchar(64), reg_level_code varchar(32), is_disease varchar(1), sort int);
@@ -183,9 +181,8 @@ CREATE TABLE IF NOT EXISTS inspection_record (inspection_id varchar(64), inspect
 CREATE TABLE IF NOT EXISTS exception_device (terminal_id varchar(32), device_name varchar(64), reason varchar(256), start_time varchar(32), end_time varchar(32), status varchar(16), times varchar(16), inspection_id varchar(64), created timestamp DEFAULT now());
 CREATE TABLE IF NOT EXISTS terminal_power (terminal_code varchar(32), start_time varchar(32), end_time varchar(32), status varchar(16), workdate varchar(32), created timestamp DEFAULT now());
 CREATE TABLE IF NOT EXISTS face_detect (id serial PRIMARY KEY, type varchar(32), operation varchar(32), scores varchar(256), created timestamp DEFAULT now());
--- end J20-J22, J32, J33
 
--- begin J23-J27
+-- payments
 -- Alipay detail bill rows (H_org_AlipayMedData), amounts in yuan
 CREATE TABLE IF NOT EXISTS h_org_alipaybill (
     bill_date varchar(16),
@@ -237,9 +234,6 @@ CREATE TABLE IF NOT EXISTS terminal_action (
     end_time timestamp,
     sent_time timestamp
 );
--- end J23-J27
-
--- begin J28-J31
 -- 退款请求（定时退款用），金额为元
 CREATE TABLE IF NOT EXISTS h_org_refundrequest (
     out_trade_no varchar(64),
@@ -289,9 +283,8 @@ CREATE TABLE IF NOT EXISTS h_org_chinaunipaybill (
     merchant_code varchar(15),
     terminal_no varchar(8)
 );
--- end J28-J31
 
--- begin J34-J37
+-- online services
 -- online outpatient payment records; DealBizInfoTemp moves dealt temp records in here
 CREATE TABLE IF NOT EXISTS online_biz_info (
     biz_no varchar(64) PRIMARY KEY,
@@ -324,4 +317,3 @@ CREATE TABLE IF NOT EXISTS mobile_citycare_log (
     create_time timestamp DEFAULT now(),
     update_time timestamp
 );
--- end J34-J37
