@@ -93,7 +93,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>db 库的查询列表，Result "0"</summary>
         public static BaseList<T> ResultList<T>(string db, string sql, object[] args = null, [CallerMemberName] string method = "") where T : new()
         {
-            return Try(() => Found(new BaseList<T> { list = ListOn<T>(db, sql, args) }, null), Failed<BaseList<T>>(), method);
+            return Try(() => new BaseList<T> { Result = "0", list = ListOn<T>(db, sql, args) }, Failed<BaseList<T>>(), method);
         }
 
         /// <summary>

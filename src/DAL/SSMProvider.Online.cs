@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using MedicalManage.Interface.Query.Terminal.Base;
 using MedicalManage.Interface.Query.Online;
 
@@ -18,9 +19,10 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
             return string.IsNullOrEmpty(s) ? null : s;
         }
 
-        private static ResultBase OnlineRows(int rows)
+        /// <summary>执行 write；未影响任何行时 Result "-1"</summary>
+        private static ResultBase OnlineRows(Func<int> write, [CallerMemberName] string method = "")
         {
-            return rows > 0 ? new ResultBase { Result = "0" } : new ResultBase { Result = "-1", Message = "未找到记录" };
+            return DbHelper.Try(() => DbHelper.Found(write() > 0 ? new ResultBase() : null, "未找到记录"), DbHelper.Failed<ResultBase>(), method);
         }
 
         private static int OnlineBizWrite(string sql, string table, SaveBizInfoInput i)
@@ -50,7 +52,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public ResultBase SaveOnlineBizInfoCityCare(SaveBizInfoCityCareInput input)
         {
-            return DbHelper.Try(() => OnlineRows(OnlineBizWrite(OnlineBizInsert, "online_biz_citycare", input)), DbHelper.Failed<ResultBase>());
+            return OnlineRows(() => OnlineBizWrite(OnlineBizInsert, "online_biz_citycare", input));
         }
 
         /// <summary>按业务号查询，未给业务号时按身份证号取最新一条</summary>
@@ -87,7 +89,7 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
 
         public ResultBase SaveBizInfoTemp(SaveBizInfoTempInput input)
         {
-            return DbHelper.Try(() => OnlineRows(DbHelper.Execute("INSERT INTO online_biz_temp (biz_no, patient_id, content, status) VALUES (@p0, @p1, @p2, @p3)", input.BizNo, input.PatientId, input.Content, input.Status)), DbHelper.Failed<ResultBase>());
+            return OnlineRows(() => DbHelper.Execute("INSERT INTO online_biz_temp (biz_no, patient_id, content, status) VALUES (@p0, @p1, @p2, @p3)", input.BizNo, input.PatientId, input.Content, input.Status));
         }
 
         public QueryBizInfoTempOutput QueryBizInfoTemp(QueryBizInfoTempInput input)
@@ -104,11 +106,11 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>把未处理的临时记录转入 online_biz_info（给了 Status 时用它作状态），并记处理时间</summary>
         public ResultBase DealBizInfoTemp(SaveBizInfoTempInput input)
         {
-            return DbHelper.Try(() => OnlineRows(DbHelper.Execute(
+            return OnlineRows(() => DbHelper.Execute(
                 "WITH t AS (UPDATE online_biz_temp SET deal_time = now() WHERE biz_no = @p0 AND deal_time IS NULL RETURNING biz_no, patient_id, content, status) "
                 + "INSERT INTO online_biz_info AS b (biz_no, patient_id, content, status) SELECT biz_no, patient_id, content, COALESCE(@p1, status) FROM t "
                 + "ON CONFLICT (biz_no) DO UPDATE SET patient_id = COALESCE(EXCLUDED.patient_id, b.patient_id), content = EXCLUDED.content, status = EXCLUDED.status, update_time = now()",
-                input.BizNo, OnlineNull(input.Status))), DbHelper.Failed<ResultBase>());
+                input.BizNo, OnlineNull(input.Status)));
         }
 
         /// <summary>检查数据库连接，连不上时抛出异常</summary>
@@ -126,9 +128,9 @@ namespace MedicalManage.Interface.DAL.GALNOVIK
         /// <summary>按 Id 更新已填的字段；未给 Id 时按业务号</summary>
         public ResultBase UpdateMobileCityCareLog(TableMobileCityCareLog input)
         {
-            return DbHelper.Try(() => OnlineRows(DbHelper.Execute("UPDATE mobile_citycare_log SET biz_no = COALESCE(@p1, biz_no), id_card_no = COALESCE(@p2, id_card_no), "
+            return OnlineRows(() => DbHelper.Execute("UPDATE mobile_citycare_log SET biz_no = COALESCE(@p1, biz_no), id_card_no = COALESCE(@p2, id_card_no), "
                 + "content = COALESCE(@p3, content), status = COALESCE(@p4, status), update_time = now() WHERE id::text = @p0 OR @p0 IS NULL AND biz_no = @p1",
-                OnlineNull(input.Id), OnlineNull(input.BizNo), OnlineNull(input.IdCardNo), OnlineNull(input.Content), OnlineNull(input.Status))), DbHelper.Failed<ResultBase>());
+                OnlineNull(input.Id), OnlineNull(input.BizNo), OnlineNull(input.IdCardNo), OnlineNull(input.Content), OnlineNull(input.Status)));
         }
 
         public BaseList<TableMobileCityCareLog> QueryMobileCityCareLog(TableMobileCityCareLog input)
