@@ -865,8 +865,6 @@ namespace MedicalManage.Interface.BLL.Service
         public void StartPayPreReg(string serial, string terminal, string UserID, string patient, string idcard, string card, string cardType, string patientID, string amount, string med_fund, string med_account, string hos_accout, string status, string day, string regtype, string citycardno)
         {
             string dtBegin = DateTime.Now.ToString();
-            // Both this and StartCanCelReg log the operation name 取号, so the log cannot tell the
-            // two apart by name.
             string strOpNo = "取号";
             dal.StartOperation(strOpNo, serial, terminal, UserID, patient, idcard, card, cardType, patientID, amount, med_fund, med_account, hos_accout, "", "", status, "", "", dtBegin, day, citycardno);
         }
@@ -903,7 +901,7 @@ namespace MedicalManage.Interface.BLL.Service
         public void StartCanCelReg(string serial, string terminal, string UserID, string patient, string idcard, string card, string cardType, string patientID, string amount, string med_fund, string med_account, string hos_accout, string status, string day, string regtype, string citycardno)
         {
             string dtBegin = DateTime.Now.ToString();
-            string strOpNo = "取号";
+            string strOpNo = "取消号";
             dal.StartOperation(strOpNo, serial, terminal, UserID, patient, idcard, card, cardType, patientID, amount, med_fund, med_account, hos_accout, "", "", status, "", "", dtBegin, day, citycardno);
         }
 
@@ -2103,52 +2101,52 @@ namespace MedicalManage.Interface.BLL.Service
         public string ConvertAlipayBillToXml(string filePath, string billDate, out int billCount)
         {
             billCount = 0;
-            FileStream aFile = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-            StreamReader sr = new StreamReader(aFile, System.Text.Encoding.GetEncoding("GBK"));
-            string strLine = "";
-            string[] aryLine = null;
-            int tableCount = 0;
-            bool isFirst = false;
-            int filedCount = 6;//支付宝账单文件列数
-            int reCount = 0;//记录数
-
-            List<AliPayF2FBill> bills = new List<AliPayF2FBill>();
-
-            while ((strLine = sr.ReadLine()) != null)
+            using (FileStream aFile = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+            using (StreamReader sr = new StreamReader(aFile, System.Text.Encoding.GetEncoding("GBK")))
             {
-                if (strLine.StartsWith("#"))
-                {
-                    continue;
-                }
+                string strLine = "";
+                string[] aryLine = null;
+                int tableCount = 0;
+                bool isFirst = false;
+                int filedCount = 6;//支付宝账单文件列数
+                int reCount = 0;//记录数
 
-                // isFirst is never set to true, so this branch fires only while reCount is 0,
-                // which means only for the first non-comment line.
-                if (isFirst || reCount == 0)
+                List<AliPayF2FBill> bills = new List<AliPayF2FBill>();
+
+                while ((strLine = sr.ReadLine()) != null)
                 {
+                    if (strLine.StartsWith("#"))
+                    {
+                        continue;
+                    }
+
+                    // isFirst is never set to true, so this branch fires only while reCount is 0,
+                    // which means only for the first non-comment line.
+                    if (isFirst || reCount == 0)
+                    {
+                        reCount++;
+                        continue;
+                    }
                     reCount++;
-                    continue;
+                    aryLine = strLine.Split(',');
+                    tableCount = aryLine.Length;
+                    //更新表
+                    AliPayF2FBill bill = new AliPayF2FBill();
+                    for (int i = 0; i < tableCount; i++)
+                    {
+                        // The bill indexer gets one value per comma-separated column, in file order. A
+                        // quoted field that contains a comma is split at that comma.
+                        bill[i] = aryLine[i].Trim();
+                    }
+                    bill.BillDate = billDate;
+                    bills.Add(bill);
                 }
-                reCount++;
-                aryLine = strLine.Split(',');
-                tableCount = aryLine.Length;
-                //更新表
-                AliPayF2FBill bill = new AliPayF2FBill();
-                for (int i = 0; i < tableCount; i++)
-                {
-                    // The bill indexer gets one value per comma-separated column, in file order. A
-                    // quoted field that contains a comma is split at that comma.
-                    bill[i] = aryLine[i].Trim();
-                }
-                bill.BillDate = billDate;
-                bills.Add(bill);
+                // The first line that does not start with '#' is taken as the column header. It raises
+                // reCount but is never parsed. For example, a header plus 3 data rows gives reCount 4
+                // and billCount 3.
+                billCount = reCount == 0 ? 0 : reCount - 1;
+                return MedicalManage.Common.Serialize.SerializeHelper.ConvertObjectToXml(bills);
             }
-            // The first line that does not start with '#' is taken as the column header. It raises
-            // reCount but is never parsed. For example, a header plus 3 data rows gives reCount 4
-            // and billCount 3.
-            billCount = reCount == 0 ? 0 : reCount - 1;
-            sr.Close();
-            aFile.Close();
-            return MedicalManage.Common.Serialize.SerializeHelper.ConvertObjectToXml(bills);
         }
 
         /// <summary>
@@ -2161,49 +2159,49 @@ namespace MedicalManage.Interface.BLL.Service
         public List<AliPayF2FBill> ConvertAlipayBillToEntity(string filePath, string billDate, string sellerName, out int billCount)
         {
             billCount = 0;
-            FileStream aFile = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-            StreamReader sr = new StreamReader(aFile, System.Text.Encoding.GetEncoding("GBK"));
-            string strLine = "";
-            string[] aryLine = null;
-            int tableCount = 0;
-            bool isFirst = false;
-            int filedCount = 6;//支付宝账单文件列数
-            int reCount = 0;//记录数
-
-            List<AliPayF2FBill> bills = new List<AliPayF2FBill>();
-
-            while ((strLine = sr.ReadLine()) != null)
+            using (FileStream aFile = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+            using (StreamReader sr = new StreamReader(aFile, System.Text.Encoding.GetEncoding("GBK")))
             {
-                if (strLine.StartsWith("#"))
-                {
-                    continue;
-                }
+                string strLine = "";
+                string[] aryLine = null;
+                int tableCount = 0;
+                bool isFirst = false;
+                int filedCount = 6;//支付宝账单文件列数
+                int reCount = 0;//记录数
 
-                // Same header rule as ConvertAlipayBillToXml: the first non-'#' line is counted in
-                // reCount but not parsed.
-                if (isFirst || reCount == 0)
+                List<AliPayF2FBill> bills = new List<AliPayF2FBill>();
+
+                while ((strLine = sr.ReadLine()) != null)
                 {
+                    if (strLine.StartsWith("#"))
+                    {
+                        continue;
+                    }
+
+                    // Same header rule as ConvertAlipayBillToXml: the first non-'#' line is counted in
+                    // reCount but not parsed.
+                    if (isFirst || reCount == 0)
+                    {
+                        reCount++;
+                        continue;
+                    }
                     reCount++;
-                    continue;
+                    aryLine = strLine.Split(',');
+                    tableCount = aryLine.Length;
+                    //更新表
+                    AliPayF2FBill bill = new AliPayF2FBill();
+                    for (int i = 0; i < tableCount; i++)
+                    {
+                        bill[i] = aryLine[i].Trim();
+                    }
+                    bill.BillDate = billDate;
+                    bill.SellerName = sellerName;
+                    bills.Add(bill);
                 }
-                reCount++;
-                aryLine = strLine.Split(',');
-                tableCount = aryLine.Length;
-                //更新表
-                AliPayF2FBill bill = new AliPayF2FBill();
-                for (int i = 0; i < tableCount; i++)
-                {
-                    bill[i] = aryLine[i].Trim();
-                }
-                bill.BillDate = billDate;
-                bill.SellerName = sellerName;
-                bills.Add(bill);
+                // For example, a header plus 3 data rows gives 3 entities and billCount 3.
+                billCount = reCount == 0 ? 0 : reCount - 1;
+                return bills;
             }
-            // For example, a header plus 3 data rows gives 3 entities and billCount 3.
-            billCount = reCount == 0 ? 0 : reCount - 1;
-            sr.Close();
-            aFile.Close();
-            return bills;
         }
 
         /// <summary>
@@ -2380,51 +2378,51 @@ namespace MedicalManage.Interface.BLL.Service
         {
             string point = "`";
             billCount = 0;
-            FileStream aFile = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-            StreamReader sr = new StreamReader(aFile, System.Text.Encoding.GetEncoding("GBK"));
-            string strLine = "";
-            string[] aryLine = null;
-            int tableCount = 0;
-            bool isFirst = false;
-            int filedCount = 6;//账单文件列数
-            int reCount = 0;//记录数
-
-            List<WeChatBill> bills = new List<WeChatBill>();
-
-            while ((strLine = sr.ReadLine()) != null)
+            using (FileStream aFile = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+            using (StreamReader sr = new StreamReader(aFile, System.Text.Encoding.GetEncoding("GBK")))
             {
-                // Only lines starting with a backtick are used, so header and other text lines are
-                // dropped here.
-                if (!strLine.StartsWith(point))
-                {
-                    continue;
-                }
+                string strLine = "";
+                string[] aryLine = null;
+                int tableCount = 0;
+                bool isFirst = false;
+                int filedCount = 6;//账单文件列数
+                int reCount = 0;//记录数
 
-                aryLine = strLine.Split(',');
-                // Lines with fewer than 23 comma-separated fields are skipped and are not counted
-                // in reCount.
-                if (aryLine.Length < 23)
+                List<WeChatBill> bills = new List<WeChatBill>();
+
+                while ((strLine = sr.ReadLine()) != null)
                 {
-                    continue;
+                    // Only lines starting with a backtick are used, so header and other text lines are
+                    // dropped here.
+                    if (!strLine.StartsWith(point))
+                    {
+                        continue;
+                    }
+
+                    aryLine = strLine.Split(',');
+                    // Lines with fewer than 23 comma-separated fields are skipped and are not counted
+                    // in reCount.
+                    if (aryLine.Length < 23)
+                    {
+                        continue;
+                    }
+                    reCount++;
+                    tableCount = aryLine.Length;
+                    //更新表
+                    var bill = new WeChatBill();
+                    for (int i = 0; i < tableCount; i++)
+                    {
+                        // Each value has its backtick prefix removed after trimming.
+                        bill[i] = aryLine[i].Trim().Replace(point, string.Empty);
+                    }
+                    bill.BillDate = billDate;
+                    bills.Add(bill);
                 }
-                reCount++;
-                tableCount = aryLine.Length;
-                //更新表
-                var bill = new WeChatBill();
-                for (int i = 0; i < tableCount; i++)
-                {
-                    // Each value has its backtick prefix removed after trimming.
-                    bill[i] = aryLine[i].Trim().Replace(point, string.Empty);
-                }
-                bill.BillDate = billDate;
-                bills.Add(bill);
+                // billCount is the number of rows added. For example, 5 qualifying lines give 5 bills
+                // and billCount 5.
+                billCount = reCount;
+                return MedicalManage.Common.Serialize.SerializeHelper.ConvertObjectToXml(bills);
             }
-            // billCount is the number of rows added. For example, 5 qualifying lines give 5 bills
-            // and billCount 5.
-            billCount = reCount;
-            sr.Close();
-            aFile.Close();
-            return MedicalManage.Common.Serialize.SerializeHelper.ConvertObjectToXml(bills);
         }
 
         /// <summary>
@@ -2438,48 +2436,48 @@ namespace MedicalManage.Interface.BLL.Service
         {
             string point = "`";
             billCount = 0;
-            FileStream aFile = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-            StreamReader sr = new StreamReader(aFile, System.Text.Encoding.GetEncoding("GBK"));
-            string strLine = "";
-            string[] aryLine = null;
-            int tableCount = 0;
-            bool isFirst = false;
-            int filedCount = 6;//账单文件列数
-            int reCount = 0;//记录数
-
-            List<WeChatBill> bills = new List<WeChatBill>();
-
-            while ((strLine = sr.ReadLine()) != null)
+            using (FileStream aFile = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+            using (StreamReader sr = new StreamReader(aFile, System.Text.Encoding.GetEncoding("GBK")))
             {
-                // Same filtering as ConvertWeChatBillToXml: only lines that start with a backtick
-                // and have at least 23 fields become entities.
-                if (!strLine.StartsWith(point))
-                {
-                    continue;
-                }
+                string strLine = "";
+                string[] aryLine = null;
+                int tableCount = 0;
+                bool isFirst = false;
+                int filedCount = 6;//账单文件列数
+                int reCount = 0;//记录数
 
-                aryLine = strLine.Split(',');
-                if (aryLine.Length < 23)
+                List<WeChatBill> bills = new List<WeChatBill>();
+
+                while ((strLine = sr.ReadLine()) != null)
                 {
-                    continue;
+                    // Same filtering as ConvertWeChatBillToXml: only lines that start with a backtick
+                    // and have at least 23 fields become entities.
+                    if (!strLine.StartsWith(point))
+                    {
+                        continue;
+                    }
+
+                    aryLine = strLine.Split(',');
+                    if (aryLine.Length < 23)
+                    {
+                        continue;
+                    }
+                    reCount++;
+                    tableCount = aryLine.Length;
+                    //更新表
+                    var bill = new WeChatBill();
+                    for (int i = 0; i < tableCount; i++)
+                    {
+                        bill[i] = aryLine[i].Trim().Replace(point, string.Empty);
+                    }
+                    bill.BillDate = billDate;
+                    bill.SellerName = sellerName;
+                    bills.Add(bill);
                 }
-                reCount++;
-                tableCount = aryLine.Length;
-                //更新表
-                var bill = new WeChatBill();
-                for (int i = 0; i < tableCount; i++)
-                {
-                    bill[i] = aryLine[i].Trim().Replace(point, string.Empty);
-                }
-                bill.BillDate = billDate;
-                bill.SellerName = sellerName;
-                bills.Add(bill);
+                // As in the Xml variant, billCount is the number of entities returned.
+                billCount = reCount;
+                return bills;
             }
-            // As in the Xml variant, billCount is the number of entities returned.
-            billCount = reCount;
-            sr.Close();
-            aFile.Close();
-            return bills;
         }
 
 
@@ -3219,62 +3217,62 @@ namespace MedicalManage.Interface.BLL.Service
         {
             string point = "`";
             billCount = 0;
-            FileStream aFile = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-            StreamReader sr = new StreamReader(aFile, System.Text.Encoding.GetEncoding("GBK"));
-            string strLine = "";
-            int tableCount = 0;
-            bool isFirst = false;
-            int filedCount = 6;//账单文件列数
-            int reCount = 0;//记录数
-
-            List<ChinaUnipayBill> bills = new List<ChinaUnipayBill>();
-
-            // Each line is one fixed-width record. Unlike the Alipay and WeChat readers, no line
-            // is skipped, so header or total lines are parsed into a ChinaUnipayBill like any
-            // other line.
-            while ((strLine = sr.ReadLine()) != null)
+            using (FileStream aFile = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+            using (StreamReader sr = new StreamReader(aFile, System.Text.Encoding.GetEncoding("GBK")))
             {
-                //银联账单，最后一行为*币种总额统计结束   验证方式和微信支付宝有所不同
-                reCount++;
-                // A line is cut into 42 fields. Field numbers are 1-based, and
-                // ChinaUnipayBill.GetFieldLength gives each field's width.
-                tableCount = 42;
-                //更新表
-                ChinaUnipayBill bill = new ChinaUnipayBill();
-                int pos = 0;
-                for (int i = 0; i < tableCount; i++)
+                string strLine = "";
+                int tableCount = 0;
+                bool isFirst = false;
+                int filedCount = 6;//账单文件列数
+                int reCount = 0;//记录数
+
+                List<ChinaUnipayBill> bills = new List<ChinaUnipayBill>();
+
+                // Each line is one fixed-width record. Unlike the Alipay and WeChat readers, no line
+                // is skipped, so header or total lines are parsed into a ChinaUnipayBill like any
+                // other line.
+                while ((strLine = sr.ReadLine()) != null)
                 {
-                    try
+                    //银联账单，最后一行为*币种总额统计结束   验证方式和微信支付宝有所不同
+                    reCount++;
+                    // A line is cut into 42 fields. Field numbers are 1-based, and
+                    // ChinaUnipayBill.GetFieldLength gives each field's width.
+                    tableCount = 42;
+                    //更新表
+                    ChinaUnipayBill bill = new ChinaUnipayBill();
+                    int pos = 0;
+                    for (int i = 0; i < tableCount; i++)
                     {
-                        //格式化依赖 QF上探分隔符
-                        int len = ChinaUnipayBill.GetFieldLength(i + 1);
-                        // If a line is shorter than pos + len, Substring throws. The catch below
-                        // only writes the field number to the console, so that field stays unset
-                        // and the loop moves on to the next one.
-                        string colum = strLine.Substring(pos, len);
-                        // TrimStart removes only leading padding, so any trailing spaces stay in
-                        // the stored value.
-                        bill[i + 1] = colum.TrimStart();//没格式化代码，因为数据原因太长，需要格式长按模型
-                        // Each field is followed by a one-character separator. For example, with
-                        // widths 11 and 11 the first field starts at 0, the second at 12 and the
-                        // third at 24.
-                        pos = pos + len + 1;//+1为分隔符长度。例如'^A'
+                        try
+                        {
+                            //格式化依赖 QF上探分隔符
+                            int len = ChinaUnipayBill.GetFieldLength(i + 1);
+                            // If a line is shorter than pos + len, Substring throws. The catch below
+                            // only writes the field number to the console, so that field stays unset
+                            // and the loop moves on to the next one.
+                            string colum = strLine.Substring(pos, len);
+                            // TrimStart removes only leading padding, so any trailing spaces stay in
+                            // the stored value.
+                            bill[i + 1] = colum.TrimStart();//没格式化代码，因为数据原因太长，需要格式长按模型
+                            // Each field is followed by a one-character separator. For example, with
+                            // widths 11 and 11 the first field starts at 0, the second at 12 and the
+                            // third at 24.
+                            pos = pos + len + 1;//+1为分隔符长度。例如'^A'
+                        }
+                        catch (Exception e)
+                        {
+                            Console.WriteLine(i + 1);
+                        }
                     }
-                    catch (Exception e)
-                    {
-                        Console.WriteLine(i + 1);
-                    }
+                    bill.BillDate = billDate;
+                    bill.SellerName = sellerName;
+                    bills.Add(bill);
                 }
-                bill.BillDate = billDate;
-                bill.SellerName = sellerName;
-                bills.Add(bill);
+                // The count is one less than the number of lines read. For example, 101 lines give
+                // billCount 100, but all 101 parsed lines are still in the returned list.
+                billCount = reCount == 0 ? 0 : reCount - 1;
+                return bills;
             }
-            // The count is one less than the number of lines read. For example, 101 lines give
-            // billCount 100, but all 101 parsed lines are still in the returned list.
-            billCount = reCount == 0 ? 0 : reCount - 1;
-            sr.Close();
-            aFile.Close();
-            return bills;
         }
 
         /// <summary>
