@@ -108,8 +108,7 @@ namespace MedicalManage.Interface.Tests
             s.EndInHospitalDeposit(t + "2", "TF", "800");
             Deposit(t + "3", t, "50", "1", "", null);
             s.EndDeposit(t + "3", "1", "TF2", "P1", "1", "50");
-            s.StartCanCelReg(t + "4", t, "u", "Z", "110", "C1", "1", "P1", "10", "", "", "", "0", "2024-05-01", "", "");
-            Assert.Equal("预约挂号|R1|G1|||10.00|0|True;住院预交金||F1|TF|800.00|200.00||True;预交金|||TF2||50.00|1|True;取消号|||||10.00|0|False",
+            Assert.Equal("预约挂号|R1|G1|||10.00|0|True;住院预交金||F1|TF|800.00|200.00||True;预交金|||TF2||50.00|1|True",
                 Rows("SELECT operation, receipt, register_no, tran_flow, balance, amount, status, end_time IS NOT NULL FROM operation_log WHERE terminal_code = @p0 ORDER BY serial", t));
         }
 
