@@ -2682,12 +2682,12 @@ namespace MedicalManage.Interface.BLL.Service
                 // A {{format}} token in the configured file name is replaced by billDate formatted
                 // with that .NET date pattern. For example, {{yyyyMMdd}} becomes the eight-digit
                 // date. Only the first token is replaced.
-                var regex1 = new Regex(@"{{(?<sj>\S+)}}");
-                var match1 = regex1.Match(billFileName);
-                if (match1.Success)
+                var dateTokenRegex = new Regex(@"{{(?<sj>\S+)}}");
+                var dateTokenMatch = dateTokenRegex.Match(billFileName);
+                if (dateTokenMatch.Success)
                 {
                     // The token's inner text is used directly as the date format string.
-                    var key = match1.Groups["sj"].Value;
+                    var key = dateTokenMatch.Groups["sj"].Value;
                     billFileName = billFileName.Replace("{{" + key + "}}", dt.ToString(key));
                 }
 
