@@ -2302,7 +2302,7 @@ namespace MedicalManage.Interface.BLL.Service
         {
             // WeChat reports refund_fee in fen. Multiplying by -0.01 stores it in yuan as a
             // negative amount. For example, 1250 becomes -12.50.
-            dal.SaveRefundTrade(result.out_trade_no, result.out_refund_no, Convert.ToDecimal(result.refund_fee) * new decimal(-0.01), result.refund_id);
+            dal.SaveRefundTrade(result.out_trade_no, result.out_refund_no, Convert.ToDecimal(result.refund_fee) * -0.01m, result.refund_id);
             dal.UpdateWeChatRefundDBInfo(result, refundReason, terminal);
         }
 
@@ -3085,10 +3085,7 @@ namespace MedicalManage.Interface.BLL.Service
                     while (!sr.EndOfStream)//逐行读取
                     {
                         var line = sr.ReadLine().Trim();
-                        // bankBill and bill point to the same object, so fields set through bill
-                        // are the ones added to the list.
-                        var bankBill = new BankBill() { Id = Guid.NewGuid() };
-                        var bill = bankBill as BankBill;
+                        var bill = new BankBill() { Id = Guid.NewGuid() };
                         // Fixed column layout with one separator character between fields:
                         // merchant number at 0 (15 characters), terminal number at 16 (8), POS
                         // serial at 25 (6), card number at 32 (30), transaction time at 63 (10),
@@ -3106,7 +3103,7 @@ namespace MedicalManage.Interface.BLL.Service
                         bill.chargeAmount = line.Substring(92, 17).Trim();
                         bill.settlementAmount = line.Substring(110, 17).Trim();
                         bill.settlementDate = line.Substring(128, 8).Trim();
-                        list.Add(bankBill);
+                        list.Add(bill);
                     }
                 }
             }
